@@ -1,0 +1,4 @@
+namespace System.Windows.Forms.DataVisualization.Charting
+{
+    public class Chart : Control { }
+}
