@@ -579,7 +579,7 @@ namespace WindowsApplication2
                         this.label_connect_status.Text = "读取数据成功";
                     }
                     this.label_connect_status.ForeColor = Color.Green;
-                    DrawGSBC();
+                    paint_GSBC_curve();
                     // Follow-up reads are chained with 500 ms sleeps on the UI thread, so the form
                     // stops responding for up to 1.5 s.
                     if (this.Check_jobs(this.Jobs, 1uL) ||(this.Check_jobs(this.Jobs, 2uL) && this.bProduceOrUser==1))
