@@ -667,7 +667,7 @@ namespace WindowsApplication2
                                     }
                                     else if (i_value == 0)
                                     {
-                                        set_timeData(0, 0);
+                                        set_timeData(1, 0);
                                         checkBox_enable__middnight.Checked = false;
                                     }
                                     i_value = (byte)(buf[j++]);

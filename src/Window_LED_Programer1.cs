@@ -1133,8 +1133,8 @@ namespace WindowsApplication2
                                 }
                             }
 
-                            // cal_sum is not reset, so the sum of bytes 0..17 taken for the short
-                            // frame (when job 1 is set) is included again in byte 62.
+                            // The long frame's checksum covers bytes 0..61 afresh.
+                            cal_sum = 0;
                             for (cnt = 0; cnt <= 61; cnt++)
                             {
                                 cal_sum += data_msg[cnt];

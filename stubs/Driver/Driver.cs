@@ -124,8 +124,7 @@ class Driver
         }
         if (n < 15 || f[0] != 'M' || f[1] != 0xFF || f[2] != 'O' || f[4] != 'S' || f[6] != 'O') return null;
         byte c = f[n - 1], s = Sum(f, 0, n - 1), cmd = f[8];
-        // 'B' with job 1 counts bytes 0..17 twice in its long form.
-        if (c != s && !(cmd == 'B' && c == (byte)(s + Sum(f, 0, 18)))) return f;
+        if (c != s) return f;
         if ("WBDF".IndexOf((char)cmd) >= 0 && n != (cmd == 'W' ? 167 : cmd == 'D' ? 43 : cmd == 'F' ? 81 : n == 19 ? 19 : 63)) return f;
         int jobs = main[62] << 8 | main[64];
         switch ((char)cmd)
