@@ -1,0 +1,22 @@
+using System.Linq;
+using System.Windows.Forms;
+using Xunit;
+
+namespace WindowsApplication2.Tests
+{
+    // One short test a job of the program, through the form as Main creates it.
+    public class JobTests
+    {
+        [Fact]
+        public void Start_fills_series_model_and_port_lists()
+        {
+            Ui.Run(w =>
+            {
+                Assert.Equal("LD series", Ui.Text(w, "comboBox_series"));
+                Assert.Equal(4, Ui.Get<ComboBox>(w, "comboBox_model").Items.Count);
+                Assert.Contains("/dev/ttyUSB0", Ui.Get<ComboBox>(w, "comboBox_com").Items.Cast<object>().Select(o => o.ToString()));
+                Assert.True(Ui.Get<TabControl>(w, "tabControl2").TabPages.Count >= 4);
+            });
+        }
+    }
+}
