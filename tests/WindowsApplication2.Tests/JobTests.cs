@@ -18,5 +18,16 @@ namespace WindowsApplication2.Tests
                 Assert.True(Ui.Get<TabControl>(w, "tabControl2").TabPages.Count >= 4);
             });
         }
+
+        [Fact]
+        public void Reconnect_finds_the_driver_and_reads_it()
+        {
+            Ui.Run(w =>
+            {
+                Ui.Click(w, "button_reconnect");
+                Assert.True(Ui.Pump(() => Ui.Text(w, "label_connect_status").Contains("success"), 15000), Ui.Text(w, "label_connect_status") + string.Join("|", Ui.Messages));
+                Assert.Equal("Model C", Ui.Text(w, "comboBox_model"));
+            });
+        }
     }
 }
