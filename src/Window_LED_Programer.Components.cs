@@ -574,6 +574,7 @@ namespace WindowsApplication2
             this.textBox_Max_U.Location = new System.Drawing.Point(292, 94);
             this.textBox_Max_U.Name = "textBox_Max_U";
             this.textBox_Max_U.Size = new System.Drawing.Size(50, 20);
+            this.textBox_Max_U.Text = "0";
             this.checkBox_soft_start.Location = new System.Drawing.Point(8, 120);
             this.checkBox_soft_start.Name = "checkBox_soft_start";
             this.checkBox_soft_start.Size = new System.Drawing.Size(85, 22);
@@ -588,6 +589,7 @@ namespace WindowsApplication2
             this.textBox_Max_P.Location = new System.Drawing.Point(292, 120);
             this.textBox_Max_P.Name = "textBox_Max_P";
             this.textBox_Max_P.Size = new System.Drawing.Size(50, 20);
+            this.textBox_Max_P.Text = "0";
             this.checkBox_update_OTP_value.Location = new System.Drawing.Point(8, 146);
             this.checkBox_update_OTP_value.Name = "checkBox_update_OTP_value";
             this.checkBox_update_OTP_value.Size = new System.Drawing.Size(168, 22);

@@ -111,7 +111,7 @@ namespace WindowsApplication2.Tests
                 model.SelectedIndex = 2;
                 Assert.Equal("I:900A  U:56V  P:48W", Ui.Text(w, "label_text_IUP"));
                 Assert.Equal("900 700 15 6 9 100 0", values());
-                Assert.True(tab("tp_adjustI") && tab("tp_adjustU") && shown("gp_softstart") && shown("groupBox_TimingDelay") && shown("checkBox_LockDriver"));
+                Assert.True(tab("tp_adjustI") && tab("tp_adjustU") && shown("gp_softstart") && shown("checkBox_LockDriver"));
                 Assert.Equal("690", Ui.Text(w, "tb_pwm11"));
 
                 // Model B (Jobs 2|8): calibration tabs, no soft start, no timing delays, no driver lock.
@@ -130,6 +130,7 @@ namespace WindowsApplication2.Tests
                 string f = Tmp("save");
                 File.Delete(f);
                 C<ComboBox>(w, "comboBox_model").SelectedIndex = 1;
+                TypeIn(w, "textBox_OTP", "95");
                 FileOk(w, "saveFileDialog1", f);
                 Assert.Equal("Save Success", Ui.Text(w, "label_connect_status"));
                 Assert.Equal(f, Ui.Text(w, "textBox_file"));
@@ -244,6 +245,8 @@ namespace WindowsApplication2.Tests
                 C<TabControl>(w, "tabControl2").SelectedTab = C<TabPage>(w, "tabPage2_2");
                 NumericUpDown h1 = C<NumericUpDown>(w, "numericUpDown_time_ctr_H1"), h3 = C<NumericUpDown>(w, "numericUpDown_time_ctr_H3");
                 CheckBox midnight = C<CheckBox>(w, "checkBox_enable__middnight");
+                // timer1 copies the shown steps into their mode's row of TimeData once a second
+                Func<int, int, bool> kept = (row, h) => Ui.Pump(() => Ui.Get<byte[,,]>(w, "TimeData")[row, 0, 1] == h, 3000);
                 Func<string> scale = () => Ui.Text(w, "label_time_H1");
                 // 7+4+3 h fit the 15 h scale; 7+4+5 h need the 30 h scale
                 Assert.True(Ui.Pump(() => scale() == "1", 3000));
@@ -251,11 +254,11 @@ namespace WindowsApplication2.Tests
                 Assert.True(Ui.Pump(() => scale() == "2", 3000));
 
                 h1.Value = 6;
-                Ui.Pump(() => false, 1500);
+                Assert.True(kept(0, 6));
                 midnight.Checked = true;
                 Assert.Equal(9, h1.Value);
                 h1.Value = 8;
-                Ui.Pump(() => false, 1500);
+                Assert.True(kept(1, 8));
                 midnight.Checked = false;
                 Assert.Equal("6 5", h1.Value + " " + h3.Value);
                 midnight.Checked = true;

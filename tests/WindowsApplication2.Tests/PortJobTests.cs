@@ -344,7 +344,7 @@ namespace WindowsApplication2.Tests
             {
                 Ui.Pump(() => End.BytesToRead >= n, ms);
                 byte[] b = new byte[End.BytesToRead];
-                End.Read(b, 0, b.Length);
+                if (b.Length > 0) End.Read(b, 0, b.Length);   // a read of nothing would wait for a byte
                 return b;
             }
 
@@ -395,21 +395,17 @@ namespace WindowsApplication2.Tests
         [InlineData("textBox_min_value", "101", "Min value is wrong", "10")]
         [InlineData("textBox_on_value", "6", "Off value or On value is wrong", "7")]
         [InlineData("textBox_Max_I", "400", "Error:Set current > Max current", "350")]
-        [InlineData("textBox_adjustTest", "300", "校正电流", "300")]
+        [InlineData("textBox_adjustTest", "300", "adjust", "300")]
         [InlineData("textBox_min_value", "20", null, "20")]
         public void Program_refuses_a_bad_entry_with_a_message_and_sends_nothing(string box, string value, string message, string after)
         {
             Ui.Run(w =>
             {
-                File.AppendAllText("/tmp/porttests/log.txt", "run\n");
                 Assert.Equal("Model A", Ui.Text(w, "comboBox_model"));   // 350 mA, Jobs 0: the main block alone
                 using (FakeDriver driver = new FakeDriver(w))
                 {
-                    File.AppendAllText("/tmp/porttests/log.txt", box + "=" + value + " start\n");
                     Box(w, box).Text = value;
-                    File.AppendAllText("/tmp/porttests/log.txt", "typed\n");
                     Ui.Click(w, "button_configure_param");
-                    File.AppendAllText("/tmp/porttests/log.txt", "clicked " + Said() + "\n");
                     byte[] sent = driver.Receive(167, message == null ? 3000 : 500);
                     Assert.Equal(after, Box(w, box).Text);
                     if (message == null)
@@ -420,7 +416,10 @@ namespace WindowsApplication2.Tests
                     }
                     else
                     {
-                        Assert.Contains(Ui.Messages, m => m.Contains(message));
+                        // The adjust check speaks Chinese only ("calibration current ..."); kept out of the
+                        // case data, which the test runner passes between processes.
+                        string text = message == "adjust" ? "\u6821\u6b63\u7535\u6d41" : message;
+                        Assert.Contains(Ui.Messages, m => m.Contains(text));
                         Assert.Empty(sent);
                     }
                 }

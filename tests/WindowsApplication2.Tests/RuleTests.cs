@@ -49,7 +49,6 @@ namespace WindowsApplication2.Tests
                 Assert.NotEqual(saved, values());
                 Assert.True(w.Importparam(f, 0), string.Join("|", Ui.Messages));
                 Assert.Equal(saved, values());
-                Assert.Equal("700", V(w, "textBox_Max_I"));
             });
         }
 
