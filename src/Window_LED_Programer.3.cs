@@ -580,20 +580,20 @@ namespace WindowsApplication2
                     }
                     this.label_connect_status.ForeColor = Color.Green;
                     paint_GSBC_curve();
-                    // Follow-up reads are chained with 500 ms sleeps on the UI thread, so the form
-                    // stops responding for up to 1.5 s.
+                    // The first follow-up read goes out after 500 ms; each extra block, once decoded,
+                    // asks for the next one, so that no reply overwrites another before it is decoded.
                     if (this.Check_jobs(this.Jobs, 1uL) ||(this.Check_jobs(this.Jobs, 2uL) && this.bProduceOrUser==1))
                     {
 
                         Thread.Sleep(500);
                         ReadData1();
                     }
-                    if (this.Check_jobs(this.Jobs, 4uL))
+                    else if (this.Check_jobs(this.Jobs, 4uL))
                     {
                         Thread.Sleep(500);
                         ReadData2();
                     }
-                    if (this.Check_jobs(this.Jobs, 8uL))
+                    else if (this.Check_jobs(this.Jobs, 8uL))
                     {
                         Thread.Sleep(500);
                         ReadData3();
@@ -983,6 +983,8 @@ namespace WindowsApplication2
 						this.label_connect_status.Text = "读取成功";
 					}
 					this.label_connect_status.ForeColor = Color.Green;
+					if (this.Check_jobs(this.Jobs, 4uL)) ReadData2();
+					else if (this.Check_jobs(this.Jobs, 8uL)) ReadData3();
 				}
 				else if (this.flag_read_ok == 14)
 				{
@@ -1101,6 +1103,7 @@ namespace WindowsApplication2
 						this.label_connect_status.Text = "读取成功";
 					}
 					this.label_connect_status.ForeColor = Color.Green;
+					if (this.Check_jobs(this.Jobs, 8uL)) ReadData3();
 				}
 				else if (this.flag_read_ok == 15)
 				{

@@ -9,12 +9,13 @@ namespace WindowsApplication2
 	public partial class Window_LED_Programer : System.Windows.Forms.Form
 	{
 		/// <summary>
-		/// Always sends the first parameter block. Each further block is sent only when its bit is
+		/// Sends the first parameter block once the settings pass their check. Each further block is sent only when its bit is
 		/// set in Jobs: 1 or 2 (2 only when bProduceOrUser is 1), then 4 with the dim timer ticked,
 		/// then 8.
 		/// </summary>
 		private void button_configure_param_Click(object sender, System.EventArgs e)
 		{
+			if (check_configure_param() == false) return;
 			send_param_datas(0);
 
 			if(Check_jobs(Jobs, 1ul)||(Check_jobs(Jobs, 2ul)&&(bProduceOrUser==1)))

@@ -144,7 +144,7 @@ class Driver
             case 'E': return Reply(f, blk_e, 66);
             case 'W': var w = new byte[152]; Array.Copy(f, 14, w, 0, 152); Store(w); break;
             case 'B': Array.Copy(f, 14, blk_a, 0, n == 19 ? 4 : 48); break;
-            case 'D': Array.Copy(f, 14, blk_c, 0, 28); break;
+            case 'D': for (int k = 0; k < 28; k++) if (k == 0 || f[14 + k] != 0) blk_c[k] = f[14 + k]; break; // delay 0 (step off) keeps the old one
             case 'F': Array.Copy(f, 14, blk_e, 0, 66); break;
             default: return f;
         }

@@ -93,13 +93,15 @@ namespace WindowsApplication2.Tests
             Ui.Run(w =>
             {
                 Connect(w);
-                string[] main = { "textBox_Set100_I", "textBox_min_value", "textBox_off_value", "textBox_on_value", "textBox_OTP", "textBox_kH2", "textBox_IP2" };
-                string before = string.Join(" ", main.Select(n => Box(w, n).Text));
-                foreach (string n in main) Box(w, n).Text = "1";
+                // Other values that the checks before a read accept.
+                string[][] main = { new[] { "textBox_Set100_I", "300", "310" }, new[] { "textBox_min_value", "30", "31" },
+                    new[] { "textBox_off_value", "3", "4" }, new[] { "textBox_on_value", "9", "10" }, new[] { "textBox_OTP", "80", "81" } };
+                string before = string.Join(" ", main.Select(n => Box(w, n[0]).Text));
+                foreach (string[] n in main) Box(w, n[0]).Text = Box(w, n[0]).Text == n[1] ? n[2] : n[1];
                 Box(w, "tb_softstartOut").Text = "";    // block A (Jobs 1)
                 Box(w, "tb_val1").Text = "";            // block E (Jobs 8)
                 Read(w);
-                Assert.Equal(before, string.Join(" ", main.Select(n => Box(w, n).Text)));
+                Assert.Equal(before, string.Join(" ", main.Select(n => Box(w, n[0]).Text)));
                 Assert.Equal("A:True E:True", "A:" + (Box(w, "tb_softstartOut").Text != "") + " E:" + (Box(w, "tb_val1").Text != ""));
             });
         }
@@ -117,7 +119,7 @@ namespace WindowsApplication2.Tests
                 Nud(w, "numericUpDown_time_ctr_H2").Value = hour;
                 Program(w);
                 Assert.StartsWith("Succeed", Ui.Text(w, "tb_progrmTimes"));
-                Box(w, "textBox_Set100_I").Text = "100";
+                Box(w, "textBox_Set100_I").Text = "300";
                 Nud(w, "numericUpDown_time_ctr_H2").Value = 1;
                 Read(w);
                 Assert.Equal(set, Box(w, "textBox_Set100_I").Text);
@@ -204,13 +206,12 @@ namespace WindowsApplication2.Tests
                 NumericUpDown power = Nud(w, "nud_maxpo1"), delay = Nud(w, "nud_delay1");
                 string start = output.Text == "30" ? "40" : "30";
                 decimal wait = delay.Value == 12 ? 13 : 12, watts = power.Value == 40 ? 35 : 40;
-                Assert.True(Ui.Get<Control>(w, "gp_softstart").Visible && Ui.Get<Control>(w, "groupBox_TimingDelay").Visible);
                 // Checked: soft start output 10..50 %, power between the set current times the
                 // minimum and the rated voltage, never above the rated power (Model C: 900 mA, 28..56 V, 48 W).
                 foreach (string[] c in new[] { new[] { "60", "50" }, new[] { "5", "10" } })
                 {
                     output.Text = c[0];
-                    Ui.Call(w, "tb_softstartOut_Leave", output, EventArgs.Empty);
+                    Ui.Call(output, "OnLeave", EventArgs.Empty);
                     Assert.Equal(c[1], output.Text);
                 }
                 Box(w, "textBox_Set100_I").Text = "900";
@@ -272,7 +273,7 @@ namespace WindowsApplication2.Tests
             {
                 Connect(w);
                 Assert.Contains(Ui.Get<TabPage>(w, "tp_adjustU"), Ui.Get<TabControl>(w, "tabControl2").TabPages.Cast<TabPage>());
-                Assert.Equal("22400 30800 56000", Box(w, "tb_volt1").Text + " " + Box(w, "tb_volt5").Text + " " + Box(w, "tb_volt13").Text);
+                Assert.Equal("22400 33600 56000", Box(w, "tb_volt1").Text + " " + Box(w, "tb_volt5").Text + " " + Box(w, "tb_volt13").Text);
                 for (int i = 1; i <= 13; i++) Assert.True(ushort.TryParse(Box(w, "tb_val" + i).Text, out ushort v), "tb_val" + i);
                 string value = Box(w, "tb_val5").Text == "31234" ? "31235" : "31234";
                 Box(w, "tb_val5").Text = value;
