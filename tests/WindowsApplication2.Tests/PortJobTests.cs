@@ -237,19 +237,32 @@ namespace WindowsApplication2.Tests
             });
         }
 
+        // The stand-in restarted with other arguments (stubs/ports.sh restarts it when they change).
+        static void Stand_in(string args)
+        {
+            string dir = AppDomain.CurrentDomain.BaseDirectory;
+            while (!File.Exists(Path.Combine(dir, "stubs/ports.sh"))) dir = Path.GetDirectoryName(dir);
+            ProcessStartInfo start = new ProcessStartInfo("bash", "stubs/ports.sh " + args) { WorkingDirectory = dir, UseShellExecute = false, RedirectStandardOutput = true };
+            using (Process p = Process.Start(start)) { p.StandardOutput.ReadToEnd(); p.WaitForExit(); }
+        }
+
+        // A driver of Model B (Jobs 2|8): with Jobs 1 the soft start takes the place of the PWM
+        // table in the read (timer1_Tick, flag_read_ok 13).
         [Fact]
         public void Current_calibration_gives_the_PWM_table_sent_to_and_read_from_the_driver()
         {
-            Ui.Run(w =>
+            Stand_in("--model 1 --jobs 10 --imax 700");
+            try { Ui.Run(w =>
             {
                 Connect(w);
+                Assert.Equal("Model B", Ui.Text(w, "comboBox_model"));
                 Assert.Contains(Ui.Get<TabPage>(w, "tp_adjustI"), Ui.Get<TabControl>(w, "tabControl2").TabPages.Cast<TabPage>());
-                Assert.Equal("900 810 45", Box(w, "tb_Iset1").Text + " " + Box(w, "tb_Iset2").Text + " " + Box(w, "tb_Iset11").Text);
+                Assert.Equal("700 630 35", Box(w, "tb_Iset1").Text + " " + Box(w, "tb_Iset2").Text + " " + Box(w, "tb_Iset11").Text);
                 // Measured currents: row 1 below its set current (capped at full scale), row 2
                 // above it, the others exact.
                 for (int i = 1; i <= 11; i++) Box(w, "tb_outI" + i).Text = Box(w, "tb_Iset" + i).Text;
-                Box(w, "tb_outI1").Text = "850";
-                Box(w, "tb_outI2").Text = "900";
+                Box(w, "tb_outI1").Text = "650";
+                Box(w, "tb_outI2").Text = "700";
                 Box(w, "tb_outI5").Text = "";
                 Box(w, "tb_pwm3").Text = "1";
                 Ui.Click(w, "button4");
@@ -263,7 +276,8 @@ namespace WindowsApplication2.Tests
                 for (int i = 1; i <= 11; i++) Box(w, "tb_pwm" + i).Text = "0";
                 Read(w);
                 Assert.Equal(table, string.Join(" ", Enumerable.Range(1, 11).Select(i => Box(w, "tb_pwm" + i).Text)));
-            });
+            }); }
+            finally { Stand_in(""); }
         }
 
         [Fact]
