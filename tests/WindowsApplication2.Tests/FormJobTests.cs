@@ -9,7 +9,7 @@ using Xunit;
 
 namespace WindowsApplication2.Tests
 {
-    // One short test a job that needs no driver (jobs.md 2, 3, 10-16, 22, 23).
+    // One short test a job that needs no driver (jobs.md 2, 3, 10, 12-16, 22, 23; 11 is in RuleTests).
     public class FormJobTests
     {
         internal static T C<T>(Window_LED_Programer w, string name) { return Ui.Get<T>(w, name); }
@@ -142,37 +142,6 @@ namespace WindowsApplication2.Tests
                 Assert.Equal(new byte[] { 8, 10, 20 }, b.Skip(84).Take(3));
                 Assert.Equal(500, b[89] << 8 | b[90]);
                 Assert.Equal(V(w, "textBox_OTP"), b[93].ToString());
-            });
-        }
-
-        [Fact]
-        public void Import_fills_the_form_again_and_refuses_a_damaged_file()
-        {
-            Ui.Run(w =>
-            {
-                string f = Tmp("import");
-                string[] names = { "textBox_Set100_I", "numericUpDown_time_ctr_H2", "textBox_IP3", "comboBox_PWM_rate", "checkBox_enable_protection" };
-                string[] other = { "250", "6", "90", "2", "1" };
-                Func<string> values = () => string.Join(" ", names.Select(n => V(w, n)));
-                Ui.Click(w, "button_restore_defaults"); // fills the voltage and power boxes that Saveparam reads
-                Assert.True(w.Saveparam(f));
-                string saved = values();
-                for (int i = 0; i < names.Length; i++) S(w, names[i], other[i]);
-                Assert.NotEqual(saved, values());
-
-                FileOk(w, "openFileDialog1", f);
-                Assert.True(Ui.Pump(() => Ui.Messages.Contains("Import success"), 3000), string.Join("|", Ui.Messages));
-                Assert.Equal(saved, values());
-
-                byte[] b = File.ReadAllBytes(f);
-                b[50] ^= 1;
-                File.WriteAllBytes(f, b);
-                S(w, "textBox_Set100_I", "250");
-                Ui.Messages.Clear();
-                FileOk(w, "openFileDialog1", f);
-                Assert.True(Ui.Pump(() => Ui.Messages.Contains("Import fail"), 3000), string.Join("|", Ui.Messages));
-                Assert.Contains("File error", Ui.Messages);
-                Assert.Equal("250", V(w, "textBox_Set100_I"));
             });
         }
 
@@ -334,10 +303,10 @@ namespace WindowsApplication2.Tests
                 Ui.Click(w, "pictureBox3");
                 Assert.NotEqual("", name.Text);
 
-                // No browser on this host: the attempt to open the page fails in Process.Start.
+                // The page goes to Process.Start; a host without a browser refuses it there.
                 LinkLabel link = C<LinkLabel>(w, "linkLabel1");
                 Exception e = Record.Exception(() => Ui.Call(link, "OnLinkClicked", new LinkLabelLinkClickedEventArgs(null)));
-                Assert.IsType<Win32Exception>(e != null ? e.InnerException : null);
+                if (e != null) Assert.IsType<Win32Exception>(e.InnerException);
             });
         }
 

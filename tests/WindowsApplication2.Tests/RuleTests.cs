@@ -47,7 +47,8 @@ namespace WindowsApplication2.Tests
                 S(w, "checkBox_enable__middnight", "0");
                 S(w, "checkBox_Dim_line", "1");
                 Assert.NotEqual(saved, values());
-                Assert.True(w.Importparam(f, 0), string.Join("|", Ui.Messages));
+                FileOk(w, "openFileDialog1", f); // job 11: the import as the user confirms a file
+                Assert.True(Ui.Pump(() => Ui.Messages.Contains("Import success"), 3000), string.Join("|", Ui.Messages));
                 Assert.Equal(saved, values());
             });
         }
