@@ -9,9 +9,9 @@ namespace WindowsApplication2
 	public partial class Window_LED_Programer : System.Windows.Forms.Form
 	{
 		/// <summary>
-		/// Sends the first parameter block once the settings pass their check. Each further block is sent only when its bit is
-		/// set in Jobs: 1 or 2 (2 only when bProduceOrUser is 1), then 4 with the dim timer ticked,
-		/// then 8.
+		/// Sends the first parameter block once the settings pass their check. Each further block
+		/// is sent only when its bit is set in Jobs: 1 or 2 (2 only when bProduceOrUser is 1), then
+		/// 4 with the dim timer ticked, then 8.
 		/// </summary>
 		private void button_configure_param_Click(object sender, System.EventArgs e)
 		{
