@@ -579,7 +579,7 @@ namespace WindowsApplication2
                         this.label_connect_status.Text = "读取数据成功";
                     }
                     this.label_connect_status.ForeColor = Color.Green;
-                    paint_GSBC_curve();
+                    DrawGSBC();
                     // The first follow-up read goes out after 500 ms; each extra block, once decoded,
                     // asks for the next one, so that no reply overwrites another before it is decoded.
                     if (this.Check_jobs(this.Jobs, 1uL) ||(this.Check_jobs(this.Jobs, 2uL) && this.bProduceOrUser==1))

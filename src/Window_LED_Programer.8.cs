@@ -437,7 +437,7 @@ namespace WindowsApplication2
 
         private void panel_compensate_Paint(object sender, PaintEventArgs e)
         {
-            paint_GSBC_curve();
+            DrawGSBC();
         }
 
         private void panel_compensate_MouseDown(object sender, MouseEventArgs e)
@@ -506,7 +506,7 @@ namespace WindowsApplication2
 
         private void GSBC_IPLostFocus(object sender, System.EventArgs e)
         {
-            paint_GSBC_curve();
+            DrawGSBC();
         }
 
         private void textBox_IP1_TextChanged_1(object sender, System.EventArgs e)

@@ -5,8 +5,8 @@ using System.Windows.Forms;
 
 namespace WindowsApplication2
 {
-    // Methods that the other parts call: port list, reply gate, schedule rows, timing controls
-    // and the current calibration.
+    // Methods that the other parts call: port list, reply gate, schedule rows, timing controls,
+    // the compensation chart and the current calibration.
     public partial class Window_LED_Programer : Form
     {
         public void check_com()
@@ -83,6 +83,14 @@ namespace WindowsApplication2
             checkBox_enable__middnight.Enabled = on;
             groupBox_midnight.Enabled = on && checkBox_enable__middnight.Checked;
             groupBox_adaptPercent.Enabled = on && checkBox_update_time_dimming.Checked;
+        }
+
+        // Draws the compensation chart from the 14 points that the boxes hold. It runs inside
+        // Paint, so it takes the points without a message and without changing the boxes.
+        private void DrawGSBC()
+        {
+            check_GSBC_param2(false);
+            paint_GSBC_curve();
         }
 
         // The current to send so that the driver gives set_I: its share of Max_I is the PWM share

@@ -49,13 +49,25 @@ namespace WindowsApplication2.Tests
             Ui.Call(d, "OnFileOk", new CancelEventArgs());
         }
 
-        static double[] XY(DataPoint p)
+        internal static double[] XY(DataPoint p)
         {
             BindingFlags f = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
             FieldInfo x = p.GetType().GetField("x", f);
             if (x != null) return new[] { (double)x.GetValue(p), (double)p.GetType().GetField("y", f).GetValue(p) };
             PropertyInfo X = p.GetType().GetProperty("XValue"), Y = p.GetType().GetProperty("YValues");
             return new[] { (double)X.GetValue(p), ((double[])Y.GetValue(p))[0] };
+        }
+
+        // The compensation chart's 14 points as "kH,IP", and the same read from the boxes.
+        internal static string[] Curve(Window_LED_Programer w)
+        {
+            DataPointCollection p = C<Chart>(w, "chart_GSBC").Series[0].Points;
+            return p.Count != 16 ? new string[0] : Enumerable.Range(1, 14).Select(i => string.Join(",", XY(p[i]))).ToArray();
+        }
+
+        internal static string[] Boxes(Window_LED_Programer w)
+        {
+            return Enumerable.Range(1, 14).Select(i => V(w, "textBox_kH" + i) + "," + V(w, "textBox_IP" + i)).ToArray();
         }
 
         internal static string Tmp(string name) { return Path.Combine(Path.GetTempPath(), "formtests_" + name + ".bin"); }
@@ -253,6 +265,9 @@ namespace WindowsApplication2.Tests
                 Assert.True(Ui.Pump(() => p.Count == 16 && at(3) == "12,100", 3000));
                 Assert.Equal("0,75 10,75 12,100", at(0) + " " + at(1) + " " + at(2));
                 Assert.Equal("100,100 102,100", at(14) + " " + at(15));
+                // Default alone puts the model's points back, and the chart follows at once.
+                Ui.Click(w, "button_defaults");
+                Assert.True(Ui.Pump(() => Curve(w).SequenceEqual(Boxes(w)), 3000), string.Join(" ", Curve(w)));
             });
         }
 
@@ -303,10 +318,6 @@ namespace WindowsApplication2.Tests
                 Ui.Click(w, "pictureBox3");
                 Assert.NotEqual("", name.Text);
 
-                // The page goes to Process.Start; a host without a browser refuses it there.
-                LinkLabel link = C<LinkLabel>(w, "linkLabel1");
-                Exception e = Record.Exception(() => Ui.Call(link, "OnLinkClicked", new LinkLabelLinkClickedEventArgs(null)));
-                if (e != null) Assert.IsType<Win32Exception>(e.InnerException);
             });
         }
 

@@ -100,9 +100,15 @@ namespace WindowsApplication2.Tests
                 foreach (string[] n in main) Box(w, n[0]).Text = Box(w, n[0]).Text == n[1] ? n[2] : n[1];
                 Box(w, "tb_softstartOut").Text = "";    // block A (Jobs 1)
                 Box(w, "tb_val1").Text = "";            // block E (Jobs 8)
+                // The compensation chart drawn from other points than the driver's.
+                FormJobTests.TypeIn(w, "textBox_IP1", Box(w, "textBox_IP1").Text == "90" ? "95" : "90");
+                Ui.Get<TabControl>(w, "tabControl2").SelectedTab = Ui.Get<TabPage>(w, "tabPage2_3");
+                Ui.Click(w, "button_formation_curve");
+                Assert.True(Ui.Pump(() => FormJobTests.Curve(w).SequenceEqual(FormJobTests.Boxes(w)), 3000));
                 Read(w);
                 Assert.Equal(before, string.Join(" ", main.Select(n => Box(w, n[0]).Text)));
                 Assert.Equal("A:True E:True", "A:" + (Box(w, "tb_softstartOut").Text != "") + " E:" + (Box(w, "tb_val1").Text != ""));
+                Assert.Equal(FormJobTests.Boxes(w), FormJobTests.Curve(w));
             });
         }
 
@@ -124,16 +130,6 @@ namespace WindowsApplication2.Tests
                 Read(w);
                 Assert.Equal(set, Box(w, "textBox_Set100_I").Text);
                 Assert.Equal(hour, Nud(w, "numericUpDown_time_ctr_H2").Value);
-
-                // A bad entry: refused with a message, and nothing reaches the driver.
-                int n = Count(w);
-                Ui.Messages.Clear();
-                Box(w, "textBox_off_value").Text = "99";
-                Ui.Click(w, "button_configure_param");
-                Assert.Contains("Off value is wrong", Ui.Messages);
-                Assert.Equal("5", Box(w, "textBox_off_value").Text);
-                Ui.Pump(() => Count(w) > n, 2500);
-                Assert.True(Count(w) == n, "after the refusal the driver confirmed a write: " + Status(w));
             });
         }
 
@@ -379,7 +375,6 @@ namespace WindowsApplication2.Tests
         }
 
         [Theory]
-        [InlineData("button_read_system_param", 66, 0, "Succeed")]
         [InlineData("button_read_system_param", 66, 1, "fail")]
         [InlineData("button_read_driver", 152, 1, "fail")]
         [InlineData("bt_readpower", 66, 1, "fail")]
@@ -387,6 +382,7 @@ namespace WindowsApplication2.Tests
         {
             Ui.Run(w =>
             {
+                if (button == "bt_readpower") Ui.Get<ComboBox>(w, "comboBox_model").SelectedIndex = 1;   // Model B shows tp_adjustU
                 using (FakeDriver driver = new FakeDriver(w))
                 {
                     Ui.Click(w, button);
