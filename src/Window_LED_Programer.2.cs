@@ -189,11 +189,15 @@ namespace WindowsApplication2
             }
 
             // Convert.ToByte throws FormatException on empty or non-numeric text and
-            // OverflowException above 255. The value is not checked before use, so a blank box
-            // stops the whole redraw.
-            P_min_value = Convert.ToByte(textBox_min_value.Text);
-            P_off_value = Convert.ToByte(textBox_off_value.Text);
-            P_on_value = Convert.ToByte(textBox_on_value.Text);
+            // OverflowException above 255. A box that holds no byte keeps its last value for the
+            // drawing; leaving the box corrects it.
+            try
+            {
+                P_min_value = Convert.ToByte(textBox_min_value.Text);
+                P_off_value = Convert.ToByte(textBox_off_value.Text);
+                P_on_value = Convert.ToByte(textBox_on_value.Text);
+            }
+            catch { }
 
             // Each level is the voltage at the given percentage, cut to two decimals by the uint
             // cast, e.g. 10V with value 15 gives 10*15/100*100 = 150, so 1.5. The cast truncates
@@ -793,11 +797,11 @@ namespace WindowsApplication2
                 flag_language = 0;
             }
 
+            // Upgrade copies settings from a prior version's store over the current values, so it
+            // runs before the choice is set and saved.
+            Properties.Settings.Default.Upgrade();
             Properties.Settings.Default.flag_language_save = flag_language;
             Properties.Settings.Default.Save();
-            // This runs after Save, and Upgrade copies settings from a prior version's store over
-            // the current values.
-            Properties.Settings.Default.Upgrade();
 
             show_language();
         }

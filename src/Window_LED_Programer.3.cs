@@ -343,11 +343,10 @@ namespace WindowsApplication2
                     // give 98.05. textBox_AdjustMaxI is divided by that percentage, with
                     // +0.44444445 as the rounding bias. For example, 1000 / 0.9805 + 0.444
                     // truncates to 1020.
-                    if (this.AdjIH <= 100 && this.AdjIL < 100 && this.AdjIH > 0)
+                    // A box that holds no number leaves textBox_adjustTest as it is.
+                    if (this.AdjIH <= 100 && this.AdjIL < 100 && this.AdjIH > 0 && short.TryParse(this.textBox_AdjustMaxI.Text, out short maxI))
                     {
-                        // Convert.ToInt16 throws on text that is not a number. Nothing here
-                        // catches that exception.
-                        int num5 = System.Convert.ToInt16(this.textBox_AdjustMaxI.Text);
+                        int num5 = maxI;
                         string str = Convert.ToString((int)this.AdjIH);
                         if (this.AdjIL < 10)
                         {
@@ -479,13 +478,13 @@ namespace WindowsApplication2
                             MessageBox.Show("调光电压错误");
                         }
                     }
-                    // (x & 24) can only be 0, 8, 16 or 24, so the == 1 branch is never true. A
-                    // nonzero value leaves the checkbox unchanged.
+                    // Bits 3 and 4: 0 is off, 8 is on; 24 (not updated) leaves the checkbox
+                    // unchanged.
                     if ((this.read_byte[(int)((UIntPtr)(this.send_long + 60L))] & 24) == 0)
                     {
                         this.checkBox_enable_xx_compensate.Checked = false;
                     }
-                    else if ((this.read_byte[(int)((UIntPtr)(this.send_long + 60L))] & 24) == 1)
+                    else if ((this.read_byte[(int)((UIntPtr)(this.send_long + 60L))] & 24) == 8)
                     {
                         this.checkBox_enable_xx_compensate.Checked = true;
                     }
@@ -1311,14 +1310,12 @@ namespace WindowsApplication2
 							b12 = 1;
 							b |= 8;
 						}
+						this.numericUpDown_defualt_H.Value = (decimal)((int)b12);
 					}
 					else
 					{
 						this.checkBox_Enable_Adaptive_duration.Checked = false;
 					}
-					// When adaptive duration is off, b12 still holds the clamped byte-14 value,
-					// and that value is written here.
-					this.numericUpDown_defualt_H.Value = (decimal)((int)b12);
 					if ((this.read_byte[17] & 128) != 0)
 					{
 						this.checkBox_circulate.Checked = true;
@@ -1721,11 +1718,10 @@ namespace WindowsApplication2
 							this.serialPort1.Open();
 							if (this.serialPort1.IsOpen)
 							{
-								// ReadLine waits for a newline. It is used here only to flush
-								// leftovers when bytes are already waiting.
+								// Leftovers already waiting are dropped before the probe.
 								if (this.serialPort1.BytesToRead > 0)
 								{
-									this.serialPort1.ReadLine();
+									this.serialPort1.DiscardInBuffer();
 								}
 								array[0] = 128;
 								array[1] = 127;
@@ -1981,9 +1977,12 @@ namespace WindowsApplication2
 								MessageBox.Show("头字节或者命令字错误，读取失败");
 							}
 						}
-						// One more byte is always consumed after the header path, whatever the
-						// branch taken. DiscardInBuffer then drops anything left over.
-						b4 = (byte)this.serialPort1.ReadByte();
+						// One more byte is consumed after the header path when one is waiting.
+						// DiscardInBuffer then drops anything left over.
+						if (this.serialPort1.BytesToRead > 0)
+						{
+							b4 = (byte)this.serialPort1.ReadByte();
+						}
 					}
 					this.serialPort1.DiscardInBuffer();
 				}

@@ -65,16 +65,12 @@ namespace WindowsApplication2
 			{
 				comboBox_series.SelectedIndex = (int)selected_series;
 			
-			// Only model_count[0] is checked, whatever series is selected.
-			if (model_count[0] > 0)
+			if (model_count[selected_series] > 0)
 			{
 			comboBox_model.SelectedIndex = (int)selected_model;
 
 				try
 				{
-					// The series index is taken mod 10 here, but mod 3 in
-					// button_restore_defaults_Click. Which table row is used depends on which of
-					// the two methods does the lookup.
 					ed_P = max_P_buf[selected_series%10,selected_model%65535];
                             
 					ed_U = max_U_buf[selected_series%10,selected_model%65535];
@@ -129,28 +125,28 @@ namespace WindowsApplication2
 		{
 			restore_defaults_Click();
 
-		    textBox_Max100_I.Text = Convert.ToString(max_I_buf[selected_series%3,selected_model%65535]);
-			textBox_Set100_I.Text = Convert.ToString(def_I_buf[selected_series%3,selected_model%65535]);
-			textBox_min_value.Text = Convert.ToString(min_I_buf[selected_series%3,selected_model%65535]);
-			textBox_off_value.Text = Convert.ToString(off_I_buf[selected_series%3,selected_model%65535]);
-			textBox_on_value.Text = Convert.ToString(on_I_buf[selected_series%3,selected_model%65535]);
+		    textBox_Max100_I.Text = Convert.ToString(max_I_buf[selected_series%10,selected_model%65535]);
+			textBox_Set100_I.Text = Convert.ToString(def_I_buf[selected_series%10,selected_model%65535]);
+			textBox_min_value.Text = Convert.ToString(min_I_buf[selected_series%10,selected_model%65535]);
+			textBox_off_value.Text = Convert.ToString(off_I_buf[selected_series%10,selected_model%65535]);
+			textBox_on_value.Text = Convert.ToString(on_I_buf[selected_series%10,selected_model%65535]);
 			if(bOsramver||bMOSOSVIPVer||bACUITY)
 			{
 				// For these driver versions, DeltaTC and DeltaOTP are subtracted from the table
 				// value, and the result is capped at OTPSpecTc. The byte cast wraps if the deltas
 				// are larger than the table value.
-				OTPSetTcX = (byte)(otp_buf[selected_series%3,selected_model%65535] - DeltaTC - DeltaOTP);
+				OTPSetTcX = (byte)(otp_buf[selected_series%10,selected_model%65535] - DeltaTC - DeltaOTP);
 				if(OTPSetTcX >= OTPSpecTc) textBox_OTP.Text = Convert.ToString(OTPSpecTc);
 				else textBox_OTP.Text = Convert.ToString(OTPSetTcX);
 
 			}
-			else textBox_OTP.Text = Convert.ToString(otp_buf[selected_series%3,selected_model%65535]);
+			else textBox_OTP.Text = Convert.ToString(otp_buf[selected_series%10,selected_model%65535]);
 
 			comboBox_dimming_vol.SelectedIndex = 0;
 			checkBox_enable_xx_compensate.Checked = false;
 			checkBox_enable_opposite.Checked = false;
 			numericUpDown1_adaptRefDay.Value = 7;
-			if(off_or_no[selected_series%3,selected_model%65535] == 0)
+			if(off_or_no[selected_series%10,selected_model%65535] == 0)
 			{
 				checkBox_output_off_enable.Checked = false;
 			}
@@ -158,7 +154,7 @@ namespace WindowsApplication2
 			{
 				checkBox_output_off_enable.Checked = true;
 			}
-			if(bc_or_no[selected_series%3,selected_model%65535] == 0)
+			if(bc_or_no[selected_series%10,selected_model%65535] == 0)
 			{
 				checkBox_enable_xx_compensate.Checked = false; 	
 			}
@@ -167,7 +163,7 @@ namespace WindowsApplication2
 				checkBox_enable_xx_compensate.Checked = true;
 			}
 			
-			if(dvcc_or_no[selected_series%3,selected_model%65535] == 0)
+			if(dvcc_or_no[selected_series%10,selected_model%65535] == 0)
 			{
 				checkBox_enable_DVCC.Checked = false;
 				

@@ -87,11 +87,11 @@ namespace WindowsApplication2
             {
                 // If either current fails to parse, both are reset to the table values for the
                 // selected series and model, and the parse error is shown.
-                textBox_Max100_I.Text = Convert.ToString(max_I_buf[selected_series%3,selected_model% 65535]);
-                textBox_Set100_I.Text = Convert.ToString(def_I_buf[selected_series%3,selected_model% 65535]);
+                textBox_Max100_I.Text = Convert.ToString(max_I_buf[selected_series%10,selected_model% 65535]);
+                textBox_Set100_I.Text = Convert.ToString(def_I_buf[selected_series%10,selected_model% 65535]);
 
-                ed_I = max_I_buf[selected_series % 3, selected_model % 65535];
-                sj_I = def_I_buf[selected_series % 3, selected_model % 65535];
+                ed_I = max_I_buf[selected_series % 10, selected_model % 65535];
+                sj_I = def_I_buf[selected_series % 10, selected_model % 65535];
                 MessageBox.Show(ex.Message);
             }
 

@@ -427,7 +427,7 @@ namespace WindowsApplication2
             // left. repeat counts the removals, so only line_num - repeat entries are drawn below.
             if (line_num >= 2)
             {
-                for (i = 0; i <= line_num - 2; i++)
+                for (i = 0; i <= line_num - 2 - repeat; i++)
                 {
                     if (set_line_point[i].Y == set_line_point[i + 1].Y)
                     {
@@ -437,6 +437,7 @@ namespace WindowsApplication2
                             set_line_point[j - 1].Y = set_line_point[j].Y;
                         }
                         repeat++;
+                        i--;
                     }
                 }
             }
@@ -614,7 +615,7 @@ namespace WindowsApplication2
                 I_max = (float)Convert.ToDouble(textBox_Max100_I.Text);
 				// Example: 703 gives 3, then 7, so I_set becomes 710. Exact multiples of 10 are
 				// left unchanged.
-				Int16 temp_num = Convert.ToInt16(I_set % 10);//round up to a multiple of 10
+				Int16 temp_num = (Int16)((int)I_set % 10);//round up to a multiple of 10
 				if (temp_num != 0)temp_num = (Int16)(10- temp_num);
 				I_set = (int)(I_set)+ temp_num;
 				textBox_Set100_I.Text = Convert.ToString(I_set);
@@ -622,10 +623,10 @@ namespace WindowsApplication2
             catch (Exception ex)
             {
                 // Any parse failure restores both currents from the per-model defaults.
-                textBox_Max100_I.Text = Convert.ToString(max_I_buf[selected_series % 3, selected_model % 65535]);
-                textBox_Set100_I.Text = Convert.ToString(def_I_buf[selected_series % 3, selected_model % 65535]);
-                I_max = max_I_buf[selected_series % 3, selected_model % 65535];
-                I_set = def_I_buf[selected_series % 3, selected_model % 65535];
+                textBox_Max100_I.Text = Convert.ToString(max_I_buf[selected_series % 10, selected_model % 65535]);
+                textBox_Set100_I.Text = Convert.ToString(def_I_buf[selected_series % 10, selected_model % 65535]);
+                I_max = max_I_buf[selected_series % 10, selected_model % 65535];
+                I_set = def_I_buf[selected_series % 10, selected_model % 65535];
                 MessageBox.Show(ex.Message);
             }
             try
@@ -881,7 +882,7 @@ namespace WindowsApplication2
                     if (Value_OTP_ed >= OTPSpecTc)//每一个型号的OTP规格也就是OTPSpecTc值不同
                     {
                         textBox_OTP.Text = Convert.ToString(OTPSpecTc);
-                        Value_OTP = otp_buf[selected_series % 3, selected_model % 65535];
+                        Value_OTP = otp_buf[selected_series % 10, selected_model % 65535];
                         OTPSetTcX = (byte)(Value_OTP - DeltaTC - DeltaOTP);
                     }
                     else
@@ -895,7 +896,7 @@ namespace WindowsApplication2
                 // the model table value.
                 if (Value_OTP > 120 || Value_OTP < 50)
                 {
-                    Value_OTP = otp_buf[selected_series % 3, selected_model % 65535];
+                    Value_OTP = otp_buf[selected_series % 10, selected_model % 65535];
                     if (bOsramver || bMOSOSVIPVer || bACUITY)//add for lorvevik and SYROVIO
                     {
                         textBox_OTP.Text = Convert.ToString(OTPSpecTc);//每一个型号的OTP规格也就是OTPSpecTc值不同
@@ -967,7 +968,7 @@ namespace WindowsApplication2
             {
                 // Checking enables the panel only for models whose off_or_no entry is nonzero;
                 // unchecking always disables it.
-                if (off_or_no[(selected_series % 3), (selected_model % 65535)] != 0)
+                if (off_or_no[(selected_series % 10), (selected_model % 65535)] != 0)
                 {
                     panel_on_off.Enabled = true;
                 }

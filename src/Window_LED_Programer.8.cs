@@ -1145,23 +1145,27 @@ namespace WindowsApplication2
         private void nud_maxpo1_ValueChanged(object sender, EventArgs e)
         {
             // The power limit is clamped to ed_P, and then to a band set by the current: from
-            // current × zx_U / 1000 up to current × ed_U / 1000. A text that does not parse throws
-            // here, because no catch is shown.
+            // current × zx_U / 1000 up to current × ed_U / 1000. Without a current that parses,
+            // only the ed_P clamp applies.
             if (nud_maxpo1.Value > (decimal)ed_P)
             {
                 nud_maxpo1.Value = (decimal)ed_P;
             }
-            if (Convert.ToInt16(textBox_Set100_I.Text) >= ed_I * Convert.ToInt16(textBox_min_value.Text) / 100f)
+            try
             {
-                if (nud_maxpo1.Value < (decimal)(Convert.ToInt16(textBox_Set100_I.Text) * zx_U / 1000f))
+                if (Convert.ToInt16(textBox_Set100_I.Text) >= ed_I * Convert.ToInt16(textBox_min_value.Text) / 100f)
                 {
-                    nud_maxpo1.Value = (decimal)Math.Round(Convert.ToInt16(textBox_Set100_I.Text) * zx_U / 1000f);
-                }
-                if (nud_maxpo1.Value > (decimal)Math.Round(Convert.ToInt16(textBox_Set100_I.Text) * ed_U / 1000f))
-                {
-                    nud_maxpo1.Value = (decimal)Math.Round(Convert.ToInt16(textBox_Set100_I.Text) * ed_U / 1000f);
+                    if (nud_maxpo1.Value < (decimal)(Convert.ToInt16(textBox_Set100_I.Text) * zx_U / 1000f))
+                    {
+                        nud_maxpo1.Value = (decimal)Math.Round(Convert.ToInt16(textBox_Set100_I.Text) * zx_U / 1000f);
+                    }
+                    if (nud_maxpo1.Value > (decimal)Math.Round(Convert.ToInt16(textBox_Set100_I.Text) * ed_U / 1000f))
+                    {
+                        nud_maxpo1.Value = (decimal)Math.Round(Convert.ToInt16(textBox_Set100_I.Text) * ed_U / 1000f);
+                    }
                 }
             }
+            catch { }
         }
 
         private void bt_setpower_Click(object sender, EventArgs e)

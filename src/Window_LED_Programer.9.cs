@@ -262,7 +262,8 @@ namespace WindowsApplication2
                 {
                     return;
                 }
-                e.Graphics.DrawString(comboBox_model.Items[e.Index].ToString(), new Font("Arial", 8.25f), Brushes.Black, e.Bounds);
+                using (Font font = new Font("Arial", 8.25f))
+                    e.Graphics.DrawString(comboBox_model.Items[e.Index].ToString(), font, Brushes.Black, e.Bounds);
                 if ((e.State & DrawItemState.Selected) == DrawItemState.Selected)
                 {
                     string text = "Model:\n" + comboBox_model.Items[e.Index].ToString();

@@ -75,10 +75,9 @@ namespace WindowsApplication2
                                 // Called before any message below, so that alarms raised later in
                                 // this import use the language taken from the file.
                                 show_language( );
-                                // Only a series below series_count is applied. When this check
-                                // fails, j is not advanced past the series and model bytes, so
-                                // every following field is read three bytes earlier than in the
-                                // valid case.
+                                // Only a series below series_count is applied. Either way j moves
+                                // past the series and model bytes, so the following fields stay
+                                // aligned.
                                 if (buf[j] < series_count)  //series
                                 {
                                     selected_series = buf[j];
@@ -145,6 +144,7 @@ namespace WindowsApplication2
                                             MessageBox.Show("没有指定的产品系列");
                                         }
                                     }
+                                    j += 3;
                                     fail = 2;
                                 }
                                 // Dimming mode byte: 0 enables both line and timer dimming, 1

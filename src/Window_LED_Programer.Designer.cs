@@ -11,6 +11,7 @@ public partial class Window_LED_Programer : Form
             comboBox_model.Items.Clear();
             if (model_count[comboBox_series.SelectedIndex] > 0)
             {
+                selected_series = (ushort)comboBox_series.SelectedIndex;
                 for (ushort i = 0; i < model_count[comboBox_series.SelectedIndex]; i++)
                 {
                     comboBox_model.Items.Add(model_buf[comboBox_series.SelectedIndex,i]);
@@ -32,7 +33,6 @@ public partial class Window_LED_Programer : Form
                 {
                     comboBox_model.SelectedIndex = 0;
                 }
-                selected_series = (ushort)comboBox_series.SelectedIndex;
                 selected_model = (ushort)comboBox_model.SelectedIndex;
                 ed_P = max_P_buf[comboBox_series.SelectedIndex % 10, comboBox_model.SelectedIndex % 65535];
                 ed_U = max_U_buf[comboBox_series.SelectedIndex % 10, comboBox_model.SelectedIndex % 65535];
@@ -67,11 +67,11 @@ public partial class Window_LED_Programer : Form
             zx_U = min_U_buf[selected_series % 10, selected_model % 65535];
             textBox_Max_I.Text = Convert.ToString(def_I_buf[selected_series % 10, selected_model % 65535]);
             label_text_IUP.Text = "I:" + Convert.ToString(ed_I) + "A  U:" + Convert.ToString(ed_U) + "V  P:" + Convert.ToString(ed_P) + "W";
-            textBox_Max100_I.Text = Convert.ToString(max_I_buf[selected_series % 3, selected_model % 65535]);
-            textBox_Set100_I.Text = Convert.ToString(def_I_buf[selected_series % 3, selected_model % 65535]);
-            textBox_min_value.Text = Convert.ToString(min_I_buf[selected_series % 3, selected_model % 65535]);
+            textBox_Max100_I.Text = Convert.ToString(max_I_buf[selected_series % 10, selected_model % 65535]);
+            textBox_Set100_I.Text = Convert.ToString(def_I_buf[selected_series % 10, selected_model % 65535]);
+            textBox_min_value.Text = Convert.ToString(min_I_buf[selected_series % 10, selected_model % 65535]);
             nud_maxpo1.Value = (decimal)ed_P;
-            if (off_or_no[selected_series % 3, selected_model % 65535] == 0)
+            if (off_or_no[selected_series % 10, selected_model % 65535] == 0)
             {
                 checkBox_output_off_enable.Checked = false;
                 panel_on_off.Enabled = false;
@@ -84,7 +84,7 @@ public partial class Window_LED_Programer : Form
                     panel_on_off.Enabled = true;
                 }
             }
-            if (bc_or_no[selected_series % 3, selected_model % 65535] == 0)
+            if (bc_or_no[selected_series % 10, selected_model % 65535] == 0)
             {
                 checkBox_enable_xx_compensate.Checked = false;
             }
@@ -92,7 +92,7 @@ public partial class Window_LED_Programer : Form
             {
                 checkBox_enable_xx_compensate.Checked = true;
             }
-            if (dvcc_or_no[selected_series % 3, selected_model % 65535] == 0)
+            if (dvcc_or_no[selected_series % 10, selected_model % 65535] == 0)
             {
                 checkBox_enable_DVCC.Checked = false;
             }
@@ -100,11 +100,11 @@ public partial class Window_LED_Programer : Form
             {
                 checkBox_enable_DVCC.Checked = true;
             }
-            textBox_off_value.Text = Convert.ToString(off_I_buf[selected_series % 3, selected_model % 65535]);
-            textBox_on_value.Text = Convert.ToString(on_I_buf[selected_series % 3, selected_model % 65535]);
+            textBox_off_value.Text = Convert.ToString(off_I_buf[selected_series % 10, selected_model % 65535]);
+            textBox_on_value.Text = Convert.ToString(on_I_buf[selected_series % 10, selected_model % 65535]);
             if (bOsramver || bMOSOSVIPVer || bACUITY)
             {
-                OTPSetTcX = (byte)(otp_buf[selected_series % 3, selected_model % 65535] - DeltaTC - DeltaOTP);
+                OTPSetTcX = (byte)(otp_buf[selected_series % 10, selected_model % 65535] - DeltaTC - DeltaOTP);
 
                 if (OTPSetTcX >= OTPSpecTc)
                 {
@@ -116,10 +116,10 @@ public partial class Window_LED_Programer : Form
                 }
             }
             else
-            textBox_OTP.Text = Convert.ToString(otp_buf[selected_series % 3, selected_model % 65535]);
+            textBox_OTP.Text = Convert.ToString(otp_buf[selected_series % 10, selected_model % 65535]);
 
             if (!Check_jobs(Jobs, 4)){
-                Jobs = jobs_buf[selected_series % 3, selected_model % 65535];
+                Jobs = jobs_buf[selected_series % 10, selected_model % 65535];
                 tb_jobs.Text = Convert.ToString(Jobs);
             }
             if (Check_jobs(Jobs, 1))

@@ -52,6 +52,7 @@ namespace WindowsApplication2
             catch (Exception ee)
             {
                 MessageBox.Show(ee.Message);
+                return false;
             }
             // The comparison uses the current as typed, before the ×1000 scaling.
             if (flt_I > ed_I)
@@ -167,7 +168,16 @@ namespace WindowsApplication2
                 }
                 // FileMode.Create truncates an existing file, so this step comes only after every
                 // check above has passed.
-                FileStream aFile = new FileStream(str_buf, FileMode.Create);
+                FileStream aFile;
+                try
+                {
+                    aFile = new FileStream(str_buf, FileMode.Create);
+                }
+                catch (Exception ee)
+                {
+                    MessageBox.Show(ee.Message);
+                    return false;
+                }
                 BinaryWriter binWriter = new BinaryWriter(aFile);
                 try
                 {

@@ -260,11 +260,19 @@ namespace WindowsApplication2
             {
                 // Only checked while the adjust window is open. The calibrated current must not
                 // exceed the test current, so the ratio sent later stays at 1.0 or below.
-                int adjust_value = Convert.ToInt32(textBox_AdjustMaxI.Text);
-                int set_value = Convert.ToInt32(textBox_adjustTest.Text);
-                if (adjust_value > set_value)
+                try
                 {
-                    MessageBox.Show("校正电流 小于 最大电流（额定电流）！");
+                    int adjust_value = Convert.ToInt32(textBox_AdjustMaxI.Text);
+                    int set_value = Convert.ToInt32(textBox_adjustTest.Text);
+                    if (adjust_value > set_value)
+                    {
+                        MessageBox.Show("校正电流 小于 最大电流（额定电流）！");
+                        return false;
+                    }
+                }
+                catch (Exception error_p)
+                {
+                    MessageBox.Show(error_p.Message);
                     return false;
                 }
             }

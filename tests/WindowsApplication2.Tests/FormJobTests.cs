@@ -154,6 +154,16 @@ namespace WindowsApplication2.Tests
                 Assert.Equal(new byte[] { 8, 10, 20 }, b.Skip(84).Take(3));
                 Assert.Equal(500, b[89] << 8 | b[90]);
                 Assert.Equal(V(w, "textBox_OTP"), b[93].ToString());
+
+                // an entry that is no number, or a name that cannot be written, saves nothing
+                Ui.Get<Label>(w, "label_connect_status").Text = "";
+                S(w, "textBox_Set100_I", "x");
+                FileOk(w, "saveFileDialog1", f);
+                S(w, "textBox_Set100_I", "500");
+                FileOk(w, "saveFileDialog1", Path.GetTempPath());
+                Assert.Equal("", Ui.Text(w, "label_connect_status"));
+                Assert.Equal(b, File.ReadAllBytes(f));
+                Assert.True(Ui.Pump(() => Ui.Messages.Count == 2, 3000), string.Join("|", Ui.Messages));
             });
         }
 
@@ -208,6 +218,11 @@ namespace WindowsApplication2.Tests
                 vol.SelectedIndex = 2;
                 Assert.Equal("5 0.5 0.25 0.35", texts());
                 Assert.NotSame(before, pic.Image);
+                vol.SelectedIndex = 0;
+                Assert.Equal("10 1 0.5 0.7", texts());
+                // a box emptied before leaving it: the curve keeps its last value
+                C<TextBox>(w, "textBox_min_value").Text = "";
+                vol.SelectedIndex = 2;
                 vol.SelectedIndex = 0;
                 Assert.Equal("10 1 0.5 0.7", texts());
                 C<CheckBox>(w, "checkBox_output_off_enable").Checked = false;

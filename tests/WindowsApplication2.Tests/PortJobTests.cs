@@ -55,10 +55,11 @@ namespace WindowsApplication2.Tests
             Idle(w);
         }
 
-        static void Read(W w)
+        static void Read(W w, Action during = null)
         {
             Ui.Get<Label>(w, "label_connect_status").Text = "";
             Ui.Click(w, "button_read_driver");
+            if (during != null) during();
             Assert.True(Ui.Pump(() => Status(w) == "Read data successfully", 8000), Status(w) + Said());
             Idle(w);
         }
@@ -123,13 +124,17 @@ namespace WindowsApplication2.Tests
                 decimal hour = Nud(w, "numericUpDown_time_ctr_H2").Value == 5 ? 4 : 5;
                 Box(w, "textBox_Set100_I").Text = set;
                 Nud(w, "numericUpDown_time_ctr_H2").Value = hour;
+                Check(w, "checkBox_update_xx_compensate").Checked = true;
+                Check(w, "checkBox_enable_xx_compensate").Checked = true;
                 Program(w);
                 Assert.StartsWith("Succeed", Ui.Text(w, "tb_progrmTimes"));
                 Box(w, "textBox_Set100_I").Text = "300";
                 Nud(w, "numericUpDown_time_ctr_H2").Value = 1;
-                Read(w);
+                Check(w, "checkBox_enable_xx_compensate").Checked = false;
+                Read(w, () => Box(w, "textBox_AdjustMaxI").Text = "");   // emptied while the read is under way
                 Assert.Equal(set, Box(w, "textBox_Set100_I").Text);
                 Assert.Equal(hour, Nud(w, "numericUpDown_time_ctr_H2").Value);
+                Assert.True(Check(w, "checkBox_enable_xx_compensate").Checked);
             });
         }
 
@@ -215,6 +220,10 @@ namespace WindowsApplication2.Tests
                 Assert.Equal(25, power.Value);
                 power.Value = 100;
                 Assert.Equal(48, power.Value);
+                Box(w, "textBox_Set100_I").Text = "";
+                power.Value = 20;
+                Assert.Equal(20, power.Value);
+                Box(w, "textBox_Set100_I").Text = "900";
 
                 Check(w, "checkBox_Dim_timer").Checked = true;
                 Check(w, "checkBox_time_ctr2").Checked = true;
@@ -406,6 +415,7 @@ namespace WindowsApplication2.Tests
         [InlineData("textBox_min_value", "101", "Min value is wrong", "10")]
         [InlineData("textBox_on_value", "6", "Off value or On value is wrong", "7")]
         [InlineData("textBox_Max_I", "400", "Error:Set current > Max current", "350")]
+        [InlineData("textBox_AdjustMaxI", "", "format", "")]
         [InlineData("textBox_adjustTest", "300", "adjust", "300")]
         [InlineData("textBox_min_value", "20", null, "20")]
         public void Program_refuses_a_bad_entry_with_a_message_and_sends_nothing(string box, string value, string message, string after)

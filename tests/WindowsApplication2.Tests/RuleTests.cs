@@ -50,6 +50,17 @@ namespace WindowsApplication2.Tests
                 FileOk(w, "openFileDialog1", f); // job 11: the import as the user confirms a file
                 Assert.True(Ui.Pump(() => Ui.Messages.Contains("Import success"), 3000), string.Join("|", Ui.Messages));
                 Assert.Equal(saved, values());
+
+                // a series that the catalogue lacks is skipped with its model; the fields after it stay in place
+                byte[] b = File.ReadAllBytes(f);
+                b[3] = 5;
+                b[b.Length - 1] = (byte)b.Take(b.Length - 1).Sum(x => x);
+                File.WriteAllBytes(f, b);
+                S(w, "textBox_Set100_I", "250");
+                FileOk(w, "openFileDialog1", f);
+                Assert.True(Ui.Pump(() => Ui.Messages.Contains("Import finish"), 3000), string.Join("|", Ui.Messages));
+                Assert.Contains("No this series", Ui.Messages);
+                Assert.Equal(saved, values());
             });
         }
 
