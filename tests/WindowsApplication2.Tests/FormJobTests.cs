@@ -157,9 +157,10 @@ namespace WindowsApplication2.Tests
 
                 // an entry that is no number, or a name that cannot be written, saves nothing
                 Ui.Get<Label>(w, "label_connect_status").Text = "";
-                S(w, "textBox_Set100_I", "x");
+                string volts = V(w, "textBox_Max_U");
+                S(w, "textBox_Max_U", "x");
                 FileOk(w, "saveFileDialog1", f);
-                S(w, "textBox_Set100_I", "500");
+                S(w, "textBox_Max_U", volts);
                 FileOk(w, "saveFileDialog1", Path.GetTempPath());
                 Assert.Equal("", Ui.Text(w, "label_connect_status"));
                 Assert.Equal(b, File.ReadAllBytes(f));
