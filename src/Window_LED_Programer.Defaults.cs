@@ -23,18 +23,18 @@ namespace WindowsApplication2
 				// Each extra block waits one second after the one before. This runs on the UI
 				// thread, so the window stays unresponsive for up to three seconds.
 				System.Threading.Thread.Sleep(1000);
-				send_param_datas1(0);
+				send_softstart_datas(0);
 			}
 			
 			if(Check_jobs(Jobs, 4ul)&&checkBox_Dim_timer.Checked)
 			{
 				System.Threading.Thread.Sleep(1000);
-				send_param_datas2(0);
+				send_timing_delay_datas(0);
 			}
 			if(Check_jobs(Jobs, 8ul))
 			{
 				System.Threading.Thread.Sleep(1000);
-				send_param_datas3(0);
+				send_power_curve_datas(0);
 			}
 		}
 

@@ -585,17 +585,17 @@ namespace WindowsApplication2
                     {
 
                         Thread.Sleep(500);
-                        ReadData1();
+                        ReadSoftStart();
                     }
                     else if (this.Check_jobs(this.Jobs, 4uL))
                     {
                         Thread.Sleep(500);
-                        ReadData2();
+                        ReadTimingDelay();
                     }
                     else if (this.Check_jobs(this.Jobs, 8uL))
                     {
                         Thread.Sleep(500);
-                        ReadData3();
+                        ReadPowerCurve();
                     }
 				}
 				else if (this.flag_read_ok == 2)
@@ -982,8 +982,8 @@ namespace WindowsApplication2
 						this.label_connect_status.Text = "读取成功";
 					}
 					this.label_connect_status.ForeColor = Color.Green;
-					if (this.Check_jobs(this.Jobs, 4uL)) ReadData2();
-					else if (this.Check_jobs(this.Jobs, 8uL)) ReadData3();
+					if (this.Check_jobs(this.Jobs, 4uL)) ReadTimingDelay();
+					else if (this.Check_jobs(this.Jobs, 8uL)) ReadPowerCurve();
 				}
 				else if (this.flag_read_ok == 14)
 				{
@@ -1102,7 +1102,7 @@ namespace WindowsApplication2
 						this.label_connect_status.Text = "读取成功";
 					}
 					this.label_connect_status.ForeColor = Color.Green;
-					if (this.Check_jobs(this.Jobs, 8uL)) ReadData3();
+					if (this.Check_jobs(this.Jobs, 8uL)) ReadPowerCurve();
 				}
 				else if (this.flag_read_ok == 15)
 				{

@@ -836,10 +836,10 @@ public partial class Window_LED_Programer : Form
     }
 
     //read parameter
-    private void ReadData1()
+    private void ReadSoftStart()
     {
         byte[] send_buf = new byte[30];
-        if (check_configure_param1())
+        if (check_off_value())
         {
             try
             {
@@ -920,7 +920,7 @@ public partial class Window_LED_Programer : Form
         }
     }
 
-    private void ReadData2()
+    private void ReadTimingDelay()
     {
         byte[] send_buf = new byte[30];
         try
@@ -995,7 +995,7 @@ public partial class Window_LED_Programer : Form
 
 
 
-    private void ReadData3()
+    private void ReadPowerCurve()
     {
         byte[] send_buf = new byte[30];
         try

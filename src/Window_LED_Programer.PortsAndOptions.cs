@@ -1170,12 +1170,12 @@ namespace WindowsApplication2
 
         private void bt_setpower_Click(object sender, EventArgs e)
         {
-            send_param_datas3(0);
+            send_power_curve_datas(0);
         }
 
         private void bt_readpower_Click(object sender, EventArgs e)
         {
-            ReadData3();
+            ReadPowerCurve();
         }
 
         private void button_connect2_Click_1(object sender, EventArgs e)

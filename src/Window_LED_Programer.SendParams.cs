@@ -282,7 +282,7 @@ namespace WindowsApplication2
         /// <summary>
         /// Reduced check covering only the off value, with the same 1..98 rule and default of 5.
         /// </summary>
-        public bool check_configure_param1()
+        public bool check_off_value()
         {
             try
             {
@@ -1021,7 +1021,7 @@ namespace WindowsApplication2
             }
         }
         //ON mode setting parameters
-        public void send_param_datas1(byte flag_data_type)
+        public void send_softstart_datas(byte flag_data_type)
         {
             // Frame 'B': soft start settings. The 19-byte form carries byte 14 (flag plus time)
             // and byte 16 (output level). The 63-byte form adds eleven 16-bit PWM points and is
@@ -1192,7 +1192,7 @@ namespace WindowsApplication2
         /// switches delay adjustment on (1) or off (0). The frame is 43 bytes with the checksum at
         /// 42.
         /// </summary>
-        public void send_param_datas2(byte flag_data_type)
+        public void send_timing_delay_datas(byte flag_data_type)
         {
             byte[] data_msg = new byte[180];
             byte[] data_msg1 = new byte[90];
@@ -1391,7 +1391,7 @@ namespace WindowsApplication2
         /// plus the max-power enable. It is 81 bytes with the checksum at 80, and the reply
         /// expected is tagged 'F'.
         /// </summary>
-        public void send_param_datas3(byte flag_data_type)
+        public void send_power_curve_datas(byte flag_data_type)
         {
             byte[] data_msg = new byte[180];
             byte[] data_msg1 = new byte[90];
