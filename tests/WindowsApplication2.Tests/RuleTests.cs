@@ -3,11 +3,11 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Xunit;
-using static WindowsApplication2.Tests.FormJobTests;
+using static WindowsApplication2.Tests.FormTests;
 
 namespace WindowsApplication2.Tests
 {
-    // The rules that the jobs rest on: settings file, schedule steps, compensation checks,
+    // The rules that the form's work rests on: settings file, schedule steps, compensation checks,
     // current calibration and the reply gate.
     public class RuleTests
     {
@@ -47,7 +47,7 @@ namespace WindowsApplication2.Tests
                 S(w, "checkBox_enable__middnight", "0");
                 S(w, "checkBox_Dim_line", "1");
                 Assert.NotEqual(saved, values());
-                FileOk(w, "openFileDialog1", f); // job 11: the import as the user confirms a file
+                FileOk(w, "openFileDialog1", f); // the import as the user confirms a file
                 Assert.True(Ui.Pump(() => Ui.Messages.Contains("Import success"), 3000), string.Join("|", Ui.Messages));
                 Assert.Equal(saved, values());
 

@@ -9,8 +9,8 @@ using Xunit;
 
 namespace WindowsApplication2.Tests
 {
-    // One short test a job that needs no driver (jobs.md 2, 3, 10, 12-16, 22, 23; 11 is in RuleTests).
-    public class FormJobTests
+    // The form's own work that needs no driver (the import is in RuleTests).
+    public class FormTests
     {
         internal static T C<T>(Window_LED_Programer w, string name) { return Ui.Get<T>(w, name); }
 

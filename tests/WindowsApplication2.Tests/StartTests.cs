@@ -4,8 +4,8 @@ using Xunit;
 
 namespace WindowsApplication2.Tests
 {
-    // One short test a job of the program, through the form as Main creates it.
-    public class JobTests
+    // Start and Reconnect, through the form as Main creates it.
+    public class StartTests
     {
         [Fact]
         public void Start_fills_series_model_and_port_lists()

@@ -10,10 +10,10 @@ using W = WindowsApplication2.Window_LED_Programer;
 
 namespace WindowsApplication2.Tests
 {
-    // The jobs that talk to the driver (stand-in on /dev/ttyUSB0, Model C, Jobs 31) or the
+    // The tests that talk to the driver (stand-in on /dev/ttyUSB0, Model C, Jobs 31) or the
     // instrument (/dev/ttyUSB1), then the reply checksums and the refusals of check_configure_param.
     // Each test programs what it reads back, so the order of the tests does not matter.
-    public class PortJobTests
+    public class PortTests
     {
         static TextBox Box(W w, string n) { return Ui.Get<TextBox>(w, n); }
         static NumericUpDown Nud(W w, string n) { return Ui.Get<NumericUpDown>(w, n); }
@@ -39,7 +39,7 @@ namespace WindowsApplication2.Tests
             }, 10000);
         }
 
-        // As job 5: the listed ports are tried, the driver answers and is read.
+        // As Reconnect does: the listed ports are tried, the driver answers and is read.
         static void Connect(W w)
         {
             Ui.Click(w, "button_reconnect");
@@ -102,14 +102,14 @@ namespace WindowsApplication2.Tests
                 Box(w, "tb_softstartOut").Text = "";    // block A (Jobs 1)
                 Box(w, "tb_val1").Text = "";            // block E (Jobs 8)
                 // The compensation chart drawn from other points than the driver's.
-                FormJobTests.TypeIn(w, "textBox_IP1", Box(w, "textBox_IP1").Text == "90" ? "95" : "90");
+                FormTests.TypeIn(w, "textBox_IP1", Box(w, "textBox_IP1").Text == "90" ? "95" : "90");
                 Ui.Get<TabControl>(w, "tabControl2").SelectedTab = Ui.Get<TabPage>(w, "tabPage2_3");
                 Ui.Click(w, "button_formation_curve");
-                Assert.True(Ui.Pump(() => FormJobTests.Curve(w).SequenceEqual(FormJobTests.Boxes(w)), 3000));
+                Assert.True(Ui.Pump(() => FormTests.Curve(w).SequenceEqual(FormTests.Boxes(w)), 3000));
                 Read(w);
                 Assert.Equal(before, string.Join(" ", main.Select(n => Box(w, n[0]).Text)));
                 Assert.Equal("A:True E:True", "A:" + (Box(w, "tb_softstartOut").Text != "") + " E:" + (Box(w, "tb_val1").Text != ""));
-                Assert.Equal(FormJobTests.Boxes(w), FormJobTests.Curve(w));
+                Assert.Equal(FormTests.Boxes(w), FormTests.Curve(w));
             });
         }
 
@@ -337,7 +337,7 @@ namespace WindowsApplication2.Tests
             });
         }
 
-        // A pseudo-terminal pair of the test's own: the form opens one end by hand (as job 4),
+        // A pseudo-terminal pair of the test's own: the form opens one end by hand (button_connect),
         // the test plays the driver on the other and sees every byte that the form sends.
         sealed class FakeDriver : IDisposable
         {
