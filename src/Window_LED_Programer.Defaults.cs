@@ -63,11 +63,11 @@ namespace WindowsApplication2
 			
 			if (series_count > 0)
 			{
-				comboBox_series.SelectedIndex = (int)selected_series;
+				comboBox_series.SelectedIndex = selected_series;
 			
 			if (model_count[selected_series] > 0)
 			{
-			comboBox_model.SelectedIndex = (int)selected_model;
+			comboBox_model.SelectedIndex = selected_model;
 
 				try
 				{
@@ -95,7 +95,7 @@ namespace WindowsApplication2
 				ed_I = 0;
 				ed_U = 0;
 				ed_P = 0;
-                textBox_Max_I.Text = Convert.ToString("0");
+                textBox_Max_I.Text = "0";
                 textBox_Max_I.Text = Convert.ToString(ed_I);
                 textBox_Max_U.Text = Convert.ToString(ed_U);
                 textBox_Max_P.Text = Convert.ToString(ed_P);
@@ -668,42 +668,42 @@ namespace WindowsApplication2
 			// a decimal in the branches below.
 			if((byte)numericUpDown_time_ctr_P0.Value< P_min_value)
 			{
-				if(numericUpDown_time_ctr_P0.Value ==(byte)PMIN || (numericUpDown_time_ctr_P0.Value == 9))numericUpDown_time_ctr_P0.Value = (byte)PMIN;
+				if(numericUpDown_time_ctr_P0.Value ==PMIN || (numericUpDown_time_ctr_P0.Value == 9))numericUpDown_time_ctr_P0.Value = PMIN;
 				else if(numericUpDown_time_ctr_P0.Value >=1 && (numericUpDown_time_ctr_P0.Value <=8))numericUpDown_time_ctr_P0.Value = P_min_value;
 			}
 			if((byte)numericUpDown_time_ctr_P1.Value< P_min_value)
 			{
-				if(numericUpDown_time_ctr_P1.Value ==(byte)PMIN || (numericUpDown_time_ctr_P1.Value == 9))numericUpDown_time_ctr_P1.Value = (byte)PMIN;
+				if(numericUpDown_time_ctr_P1.Value ==PMIN || (numericUpDown_time_ctr_P1.Value == 9))numericUpDown_time_ctr_P1.Value = PMIN;
 				else if(numericUpDown_time_ctr_P1.Value >=1 && (numericUpDown_time_ctr_P1.Value <=8))numericUpDown_time_ctr_P1.Value = P_min_value;
 			}
 			if((byte)numericUpDown_time_ctr_P2.Value< P_min_value)
 			{
-				if(numericUpDown_time_ctr_P2.Value ==(byte)PMIN || (numericUpDown_time_ctr_P2.Value == 9))numericUpDown_time_ctr_P2.Value = (byte)PMIN;
+				if(numericUpDown_time_ctr_P2.Value ==PMIN || (numericUpDown_time_ctr_P2.Value == 9))numericUpDown_time_ctr_P2.Value = PMIN;
 				else if(numericUpDown_time_ctr_P2.Value >=1 && (numericUpDown_time_ctr_P2.Value <=8))numericUpDown_time_ctr_P2.Value = P_min_value;
 			}
 			if((byte)numericUpDown_time_ctr_P3.Value< P_min_value)
 			{
-				if(numericUpDown_time_ctr_P3.Value ==(byte)PMIN || (numericUpDown_time_ctr_P3.Value == 9))numericUpDown_time_ctr_P3.Value = (byte)PMIN;
+				if(numericUpDown_time_ctr_P3.Value ==PMIN || (numericUpDown_time_ctr_P3.Value == 9))numericUpDown_time_ctr_P3.Value = PMIN;
 				else if(numericUpDown_time_ctr_P3.Value >=1 && (numericUpDown_time_ctr_P3.Value <=8))numericUpDown_time_ctr_P3.Value = P_min_value;
 			}
 			if((byte)numericUpDown_time_ctr_P4.Value< P_min_value)
 			{
-				if(numericUpDown_time_ctr_P4.Value ==(byte)PMIN || (numericUpDown_time_ctr_P4.Value == 9))numericUpDown_time_ctr_P4.Value = (byte)PMIN;
+				if(numericUpDown_time_ctr_P4.Value ==PMIN || (numericUpDown_time_ctr_P4.Value == 9))numericUpDown_time_ctr_P4.Value = PMIN;
 				else if(numericUpDown_time_ctr_P4.Value >=1 && (numericUpDown_time_ctr_P4.Value <=8))numericUpDown_time_ctr_P4.Value = P_min_value;
 			}
 			if((byte)numericUpDown_time_ctr_P5.Value< P_min_value)
 			{
-				if(numericUpDown_time_ctr_P5.Value ==(byte)PMIN || (numericUpDown_time_ctr_P5.Value == 9))numericUpDown_time_ctr_P5.Value = (byte)PMIN;
+				if(numericUpDown_time_ctr_P5.Value ==PMIN || (numericUpDown_time_ctr_P5.Value == 9))numericUpDown_time_ctr_P5.Value = PMIN;
 				else if(numericUpDown_time_ctr_P5.Value >=1 && (numericUpDown_time_ctr_P5.Value <=8))numericUpDown_time_ctr_P5.Value = P_min_value;
 			}
 			if((byte)numericUpDown_time_ctr_P6.Value< P_min_value)
 			{
-				if(numericUpDown_time_ctr_P6.Value ==(byte)PMIN || (numericUpDown_time_ctr_P6.Value == 9))numericUpDown_time_ctr_P6.Value = (byte)PMIN;
+				if(numericUpDown_time_ctr_P6.Value ==PMIN || (numericUpDown_time_ctr_P6.Value == 9))numericUpDown_time_ctr_P6.Value = PMIN;
 				else if(numericUpDown_time_ctr_P6.Value >=1 && (numericUpDown_time_ctr_P6.Value <=8))numericUpDown_time_ctr_P6.Value = P_min_value;
 			}
 			if((byte)numericUpDown_time_ctr_P7.Value< P_min_value)
 			{
-				if(numericUpDown_time_ctr_P7.Value ==(byte)PMIN || (numericUpDown_time_ctr_P7.Value == 9))numericUpDown_time_ctr_P7.Value = (byte)PMIN;
+				if(numericUpDown_time_ctr_P7.Value ==PMIN || (numericUpDown_time_ctr_P7.Value == 9))numericUpDown_time_ctr_P7.Value = PMIN;
 				else if(numericUpDown_time_ctr_P7.Value >=1 && (numericUpDown_time_ctr_P7.Value <=8))numericUpDown_time_ctr_P7.Value = P_min_value;
 			}
 			return true;

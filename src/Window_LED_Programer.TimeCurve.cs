@@ -21,7 +21,7 @@ namespace WindowsApplication2
             Pen pen = new Pen(Color.Red, 1f);
             Point point = new Point(0, 0);
             Point point2 = new Point(0, 0);
-            int num2 = 0;
+            int width = 0;
             pen.DashStyle = DashStyle.Dash;
             Rectangle rect;
             // Hours above 15 are still before midnight and count from 15:00. For 23:30: 35 + 8*15
@@ -38,80 +38,80 @@ namespace WindowsApplication2
             }
             // The midpoint X is kept here before point.X is moved for the start span. The
             // real-time bar is centred from this copy.
-            Point point3 = point;
+            Point bar = point;
             point.Y = 5;
             point2.Y = 0x115;
             graphics.DrawLine(pen, point, point2);
             // Width in pixels at 15 px/h. For 10 h this is 150 px, giving 87..237 around a
             // midpoint of 162. Minutes are truncated, so 30 minutes gives 7 px.
-            num2 = (15 * this.StartHour) + ((int)((15f * this.StartMinu) / 60f));
+            width = (15 * this.StartHour) + ((int)((15f * this.StartMinu) / 60f));
             // Each half is clamped to the plot (35..335) on its own, so a span near an edge is cut
             // off rather than shifted.
-            if ((point.X - (num2 / 2)) < 0x23)
+            if ((point.X - (width / 2)) < 0x23)
             {
                 point.X = 0x23;
             }
             else
             {
-                point.X -= num2 / 2;
+                point.X -= width / 2;
             }
-            if ((point2.X + (num2 / 2)) > 0x14f)
+            if ((point2.X + (width / 2)) > 0x14f)
             {
                 point2.X = 0x14f;
             }
             else
             {
-                point2.X += num2 / 2;
+                point2.X += width / 2;
             }
             // The span lies on the X axis itself (y 277).
             point2.Y = point.Y = 0x115;
             pen.DashStyle = DashStyle.Solid;
             graphics.DrawLine(pen, point, point2);
             // Same 15 px/h scale. For 8 h 20 min: 120 + 5 = 125 px.
-            num2 = (15 * this.RealHour) + ((int)((15f * this.RealMinu) / 60f));
-            // When the left edge is clamped to 35, the width stays num2, so the bar moves right
+            width = (15 * this.RealHour) + ((int)((15f * this.RealMinu) / 60f));
+            // When the left edge is clamped to 35, width is kept, so the bar moves right
             // instead of shrinking.
-            if ((point3.X - (num2 / 2)) < 0x23)
+            if ((bar.X - (width / 2)) < 0x23)
             {
-                point3.X = 0x23;
+                bar.X = 0x23;
             }
             else
             {
-                point3.X -= num2 / 2;
+                bar.X -= width / 2;
             }
             // The bar sits 3 px below the axis line and is 4 px tall.
-            point3.Y = 280;
+            bar.Y = 280;
             // With no real time, neither the bar nor textBox_realTime is updated, and the text
             // keeps its previous value.
-            if (num2 == 0)
+            if (width == 0)
             {
                 return;
             }
             // The right edge is cut at 335 by shortening the width.
-            if ((point3.X + num2) < 0x14f)
+            if ((bar.X + width) < 0x14f)
             {
-                rect = new Rectangle(point3.X, point3.Y, num2, 4);
+                rect = new Rectangle(bar.X, bar.Y, width, 4);
             }
             else
             {
-                rect = new Rectangle(point3.X, point3.Y, 0x14f - point3.X, 4);
+                rect = new Rectangle(bar.X, bar.Y, 0x14f - bar.X, 4);
             }
             // The gradient colours follow the same variant flags as the curve pen in
             // paint_time_curve.
             if (this.bOsramver)
             {
-                LinearGradientBrush brush4 = new LinearGradientBrush(rect, Color.PeachPuff, Color.DarkOrange, LinearGradientMode.Horizontal);
-                graphics.FillRectangle(brush4, rect);
+                LinearGradientBrush brush = new LinearGradientBrush(rect, Color.PeachPuff, Color.DarkOrange, LinearGradientMode.Horizontal);
+                graphics.FillRectangle(brush, rect);
             }
             else if (this.bACUITY)
             {
-                LinearGradientBrush brush42 = new LinearGradientBrush(rect, Color.FromArgb(0x9a, 0xde, 0xfc), Color.FromArgb(6, 0x98, 0xd6), LinearGradientMode.Horizontal);
-                graphics.FillRectangle(brush42, rect);
+                LinearGradientBrush brush = new LinearGradientBrush(rect, Color.FromArgb(0x9a, 0xde, 0xfc), Color.FromArgb(6, 0x98, 0xd6), LinearGradientMode.Horizontal);
+                graphics.FillRectangle(brush, rect);
             }
             else
             {
-                LinearGradientBrush brush5 = new LinearGradientBrush(rect, Color.LightBlue, Color.RoyalBlue, LinearGradientMode.Horizontal);
-                graphics.FillRectangle(brush5, rect);
+                LinearGradientBrush brush = new LinearGradientBrush(rect, Color.LightBlue, Color.RoyalBlue, LinearGradientMode.Horizontal);
+                graphics.FillRectangle(brush, rect);
             }
             this.textBox_realTime.Text = Convert.ToString(this.RealHour) + "h " + Convert.ToString(this.RealMinu) + "m";
         }
@@ -127,14 +127,14 @@ namespace WindowsApplication2
             // mode, where X = 35 stands for 15:00.
             if (!this.checkBox_enable__middnight.Checked)
             {
-                double num = 0.0;
-                ushort num3;
-                ushort num2 = 0;
+                double px_per_hour = 0.0;
+                ushort cap_minutes;
+                ushort minutes_so_far = 0;
                 ushort[] numArray = new ushort[8];
                 ushort[] numArray2 = new ushort[8];
                 ushort[] numArray3 = new ushort[8];
-                byte num5 = 0;
-                ushort num6 = 0;
+                byte has_prev_point = 0;
+                ushort grid_pos = 0;
                 Graphics graphics1 = this.tabPage2_2.CreateGraphics();
                 Pen pen = new Pen(Color.CadetBlue);
                 // Axes: Y from 5 to 277 and X from 35 to 335, giving a plot 300 px wide and 272 px
@@ -160,15 +160,15 @@ namespace WindowsApplication2
                 pen.DashStyle = DashStyle.DashDot;
                 // Vertical grid lines every 20 px from 55 to 335. That is 2 h on the long scale
                 // and 1 h on the short one, which matches the H labels.
-                for (num6 = 0x37; num6 <= 0x14f; num6 = (ushort)(num6 + 20))
+                for (grid_pos = 0x37; grid_pos <= 0x14f; grid_pos = (ushort)(grid_pos + 20))
                 {
-                    graphics1.DrawLine(pen, (int)num6, 5, (int)num6, 0x115);
+                    graphics1.DrawLine(pen, grid_pos, 5, grid_pos, 0x115);
                 }
                 // Horizontal grid lines every 28 px (10 power units) from 5, stopping before the
                 // axis at 277.
-                for (num6 = 5; num6 < 0x115; num6 = (ushort)(num6 + 0x1c))
+                for (grid_pos = 5; grid_pos < 0x115; grid_pos = (ushort)(grid_pos + 0x1c))
                 {
-                    graphics1.DrawLine(pen, 0x23, (int)num6, 0x14f, (int)num6);
+                    graphics1.DrawLine(pen, 0x23, grid_pos, 0x14f, grid_pos);
                 }
                 // Label positions are set again on every draw because clock mode moves the H
                 // labels. The power labels are spaced 28 px to match the grid.
@@ -228,8 +228,8 @@ namespace WindowsApplication2
                     this.label_time_H14.Text = "28";
                     this.label_time_H15.Text = "30";
                     // 10 px per hour over 1800 minutes (30 h) fills 300 px.
-                    num = 10.0;
-                    num3 = 0x708;
+                    px_per_hour = 10.0;
+                    cap_minutes = 0x708;
                 }
                 else
                 {
@@ -249,11 +249,11 @@ namespace WindowsApplication2
                     this.label_time_H14.Text = "14";
                     this.label_time_H15.Text = "15";
                     // 20 px per hour over 900 minutes (15 h) fills 300 px.
-                    num = 20.0;
-                    num3 = 0x384;
+                    px_per_hour = 20.0;
+                    cap_minutes = 0x384;
                 }
-                num2 = 0;
-                num5 = 0;
+                minutes_so_far = 0;
+                has_prev_point = 0;
                 // Slot 0 gives the level at time zero, at the left axis, but only when its S value
                 // is above 0.
                 if (this.checkBox_time_ctr0.Checked && (this.numericUpDown_time_ctr_S0.Value > 0M))
@@ -262,7 +262,7 @@ namespace WindowsApplication2
                     // Y counts up from the axis at 277, at 2.8 px per power unit, so 28 px is 10
                     // units. A power of 50 gives 277 - 140 = 137.
                     point.Y = 0x115 - ((int)(((double)this.numericUpDown_time_ctr_P0.Value) * 2.8));
-                    num5 = (byte)(num5 + 1);
+                    has_prev_point = (byte)(has_prev_point + 1);
                 }
                 else
                 {
@@ -272,7 +272,7 @@ namespace WindowsApplication2
                 // With checkBox_circulate checked, slots 1..7 are replayed pass after pass until
                 // the cap is reached, so the schedule repeats across the grid. The slot 0 starting
                 // point is used only once, before the first pass.
-                while (num2 < num3)
+                while (minutes_so_far < cap_minutes)
                 {
                     if (this.checkBox_time_ctr1.Checked && ((this.numericUpDown_time_ctr_H1.Value + this.numericUpDown_time_ctr_M1.Value) > 0M))
                     {
@@ -281,33 +281,33 @@ namespace WindowsApplication2
                         numArray3[1] = (ushort)this.numericUpDown_time_ctr_P1.Value;
                         // X is 35 plus minutes times pixels per hour / 60. At 20 px/h, 90 minutes
                         // gives 35 + 30 = 65. At 10 px/h it gives 50.
-                        point2.X = 0x23 + ((int)(num2 * (num / 60.0)));
+                        point2.X = 0x23 + ((int)(minutes_so_far * (px_per_hour / 60.0)));
                         point2.Y = 0x115 - ((int)(((double)this.numericUpDown_time_ctr_P1.Value) * 2.8));
-                        // num5 stays 0 only while no previous point exists, that is, when slot 0
+                        // has_prev_point stays 0 only while no previous point exists, that is, when slot 0
                         // did not supply a start. This avoids a line from (0,0). Later, point and
                         // point2 share the same X, so this line is the vertical step between two
                         // power levels.
-                        if (num5 > 0)
+                        if (has_prev_point > 0)
                         {
                             graphics1.DrawLine(pen2, point, point2);
                         }
                         point = point2;
-                        // num2 is the running total in minutes (H*60 + M). Each slot's horizontal
+                        // minutes_so_far is the running total in minutes (H*60 + M). Each slot's horizontal
                         // run starts where the previous one ended.
-                        num2 = (ushort)(num2 + ((ushort)(((int)(this.numericUpDown_time_ctr_H1.Value * 60M)) + this.numericUpDown_time_ctr_M1.Value)));
+                        minutes_so_far = (ushort)(minutes_so_far + ((ushort)(((int)(this.numericUpDown_time_ctr_H1.Value * 60M)) + this.numericUpDown_time_ctr_M1.Value)));
                         // Once the running total reaches the cap, the segment is cut at the right
                         // edge and the method returns at once. Returning here leaves
                         // time_ctr_long_sum as it was.
-                        if (num2 >= num3)
+                        if (minutes_so_far >= cap_minutes)
                         {
-                            point2.X = 0x23 + ((int)(num3 * (num / 60.0)));
+                            point2.X = 0x23 + ((int)(cap_minutes * (px_per_hour / 60.0)));
                             graphics1.DrawLine(pen2, point, point2);
                             return;
                         }
-                        point2.X = 0x23 + ((int)(num2 * (num / 60.0)));
+                        point2.X = 0x23 + ((int)(minutes_so_far * (px_per_hour / 60.0)));
                         graphics1.DrawLine(pen2, point, point2);
                         point = point2;
-                        num5 = (byte)(num5 + 2);
+                        has_prev_point = (byte)(has_prev_point + 2);
                     }
                     else
                     {
@@ -318,24 +318,24 @@ namespace WindowsApplication2
                         numArray[2] = (ushort)this.numericUpDown_time_ctr_H2.Value;
                         numArray2[2] = (ushort)this.numericUpDown_time_ctr_M2.Value;
                         numArray3[2] = (ushort)this.numericUpDown_time_ctr_P2.Value;
-                        point2.X = 0x23 + ((int)(num2 * (num / 60.0)));
+                        point2.X = 0x23 + ((int)(minutes_so_far * (px_per_hour / 60.0)));
                         point2.Y = 0x115 - ((int)(((double)this.numericUpDown_time_ctr_P2.Value) * 2.8));
-                        if (num5 > 0)
+                        if (has_prev_point > 0)
                         {
                             graphics1.DrawLine(pen2, point, point2);
                         }
                         point = point2;
-                        num2 = (ushort)(num2 + ((ushort)(((int)(this.numericUpDown_time_ctr_H2.Value * 60M)) + this.numericUpDown_time_ctr_M2.Value)));
-                        if (num2 >= num3)
+                        minutes_so_far = (ushort)(minutes_so_far + ((ushort)(((int)(this.numericUpDown_time_ctr_H2.Value * 60M)) + this.numericUpDown_time_ctr_M2.Value)));
+                        if (minutes_so_far >= cap_minutes)
                         {
-                            point2.X = 0x23 + ((int)(num3 * (num / 60.0)));
+                            point2.X = 0x23 + ((int)(cap_minutes * (px_per_hour / 60.0)));
                             graphics1.DrawLine(pen2, point, point2);
                             return;
                         }
-                        point2.X = 0x23 + ((int)(num2 * (num / 60.0)));
+                        point2.X = 0x23 + ((int)(minutes_so_far * (px_per_hour / 60.0)));
                         graphics1.DrawLine(pen2, point, point2);
                         point = point2;
-                        num5 = (byte)(num5 + 4);
+                        has_prev_point = (byte)(has_prev_point + 4);
                     }
                     else
                     {
@@ -346,24 +346,24 @@ namespace WindowsApplication2
                         numArray[3] = (ushort)this.numericUpDown_time_ctr_H3.Value;
                         numArray2[3] = (ushort)this.numericUpDown_time_ctr_M3.Value;
                         numArray3[3] = (ushort)this.numericUpDown_time_ctr_P3.Value;
-                        point2.X = 0x23 + ((int)(num2 * (num / 60.0)));
+                        point2.X = 0x23 + ((int)(minutes_so_far * (px_per_hour / 60.0)));
                         point2.Y = 0x115 - ((int)(((double)this.numericUpDown_time_ctr_P3.Value) * 2.8));
-                        if (num5 > 0)
+                        if (has_prev_point > 0)
                         {
                             graphics1.DrawLine(pen2, point, point2);
                         }
                         point = point2;
-                        num2 = (ushort)(num2 + ((ushort)(((int)(this.numericUpDown_time_ctr_H3.Value * 60M)) + this.numericUpDown_time_ctr_M3.Value)));
-                        if (num2 >= num3)
+                        minutes_so_far = (ushort)(minutes_so_far + ((ushort)(((int)(this.numericUpDown_time_ctr_H3.Value * 60M)) + this.numericUpDown_time_ctr_M3.Value)));
+                        if (minutes_so_far >= cap_minutes)
                         {
-                            point2.X = 0x23 + ((int)(num3 * (num / 60.0)));
+                            point2.X = 0x23 + ((int)(cap_minutes * (px_per_hour / 60.0)));
                             graphics1.DrawLine(pen2, point, point2);
                             return;
                         }
-                        point2.X = 0x23 + ((int)(num2 * (num / 60.0)));
+                        point2.X = 0x23 + ((int)(minutes_so_far * (px_per_hour / 60.0)));
                         graphics1.DrawLine(pen2, point, point2);
                         point = point2;
-                        num5 = (byte)(num5 + 4);
+                        has_prev_point = (byte)(has_prev_point + 4);
                     }
                     else
                     {
@@ -374,24 +374,24 @@ namespace WindowsApplication2
                         numArray[4] = (ushort)this.numericUpDown_time_ctr_H4.Value;
                         numArray2[4] = (ushort)this.numericUpDown_time_ctr_M4.Value;
                         numArray3[4] = (ushort)this.numericUpDown_time_ctr_P4.Value;
-                        point2.X = 0x23 + ((int)(num2 * (num / 60.0)));
+                        point2.X = 0x23 + ((int)(minutes_so_far * (px_per_hour / 60.0)));
                         point2.Y = 0x115 - ((int)(((double)this.numericUpDown_time_ctr_P4.Value) * 2.8));
-                        if (num5 > 0)
+                        if (has_prev_point > 0)
                         {
                             graphics1.DrawLine(pen2, point, point2);
                         }
                         point = point2;
-                        num2 = (ushort)(num2 + ((ushort)(((int)(this.numericUpDown_time_ctr_H4.Value * 60M)) + this.numericUpDown_time_ctr_M4.Value)));
-                        if (num2 >= num3)
+                        minutes_so_far = (ushort)(minutes_so_far + ((ushort)(((int)(this.numericUpDown_time_ctr_H4.Value * 60M)) + this.numericUpDown_time_ctr_M4.Value)));
+                        if (minutes_so_far >= cap_minutes)
                         {
-                            point2.X = 0x23 + ((int)(num3 * (num / 60.0)));
+                            point2.X = 0x23 + ((int)(cap_minutes * (px_per_hour / 60.0)));
                             graphics1.DrawLine(pen2, point, point2);
                             return;
                         }
-                        point2.X = 0x23 + ((int)(num2 * (num / 60.0)));
+                        point2.X = 0x23 + ((int)(minutes_so_far * (px_per_hour / 60.0)));
                         graphics1.DrawLine(pen2, point, point2);
                         point = point2;
-                        num5 = (byte)(num5 + 4);
+                        has_prev_point = (byte)(has_prev_point + 4);
                     }
                     else
                     {
@@ -402,24 +402,24 @@ namespace WindowsApplication2
                         numArray[5] = (ushort)this.numericUpDown_time_ctr_H5.Value;
                         numArray2[5] = (ushort)this.numericUpDown_time_ctr_M5.Value;
                         numArray3[5] = (ushort)this.numericUpDown_time_ctr_P5.Value;
-                        point2.X = 0x23 + ((int)(num2 * (num / 60.0)));
+                        point2.X = 0x23 + ((int)(minutes_so_far * (px_per_hour / 60.0)));
                         point2.Y = 0x115 - ((int)(((double)this.numericUpDown_time_ctr_P5.Value) * 2.8));
-                        if (num5 > 0)
+                        if (has_prev_point > 0)
                         {
                             graphics1.DrawLine(pen2, point, point2);
                         }
                         point = point2;
-                        num2 = (ushort)(num2 + ((ushort)(((int)(this.numericUpDown_time_ctr_H5.Value * 60M)) + this.numericUpDown_time_ctr_M5.Value)));
-                        if (num2 >= num3)
+                        minutes_so_far = (ushort)(minutes_so_far + ((ushort)(((int)(this.numericUpDown_time_ctr_H5.Value * 60M)) + this.numericUpDown_time_ctr_M5.Value)));
+                        if (minutes_so_far >= cap_minutes)
                         {
-                            point2.X = 0x23 + ((int)(num3 * (num / 60.0)));
+                            point2.X = 0x23 + ((int)(cap_minutes * (px_per_hour / 60.0)));
                             graphics1.DrawLine(pen2, point, point2);
                             return;
                         }
-                        point2.X = 0x23 + ((int)(num2 * (num / 60.0)));
+                        point2.X = 0x23 + ((int)(minutes_so_far * (px_per_hour / 60.0)));
                         graphics1.DrawLine(pen2, point, point2);
                         point = point2;
-                        num5 = (byte)(num5 + 4);
+                        has_prev_point = (byte)(has_prev_point + 4);
                     }
                     else
                     {
@@ -430,24 +430,24 @@ namespace WindowsApplication2
                         numArray[6] = (ushort)this.numericUpDown_time_ctr_H6.Value;
                         numArray2[6] = (ushort)this.numericUpDown_time_ctr_M6.Value;
                         numArray3[6] = (ushort)this.numericUpDown_time_ctr_P6.Value;
-                        point2.X = 0x23 + ((int)(num2 * (num / 60.0)));
+                        point2.X = 0x23 + ((int)(minutes_so_far * (px_per_hour / 60.0)));
                         point2.Y = 0x115 - ((int)(((double)this.numericUpDown_time_ctr_P6.Value) * 2.8));
-                        if (num5 > 0)
+                        if (has_prev_point > 0)
                         {
                             graphics1.DrawLine(pen2, point, point2);
                         }
                         point = point2;
-                        num2 = (ushort)(num2 + ((ushort)(((int)(this.numericUpDown_time_ctr_H6.Value * 60M)) + this.numericUpDown_time_ctr_M6.Value)));
-                        if (num2 >= num3)
+                        minutes_so_far = (ushort)(minutes_so_far + ((ushort)(((int)(this.numericUpDown_time_ctr_H6.Value * 60M)) + this.numericUpDown_time_ctr_M6.Value)));
+                        if (minutes_so_far >= cap_minutes)
                         {
-                            point2.X = 0x23 + ((int)(num3 * (num / 60.0)));
+                            point2.X = 0x23 + ((int)(cap_minutes * (px_per_hour / 60.0)));
                             graphics1.DrawLine(pen2, point, point2);
                             return;
                         }
-                        point2.X = 0x23 + ((int)(num2 * (num / 60.0)));
+                        point2.X = 0x23 + ((int)(minutes_so_far * (px_per_hour / 60.0)));
                         graphics1.DrawLine(pen2, point, point2);
                         point = point2;
-                        num5 = (byte)(num5 + 4);
+                        has_prev_point = (byte)(has_prev_point + 4);
                     }
                     else
                     {
@@ -458,24 +458,24 @@ namespace WindowsApplication2
                         numArray[7] = (ushort)this.numericUpDown_time_ctr_H7.Value;
                         numArray2[7] = (ushort)this.numericUpDown_time_ctr_M7.Value;
                         numArray3[7] = (ushort)this.numericUpDown_time_ctr_P7.Value;
-                        point2.X = 0x23 + ((int)(num2 * (num / 60.0)));
+                        point2.X = 0x23 + ((int)(minutes_so_far * (px_per_hour / 60.0)));
                         point2.Y = 0x115 - ((int)(((double)this.numericUpDown_time_ctr_P7.Value) * 2.8));
-                        if (num5 > 0)
+                        if (has_prev_point > 0)
                         {
                             graphics1.DrawLine(pen2, point, point2);
                         }
                         point = point2;
-                        num2 = (ushort)(num2 + ((ushort)(((int)(this.numericUpDown_time_ctr_H7.Value * 60M)) + this.numericUpDown_time_ctr_M7.Value)));
-                        if (num2 >= num3)
+                        minutes_so_far = (ushort)(minutes_so_far + ((ushort)(((int)(this.numericUpDown_time_ctr_H7.Value * 60M)) + this.numericUpDown_time_ctr_M7.Value)));
+                        if (minutes_so_far >= cap_minutes)
                         {
-                            point2.X = 0x23 + ((int)(num3 * (num / 60.0)));
+                            point2.X = 0x23 + ((int)(cap_minutes * (px_per_hour / 60.0)));
                             graphics1.DrawLine(pen2, point, point2);
                             return;
                         }
-                        point2.X = 0x23 + ((int)(num2 * (num / 60.0)));
+                        point2.X = 0x23 + ((int)(minutes_so_far * (px_per_hour / 60.0)));
                         graphics1.DrawLine(pen2, point, point2);
                         point = point2;
-                        num5 = (byte)(num5 + 4);
+                        has_prev_point = (byte)(has_prev_point + 4);
                     }
                     else
                     {
@@ -484,7 +484,7 @@ namespace WindowsApplication2
                     // If no slot added any time, the total stays 0 and the while loop would never
                     // end. Slot 1 is switched on with 1 minute so the next pass adds time. The
                     // user sees this change in the controls.
-                    if (num2 == 0)
+                    if (minutes_so_far == 0)
                     {
                         this.checkBox_time_ctr1.Checked = true;
                         this.numericUpDown_time_ctr_M1.Value = 1M;
@@ -492,25 +492,25 @@ namespace WindowsApplication2
                     else if (!this.checkBox_circulate.Checked)
                     {
                         // Without cycling, the last power level is held to the right edge, and
-                        // setting num2 to the cap ends the loop. In this case time_ctr_long_sum
+                        // setting minutes_so_far to the cap ends the loop. In this case time_ctr_long_sum
                         // receives the cap, not the sum of the durations.
-                        num2 = num3;
-                        point2.X = 0x23 + ((int)(num3 * (num / 60.0)));
+                        minutes_so_far = cap_minutes;
+                        point2.X = 0x23 + ((int)(cap_minutes * (px_per_hour / 60.0)));
                         graphics1.DrawLine(pen2, point, point2);
                     }
-                    this.time_ctr_long_sum = num2;
+                    this.time_ctr_long_sum = minutes_so_far;
                 }
             }
             else
             {
-                double num7 = 0.0;
-                ushort num9;
-                ushort num8 = 0;
+                double px_per_hour = 0.0;
+                ushort cap_minutes;
+                ushort minutes_so_far = 0;
                 ushort[] numArray4 = new ushort[8];
                 ushort[] numArray5 = new ushort[8];
                 ushort[] numArray6 = new ushort[8];
-                byte num10 = 0;
-                ushort num11 = 0;
+                byte has_prev_point = 0;
+                ushort grid_pos = 0;
                 Graphics graphics = this.tabPage2_2.CreateGraphics();
                 Pen pen3 = new Pen(Color.CadetBlue);
                 graphics.DrawLine(pen3, 0x23, 5, 0x23, 0x115);
@@ -533,13 +533,13 @@ namespace WindowsApplication2
                 this.check_time_ctl_P_min();
                 pen3.DashStyle = DashStyle.DashDot;
                 // Vertical grid lines every 15 px (one hour) from 50, so the first line is 16:00.
-                for (num11 = 0x32; num11 <= 0x14f; num11 = (ushort)(num11 + 15))
+                for (grid_pos = 0x32; grid_pos <= 0x14f; grid_pos = (ushort)(grid_pos + 15))
                 {
-                    graphics.DrawLine(pen3, (int)num11, 5, (int)num11, 0x115);
+                    graphics.DrawLine(pen3, grid_pos, 5, grid_pos, 0x115);
                 }
-                for (num11 = 5; num11 < 0x115; num11 = (ushort)(num11 + 0x1c))
+                for (grid_pos = 5; grid_pos < 0x115; grid_pos = (ushort)(grid_pos + 0x1c))
                 {
-                    graphics.DrawLine(pen3, 0x23, (int)num11, 0x14f, (int)num11);
+                    graphics.DrawLine(pen3, 0x23, grid_pos, 0x14f, grid_pos);
                 }
                 this.label_time_graphic_0.Location = new Point(3, 280);
                 this.label_time_graphic_1.Location = new Point(3, 0xfc);
@@ -585,49 +585,49 @@ namespace WindowsApplication2
                 this.label_time_H10.Text = "11:00";
                 // 15 px per hour over 1200 minutes (20 h, 15:00 to 11:00) fills 300 px.
                 // paint_middleline uses the same 15 px/h and the same 15:00 origin.
-                num7 = 15.0;
-                num9 = 0x4b0;
-                num8 = 0;
-                num10 = 0;
+                px_per_hour = 15.0;
+                cap_minutes = 0x4b0;
+                minutes_so_far = 0;
+                has_prev_point = 0;
                 if (this.checkBox_time_ctr0.Checked && (this.numericUpDown_time_ctr_S0.Value > 0M))
                 {
                     point3.X = 0x23;
                     point3.Y = 0x115 - ((int)(((double)this.numericUpDown_time_ctr_P0.Value) * 2.8));
-                    num10 = (byte)(num10 + 1);
+                    has_prev_point = (byte)(has_prev_point + 1);
                 }
                 else
                 {
                     point3.X = 0;
                     point3.Y = 0;
                 }
-                while (num8 < num9)
+                while (minutes_so_far < cap_minutes)
                 {
                     if (this.checkBox_time_ctr1.Checked && ((this.numericUpDown_time_ctr_H1.Value + this.numericUpDown_time_ctr_M1.Value) > 0M))
                     {
                         numArray4[1] = (ushort)this.numericUpDown_time_ctr_H1.Value;
                         numArray5[1] = (ushort)this.numericUpDown_time_ctr_M1.Value;
                         numArray6[1] = (ushort)this.numericUpDown_time_ctr_P1.Value;
-                        point4.X = 0x23 + ((int)(num8 * (num7 / 60.0)));
+                        point4.X = 0x23 + ((int)(minutes_so_far * (px_per_hour / 60.0)));
                         point4.Y = 0x115 - ((int)(((double)this.numericUpDown_time_ctr_P1.Value) * 2.8));
-                        if (num10 > 0)
+                        if (has_prev_point > 0)
                         {
                             graphics.DrawLine(pen4, point3, point4);
                         }
                         point3 = point4;
-                        num8 = (ushort)(num8 + ((ushort)(((int)(this.numericUpDown_time_ctr_H1.Value * 60M)) + this.numericUpDown_time_ctr_M1.Value)));
-                        if (num8 >= num9)
+                        minutes_so_far = (ushort)(minutes_so_far + ((ushort)(((int)(this.numericUpDown_time_ctr_H1.Value * 60M)) + this.numericUpDown_time_ctr_M1.Value)));
+                        if (minutes_so_far >= cap_minutes)
                         {
-                            point4.X = 0x23 + ((int)(num9 * (num7 / 60.0)));
+                            point4.X = 0x23 + ((int)(cap_minutes * (px_per_hour / 60.0)));
                             graphics.DrawLine(pen4, point3, point4);
                             // The middle line and bars are drawn over the curve before returning,
                             // so the curve does not cover them.
                             this.paint_middleline();
                             return;
                         }
-                        point4.X = 0x23 + ((int)(num8 * (num7 / 60.0)));
+                        point4.X = 0x23 + ((int)(minutes_so_far * (px_per_hour / 60.0)));
                         graphics.DrawLine(pen4, point3, point4);
                         point3 = point4;
-                        num10 = (byte)(num10 + 2);
+                        has_prev_point = (byte)(has_prev_point + 2);
                         // This is redrawn after every segment. The lines land at the same pixels
                         // each time.
                         this.paint_middleline();
@@ -641,25 +641,25 @@ namespace WindowsApplication2
                         numArray4[2] = (ushort)this.numericUpDown_time_ctr_H2.Value;
                         numArray5[2] = (ushort)this.numericUpDown_time_ctr_M2.Value;
                         numArray6[2] = (ushort)this.numericUpDown_time_ctr_P2.Value;
-                        point4.X = 0x23 + ((int)(num8 * (num7 / 60.0)));
+                        point4.X = 0x23 + ((int)(minutes_so_far * (px_per_hour / 60.0)));
                         point4.Y = 0x115 - ((int)(((double)this.numericUpDown_time_ctr_P2.Value) * 2.8));
-                        if (num10 > 0)
+                        if (has_prev_point > 0)
                         {
                             graphics.DrawLine(pen4, point3, point4);
                         }
                         point3 = point4;
-                        num8 = (ushort)(num8 + ((ushort)(((int)(this.numericUpDown_time_ctr_H2.Value * 60M)) + this.numericUpDown_time_ctr_M2.Value)));
-                        if (num8 >= num9)
+                        minutes_so_far = (ushort)(minutes_so_far + ((ushort)(((int)(this.numericUpDown_time_ctr_H2.Value * 60M)) + this.numericUpDown_time_ctr_M2.Value)));
+                        if (minutes_so_far >= cap_minutes)
                         {
-                            point4.X = 0x23 + ((int)(num9 * (num7 / 60.0)));
+                            point4.X = 0x23 + ((int)(cap_minutes * (px_per_hour / 60.0)));
                             graphics.DrawLine(pen4, point3, point4);
                             this.paint_middleline();
                             return;
                         }
-                        point4.X = 0x23 + ((int)(num8 * (num7 / 60.0)));
+                        point4.X = 0x23 + ((int)(minutes_so_far * (px_per_hour / 60.0)));
                         graphics.DrawLine(pen4, point3, point4);
                         point3 = point4;
-                        num10 = (byte)(num10 + 4);
+                        has_prev_point = (byte)(has_prev_point + 4);
                         this.paint_middleline();
                     }
                     else
@@ -671,25 +671,25 @@ namespace WindowsApplication2
                         numArray4[3] = (ushort)this.numericUpDown_time_ctr_H3.Value;
                         numArray5[3] = (ushort)this.numericUpDown_time_ctr_M3.Value;
                         numArray6[3] = (ushort)this.numericUpDown_time_ctr_P3.Value;
-                        point4.X = 0x23 + ((int)(num8 * (num7 / 60.0)));
+                        point4.X = 0x23 + ((int)(minutes_so_far * (px_per_hour / 60.0)));
                         point4.Y = 0x115 - ((int)(((double)this.numericUpDown_time_ctr_P3.Value) * 2.8));
-                        if (num10 > 0)
+                        if (has_prev_point > 0)
                         {
                             graphics.DrawLine(pen4, point3, point4);
                         }
                         point3 = point4;
-                        num8 = (ushort)(num8 + ((ushort)(((int)(this.numericUpDown_time_ctr_H3.Value * 60M)) + this.numericUpDown_time_ctr_M3.Value)));
-                        if (num8 >= num9)
+                        minutes_so_far = (ushort)(minutes_so_far + ((ushort)(((int)(this.numericUpDown_time_ctr_H3.Value * 60M)) + this.numericUpDown_time_ctr_M3.Value)));
+                        if (minutes_so_far >= cap_minutes)
                         {
-                            point4.X = 0x23 + ((int)(num9 * (num7 / 60.0)));
+                            point4.X = 0x23 + ((int)(cap_minutes * (px_per_hour / 60.0)));
                             graphics.DrawLine(pen4, point3, point4);
                             this.paint_middleline();
                             return;
                         }
-                        point4.X = 0x23 + ((int)(num8 * (num7 / 60.0)));
+                        point4.X = 0x23 + ((int)(minutes_so_far * (px_per_hour / 60.0)));
                         graphics.DrawLine(pen4, point3, point4);
                         point3 = point4;
-                        num10 = (byte)(num10 + 4);
+                        has_prev_point = (byte)(has_prev_point + 4);
                         this.paint_middleline();
                     }
                     else
@@ -701,25 +701,25 @@ namespace WindowsApplication2
                         numArray4[4] = (ushort)this.numericUpDown_time_ctr_H4.Value;
                         numArray5[4] = (ushort)this.numericUpDown_time_ctr_M4.Value;
                         numArray6[4] = (ushort)this.numericUpDown_time_ctr_P4.Value;
-                        point4.X = 0x23 + ((int)(num8 * (num7 / 60.0)));
+                        point4.X = 0x23 + ((int)(minutes_so_far * (px_per_hour / 60.0)));
                         point4.Y = 0x115 - ((int)(((double)this.numericUpDown_time_ctr_P4.Value) * 2.8));
-                        if (num10 > 0)
+                        if (has_prev_point > 0)
                         {
                             graphics.DrawLine(pen4, point3, point4);
                         }
                         point3 = point4;
-                        num8 = (ushort)(num8 + ((ushort)(((int)(this.numericUpDown_time_ctr_H4.Value * 60M)) + this.numericUpDown_time_ctr_M4.Value)));
-                        if (num8 >= num9)
+                        minutes_so_far = (ushort)(minutes_so_far + ((ushort)(((int)(this.numericUpDown_time_ctr_H4.Value * 60M)) + this.numericUpDown_time_ctr_M4.Value)));
+                        if (minutes_so_far >= cap_minutes)
                         {
-                            point4.X = 0x23 + ((int)(num9 * (num7 / 60.0)));
+                            point4.X = 0x23 + ((int)(cap_minutes * (px_per_hour / 60.0)));
                             graphics.DrawLine(pen4, point3, point4);
                             this.paint_middleline();
                             return;
                         }
-                        point4.X = 0x23 + ((int)(num8 * (num7 / 60.0)));
+                        point4.X = 0x23 + ((int)(minutes_so_far * (px_per_hour / 60.0)));
                         graphics.DrawLine(pen4, point3, point4);
                         point3 = point4;
-                        num10 = (byte)(num10 + 4);
+                        has_prev_point = (byte)(has_prev_point + 4);
                         this.paint_middleline();
                     }
                     else
@@ -731,25 +731,25 @@ namespace WindowsApplication2
                         numArray4[5] = (ushort)this.numericUpDown_time_ctr_H5.Value;
                         numArray5[5] = (ushort)this.numericUpDown_time_ctr_M5.Value;
                         numArray6[5] = (ushort)this.numericUpDown_time_ctr_P5.Value;
-                        point4.X = 0x23 + ((int)(num8 * (num7 / 60.0)));
+                        point4.X = 0x23 + ((int)(minutes_so_far * (px_per_hour / 60.0)));
                         point4.Y = 0x115 - ((int)(((double)this.numericUpDown_time_ctr_P5.Value) * 2.8));
-                        if (num10 > 0)
+                        if (has_prev_point > 0)
                         {
                             graphics.DrawLine(pen4, point3, point4);
                         }
                         point3 = point4;
-                        num8 = (ushort)(num8 + ((ushort)(((int)(this.numericUpDown_time_ctr_H5.Value * 60M)) + this.numericUpDown_time_ctr_M5.Value)));
-                        if (num8 >= num9)
+                        minutes_so_far = (ushort)(minutes_so_far + ((ushort)(((int)(this.numericUpDown_time_ctr_H5.Value * 60M)) + this.numericUpDown_time_ctr_M5.Value)));
+                        if (minutes_so_far >= cap_minutes)
                         {
-                            point4.X = 0x23 + ((int)(num9 * (num7 / 60.0)));
+                            point4.X = 0x23 + ((int)(cap_minutes * (px_per_hour / 60.0)));
                             graphics.DrawLine(pen4, point3, point4);
                             this.paint_middleline();
                             return;
                         }
-                        point4.X = 0x23 + ((int)(num8 * (num7 / 60.0)));
+                        point4.X = 0x23 + ((int)(minutes_so_far * (px_per_hour / 60.0)));
                         graphics.DrawLine(pen4, point3, point4);
                         point3 = point4;
-                        num10 = (byte)(num10 + 4);
+                        has_prev_point = (byte)(has_prev_point + 4);
                         this.paint_middleline();
                     }
                     else
@@ -761,25 +761,25 @@ namespace WindowsApplication2
                         numArray4[6] = (ushort)this.numericUpDown_time_ctr_H6.Value;
                         numArray5[6] = (ushort)this.numericUpDown_time_ctr_M6.Value;
                         numArray6[6] = (ushort)this.numericUpDown_time_ctr_P6.Value;
-                        point4.X = 0x23 + ((int)(num8 * (num7 / 60.0)));
+                        point4.X = 0x23 + ((int)(minutes_so_far * (px_per_hour / 60.0)));
                         point4.Y = 0x115 - ((int)(((double)this.numericUpDown_time_ctr_P6.Value) * 2.8));
-                        if (num10 > 0)
+                        if (has_prev_point > 0)
                         {
                             graphics.DrawLine(pen4, point3, point4);
                         }
                         point3 = point4;
-                        num8 = (ushort)(num8 + ((ushort)(((int)(this.numericUpDown_time_ctr_H6.Value * 60M)) + this.numericUpDown_time_ctr_M6.Value)));
-                        if (num8 >= num9)
+                        minutes_so_far = (ushort)(minutes_so_far + ((ushort)(((int)(this.numericUpDown_time_ctr_H6.Value * 60M)) + this.numericUpDown_time_ctr_M6.Value)));
+                        if (minutes_so_far >= cap_minutes)
                         {
-                            point4.X = 0x23 + ((int)(num9 * (num7 / 60.0)));
+                            point4.X = 0x23 + ((int)(cap_minutes * (px_per_hour / 60.0)));
                             graphics.DrawLine(pen4, point3, point4);
                             this.paint_middleline();
                             return;
                         }
-                        point4.X = 0x23 + ((int)(num8 * (num7 / 60.0)));
+                        point4.X = 0x23 + ((int)(minutes_so_far * (px_per_hour / 60.0)));
                         graphics.DrawLine(pen4, point3, point4);
                         point3 = point4;
-                        num10 = (byte)(num10 + 4);
+                        has_prev_point = (byte)(has_prev_point + 4);
                         this.paint_middleline();
                     }
                     else
@@ -791,25 +791,25 @@ namespace WindowsApplication2
                         numArray4[7] = (ushort)this.numericUpDown_time_ctr_H7.Value;
                         numArray5[7] = (ushort)this.numericUpDown_time_ctr_M7.Value;
                         numArray6[7] = (ushort)this.numericUpDown_time_ctr_P7.Value;
-                        point4.X = 0x23 + ((int)(num8 * (num7 / 60.0)));
+                        point4.X = 0x23 + ((int)(minutes_so_far * (px_per_hour / 60.0)));
                         point4.Y = 0x115 - ((int)(((double)this.numericUpDown_time_ctr_P7.Value) * 2.8));
-                        if (num10 > 0)
+                        if (has_prev_point > 0)
                         {
                             graphics.DrawLine(pen4, point3, point4);
                         }
                         point3 = point4;
-                        num8 = (ushort)(num8 + ((ushort)(((int)(this.numericUpDown_time_ctr_H7.Value * 60M)) + this.numericUpDown_time_ctr_M7.Value)));
-                        if (num8 >= num9)
+                        minutes_so_far = (ushort)(minutes_so_far + ((ushort)(((int)(this.numericUpDown_time_ctr_H7.Value * 60M)) + this.numericUpDown_time_ctr_M7.Value)));
+                        if (minutes_so_far >= cap_minutes)
                         {
-                            point4.X = 0x23 + ((int)(num9 * (num7 / 60.0)));
+                            point4.X = 0x23 + ((int)(cap_minutes * (px_per_hour / 60.0)));
                             graphics.DrawLine(pen4, point3, point4);
                             this.paint_middleline();
                             return;
                         }
-                        point4.X = 0x23 + ((int)(num8 * (num7 / 60.0)));
+                        point4.X = 0x23 + ((int)(minutes_so_far * (px_per_hour / 60.0)));
                         graphics.DrawLine(pen4, point3, point4);
                         point3 = point4;
-                        num10 = (byte)(num10 + 4);
+                        has_prev_point = (byte)(has_prev_point + 4);
                         this.paint_middleline();
                     }
                     else
@@ -818,7 +818,7 @@ namespace WindowsApplication2
                     }
                     // Same zero-total guard as in elapsed mode. Without it the loop would never
                     // end.
-                    if (num8 == 0)
+                    if (minutes_so_far == 0)
                     {
                         this.checkBox_time_ctr1.Checked = true;
                         this.numericUpDown_time_ctr_M1.Value = 1M;
@@ -827,12 +827,12 @@ namespace WindowsApplication2
                     {
                         // Without cycling, the last level is held to the 11:00 edge and the loop
                         // ends.
-                        num8 = num9;
-                        point4.X = 0x23 + ((int)(num9 * (num7 / 60.0)));
+                        minutes_so_far = cap_minutes;
+                        point4.X = 0x23 + ((int)(cap_minutes * (px_per_hour / 60.0)));
                         graphics.DrawLine(pen4, point3, point4);
                     }
                     // As in elapsed mode, the cap is stored here when not cycling.
-                    this.time_ctr_long_sum = num8;
+                    this.time_ctr_long_sum = minutes_so_far;
                 }
                 // Final draw of the midpoint marks once the loop ends without an early return.
                 this.paint_middleline();
