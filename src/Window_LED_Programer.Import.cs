@@ -12,9 +12,7 @@ namespace WindowsApplication2
             byte j, check_sum;
             byte i_value = 0;
             float sj_I_temp;
-            float sj_V_temp;
-			float sj_P_temp;
-            UInt16 a_sj_I_temp;
+            UInt16 a_sj_V_temp;
 			UInt16 a_sj_P_temp;
             byte fail;
 
@@ -52,7 +50,7 @@ namespace WindowsApplication2
                             check_sum = 0;
                             for (j = 0; j < check_cnt; j++)
                             {
-                                check_sum += (byte)buf[j];
+                                check_sum += buf[j];
                             }
                             if (check_sum == buf[check_cnt])
                             {
@@ -87,14 +85,14 @@ namespace WindowsApplication2
                                     j++;
                                     // The model number is two bytes, high byte first; bytes 0x01,
                                     // 0x02 give model 258.
-                                    selected_model = (UInt16)(Convert.ToUInt16(buf[j++] << 8));
+                                    selected_model = Convert.ToUInt16(buf[j++] << 8);
                                     selected_model += buf[j++];
                                     // A model at or above the series' model count blanks the
                                     // ratings and marks the import partial instead of failing it.
                                     if (selected_model < model_count[selected_series])  //model
                                     {
-                                        comboBox_model.Text = model_buf[(int)selected_series, (int)selected_model];
-                                        comboBox_model.SelectedIndex = (int)selected_model;
+                                        comboBox_model.Text = model_buf[selected_series, selected_model];
+                                        comboBox_model.SelectedIndex = selected_model;
                                         // The index is reduced modulo 10 for the series and modulo
                                         // 65535 for the model.
                                         ed_P = max_P_buf[selected_series % 10, selected_model % 65535];
@@ -191,18 +189,16 @@ namespace WindowsApplication2
                                 // C# evaluates operands left to right, so the first j++ is the
                                 // high byte and the second is the low byte.
                                 temp = (UInt16)((buf[j++] << 8 & 0xff00) | (buf[j++] & 0x0ff));     //sj_I
-                                a_sj_I_temp = (UInt16)((buf[j++] << 8 & 0xff00) | (buf[j++] & 0x0ff));     //sj_V
+                                a_sj_V_temp = (UInt16)((buf[j++] << 8 & 0xff00) | (buf[j++] & 0x0ff));     //sj_V
                                 a_sj_P_temp = (UInt16)((buf[j++] << 8 & 0xff00) | (buf[j++] & 0x0ff));     //sj_P
 
                                 // Current is stored in thousandths; 1500 becomes 1.5. Voltage and
                                 // power are used as the raw integers.
                                 sj_I_temp = (float)(temp / 1000.0);
-                                sj_V_temp = a_sj_I_temp;
-                                sj_P_temp = a_sj_P_temp;
 
                                 sj_I = sj_I_temp;
-                                sj_U = sj_V_temp;
-                                sj_P = sj_P_temp;
+                                sj_U = a_sj_V_temp;
+                                sj_P = a_sj_P_temp;
 
                                 textBox_Max_I.Text = System.Convert.ToString(sj_I);
                                 textBox_Max_U.Text = System.Convert.ToString(sj_U);
@@ -282,7 +278,7 @@ namespace WindowsApplication2
                                 // One byte holds eight enable bits, with bit 0 for
                                 // checkBox_time_ctr0 through bit 7 for checkBox_time_ctr7; 0x05
                                 // enables ctr0 and ctr2.
-                                i_value = (byte)(buf[j++]);
+                                i_value = buf[j++];
                                 if ((i_value & 0x01) == 0)  //enable_time_ctr1
                                 {
                                     checkBox_time_ctr0.Checked = false;
@@ -539,7 +535,7 @@ namespace WindowsApplication2
                                     }
                                 }
                                 
-                                i_value = (byte)(buf[j++]);
+                                i_value = buf[j++];
                                 if ((i_value & 0x01) == 0) //update_current_setting
                                 {
                                     checkBox_update_current_settings.Checked = false;
@@ -608,7 +604,7 @@ namespace WindowsApplication2
                                 // to 7 of the same byte are separate flags, so j advances only
                                 // once, on the next line.
                                 comboBox_dimming_vol.SelectedIndex = buf[j] & 0x03;
-                                i_value = (byte)(buf[j++]);
+                                i_value = buf[j++];
                                 if ((i_value & 0x08) == 0)  //enable_xx_compensate
                                 {
                                     checkBox_enable_xx_compensate.Checked = false;
@@ -654,9 +650,9 @@ namespace WindowsApplication2
                                 // extra bytes are simply ignored.
                                 if (bAdaptEnable == true)
                                 {
-                                    i_value = (byte)(buf[j++]);
+                                    i_value = buf[j++];
                                     numericUpDown1_adaptRefDay.Value = i_value;//adaptive refday
-                                    i_value = (byte)(buf[j++]);
+                                    i_value = buf[j++];
                                     // Only 1 and 0 are applied; any other value leaves the
                                     // midnight setting and checkbox unchanged. The same applies to
                                     // the lock byte below.
@@ -670,7 +666,7 @@ namespace WindowsApplication2
                                         set_timeData(1, 0);
                                         checkBox_enable__middnight.Checked = false;
                                     }
-                                    i_value = (byte)(buf[j++]);
+                                    i_value = buf[j++];
                                     numericUpDown_refDay2.Value = i_value;//refday2
 
                                     MiddHour = buf[j++];
@@ -690,7 +686,7 @@ namespace WindowsApplication2
                                     if (StartMinu == 0) comboBox_initrailTime_Minute.Text = "00";
                                     else comboBox_initrailTime_Minute.Text = System.Convert.ToString(StartMinu);
 
-                                    i_value = (byte)(buf[j++]);
+                                    i_value = buf[j++];
                                     if (i_value == 1)
                                     {
                                         checkBox_LockDriver.Checked = true;
@@ -704,12 +700,12 @@ namespace WindowsApplication2
                                     // the file layout depends on both flags.
                                     if (Check_jobs(Jobs, 1) == true)//1
                                     {
-                                        i_value = (byte)(buf[j++]);
+                                        i_value = buf[j++];
                                         // This index is not range-checked, so a bad byte throws
                                         // and fails the import.
                                         cb_time.SelectedIndex = i_value;
 
-                                        i_value = (byte)(buf[j++]);
+                                        i_value = buf[j++];
                                         tb_softstartOut.Text = System.Convert.ToString(i_value);
                                     }
                                 }

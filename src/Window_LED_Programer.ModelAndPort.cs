@@ -19,10 +19,10 @@ public partial class Window_LED_Programer : Form
                 if (flag_read_ok == 7)
                 {
                     flag_read_ok = 8;
-                    byte num100 = (byte)(read_byte[4] & 0x1f);
-                    if (num100 < model_count[comboBox_series.SelectedIndex])
+                    byte model_index = (byte)(read_byte[4] & 0x1f);
+                    if (model_index < model_count[comboBox_series.SelectedIndex])
                     {
-                        comboBox_model.SelectedIndex = num100;
+                        comboBox_model.SelectedIndex = model_index;
                     }
                     else
                     {
@@ -396,7 +396,7 @@ public partial class Window_LED_Programer : Form
                 send_buf[12] = 0x00;
                 send_buf[13] = 0xff;
                 re = 0;
-                for (byte j = 0; j <= 13; j++) re += (byte)(send_buf[j]);
+                for (byte j = 0; j <= 13; j++) re += send_buf[j];
                 send_buf[14] = re;
                 if (serialPort1.BytesToRead > 0)
                 {
@@ -431,7 +431,7 @@ public partial class Window_LED_Programer : Form
 
     private void serialPort1_DataReceived(object sender, System.IO.Ports.SerialDataReceivedEventArgs e)
     {
-        byte i = 0;
+        byte bytes_waiting = 0;
         byte j;
 
         byte re_data = 0;
@@ -439,7 +439,7 @@ public partial class Window_LED_Programer : Form
 
         try
         {
-            i = (byte)(serialPort1.BytesToRead);
+            bytes_waiting = (byte)(serialPort1.BytesToRead);
         }
         catch (System.Exception e1)
         {
@@ -453,13 +453,13 @@ public partial class Window_LED_Programer : Form
                 flag_read_ok = 0;
 
             }
-            else if (i >= send_long + read_long && flag_send == 9)
+            else if (bytes_waiting >= send_long + read_long && flag_send == 9)
             {
                 flag_send = 0;
                 flag_read_ok = 0;
                 try
                 {
-                    serialPort1.Read(read_byte, 0, (int)(send_long + read_long));
+                    serialPort1.Read(read_byte, 0, send_long + read_long);
                 }
                 catch (System.Exception e1)
                 {
@@ -489,14 +489,14 @@ public partial class Window_LED_Programer : Form
                     MessageBox.Show(e1.Message + " 清理串口1");
                 }
             }
-            else if (i >= send_long + read_long && flag_send == 10)
+            else if (bytes_waiting >= send_long + read_long && flag_send == 10)
             {
                 flag_send = 0;
                 flag_read_ok = 0;
                 try
                 {
                     Thread.Sleep(100);
-                    serialPort1.Read(read_byte, 0, (int)(send_long + read_long));
+                    serialPort1.Read(read_byte, 0, send_long + read_long);
                 }
                 catch (System.Exception e1)
                 {
@@ -525,13 +525,13 @@ public partial class Window_LED_Programer : Form
                     MessageBox.Show(e1.Message + "清理串口1");
                 }
             }
-            else if (i >= send_long + read_long && flag_send == 11)
+            else if (bytes_waiting >= send_long + read_long && flag_send == 11)
             {
                 flag_send = 0;
                 flag_read_ok = 0;
                 try
                 {
-                    serialPort1.Read(read_byte, 0, (int)(send_long + read_long));
+                    serialPort1.Read(read_byte, 0, send_long + read_long);
                 }
                 catch (System.Exception e1)
                 {
@@ -569,13 +569,13 @@ public partial class Window_LED_Programer : Form
                     MessageBox.Show(e1.Message + "清理串口1");
                 }
             }
-            else if (i >= send_long + read_long && flag_send == 12)
+            else if (bytes_waiting >= send_long + read_long && flag_send == 12)
             {
                 flag_send = 0;
                 flag_read_ok = 0;
                 try
                 {
-                    serialPort1.Read(read_byte, 0, (int)(send_long + read_long));
+                    serialPort1.Read(read_byte, 0, send_long + read_long);
                 }
                 catch (System.Exception e1)
                 {
@@ -604,13 +604,13 @@ public partial class Window_LED_Programer : Form
                     MessageBox.Show(e1.Message + "清理串口1");
                 }
             }
-            else if (i >= read_long && flag_send == 13)
+            else if (bytes_waiting >= read_long && flag_send == 13)
             {
                 flag_send = 0;
                 flag_read_ok = 0;
                 try
                 {
-                    serialPort1.Read(read_byte, 0, (int)read_long);
+                    serialPort1.Read(read_byte, 0, read_long);
                 }
                 catch (System.Exception e1)
                 {
@@ -635,14 +635,14 @@ public partial class Window_LED_Programer : Form
                     MessageBox.Show(e1.Message + " 清理串口1");
                 }
             }
-            else if (i > 0 && flag_send == 14)
+            else if (bytes_waiting > 0 && flag_send == 14)
             {
                 flag_send = 0;
                 flag_read_ok = 0;
                 try
                 {
                     Thread.Sleep(300);
-                    serialPort1.Read(read_byte, 0, (int)(send_long + read_long));
+                    serialPort1.Read(read_byte, 0, send_long + read_long);
                 }
                 catch (System.Exception e1)
                 {
@@ -670,14 +670,14 @@ public partial class Window_LED_Programer : Form
                     MessageBox.Show(e1.Message + "清理串口1");
                 }
             }
-            else if (i > 0 && flag_send == 15)
+            else if (bytes_waiting > 0 && flag_send == 15)
             {
                 flag_send = 0;
                 flag_read_ok = 0;
                 try
                 {
                     Thread.Sleep(300);
-                    serialPort1.Read(read_byte, 0, (int)(send_long + read_long));
+                    serialPort1.Read(read_byte, 0, send_long + read_long);
                 }
                 catch (System.Exception e1)
                 {
@@ -706,14 +706,14 @@ public partial class Window_LED_Programer : Form
                     MessageBox.Show(e1.Message + "清理串口1");
                 }
             }
-            else if (i > 0 && flag_send == 16)
+            else if (bytes_waiting > 0 && flag_send == 16)
             {
                 flag_send = 0;
                 flag_read_ok = 0;
                 try
                 {
                     Thread.Sleep(500);
-                    serialPort1.Read(read_byte, 0, (int)(send_long + read_long));
+                    serialPort1.Read(read_byte, 0, send_long + read_long);
                 }
                 catch (System.Exception e1)
                 {
@@ -782,7 +782,7 @@ public partial class Window_LED_Programer : Form
                     send_buf[12] = 0x4c;
                     send_buf[13] = 0xff;
                     re = 0;
-                    for (byte j = 0; j <= 13; j++) re += (byte)(send_buf[j]);
+                    for (byte j = 0; j <= 13; j++) re += send_buf[j];
                     send_buf[14] = re;
                     if (flag_send == 0)
                     {
@@ -861,7 +861,7 @@ public partial class Window_LED_Programer : Form
                     send_buf[12] = 0x4c;
                     send_buf[13] = 0xff;
                     re = 0;
-                    for (byte j = 0; j <= 13; j++) re += (byte)(send_buf[j]);
+                    for (byte j = 0; j <= 13; j++) re += send_buf[j];
                     send_buf[14] = re;
                     if (flag_send == 0)
                     {
@@ -943,7 +943,7 @@ public partial class Window_LED_Programer : Form
                 send_buf[12] = 0x4c;
                 send_buf[13] = 0xff;
                 re = 0;
-                for (byte j = 0; j <= 13; j++) re += (byte)(send_buf[j]);
+                for (byte j = 0; j <= 13; j++) re += send_buf[j];
                 send_buf[14] = re;
                 if (flag_send == 0)
                 {
@@ -1018,7 +1018,7 @@ public partial class Window_LED_Programer : Form
                 send_buf[12] = 0x4c;
                 send_buf[13] = 0xff;
                 re = 0;
-                for (byte j = 0; j <= 13; j++) re += (byte)(send_buf[j]);
+                for (byte j = 0; j <= 13; j++) re += send_buf[j];
                 send_buf[14] = re;
                 if (flag_send == 0)
                 {
