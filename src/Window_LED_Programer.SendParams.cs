@@ -14,7 +14,7 @@ namespace WindowsApplication2
         /// </summary>
         public bool check_configure_param()
         {
-            byte cur_now, cur_set;
+            byte off_value, on_value;
             float max_I;
             try
             {
@@ -146,11 +146,11 @@ namespace WindowsApplication2
             // These two parses cannot throw: both boxes passed the integer range checks above.
             // Convert.ToByte would still throw on text Convert.ToInt32 accepts with a sign or
             // spaces.
-            cur_now = Convert.ToByte(textBox_off_value.Text);
-            cur_set = Convert.ToByte(textBox_on_value.Text);
+            off_value = Convert.ToByte(textBox_off_value.Text);
+            on_value = Convert.ToByte(textBox_on_value.Text);
             // Rule: off must be at least 2 below on. For example, off 10 and on 11 fails, and on
             // is moved to 12.
-            if (cur_now > (cur_set - 2))
+            if (off_value > (on_value - 2))
             {
                 // In the Delta build the two values may be equal or close, so the gap rule is
                 // skipped and nothing is changed.
@@ -162,13 +162,13 @@ namespace WindowsApplication2
                 {
                     // Normally on is raised to off + 2. Because off is at most 98, the else branch
                     // (lowering off instead) is only reached when off is 99 or more.
-                    if (cur_now < 99)
+                    if (off_value < 99)
                     {
-                        cur_set = (byte)(cur_now + 2);
+                        on_value = (byte)(off_value + 2);
                     }
                     else
                     {
-                        cur_now = (byte)(cur_set - 2);
+                        off_value = (byte)(on_value - 2);
                     }
 
                     if (flag_language == 0)
@@ -179,8 +179,8 @@ namespace WindowsApplication2
                     {
                         MessageBox.Show("关断值，恢复值错误");
                     }
-                    textBox_off_value.Text = Convert.ToString(cur_now);
-                    textBox_on_value.Text = Convert.ToString(cur_set);
+                    textBox_off_value.Text = Convert.ToString(off_value);
+                    textBox_on_value.Text = Convert.ToString(on_value);
                     return false;
                 }
             }
@@ -426,9 +426,9 @@ namespace WindowsApplication2
                         data_msg[21] = (0xFF);
                         // Off and on percentages are sent only together with the mode. They are
                         // already range-checked and kept at least 2 apart.
-                        data_msg[22] = ((Byte)(((Convert.ToByte(textBox_off_value.Text)))));//close the light off current
+                        data_msg[22] = Convert.ToByte(textBox_off_value.Text);//close the light off current
                         data_msg[23] = (0xFF);
-                        data_msg[24] = ((Byte)(((Convert.ToByte(textBox_on_value.Text)))));//resume upper value
+                        data_msg[24] = Convert.ToByte(textBox_on_value.Text);//resume upper value
                         data_msg[25] = (0xFF);
                     }
                     else
@@ -618,7 +618,7 @@ namespace WindowsApplication2
                     // come after the mask.
                     if (checkBox_update_OTP_value.Checked == true)
                     {
-                        data_msg[72] = ((Byte)(Value_OTP));//OTP高温过热保护温度
+                        data_msg[72] = Value_OTP;//OTP高温过热保护温度
                         data_msg[72] &= 0x7F;
                     }
                     else
@@ -919,10 +919,10 @@ namespace WindowsApplication2
                             // 1000 gives 0.95005, then 9500, so AdjIH is 95 and AdjIL is 0. Both
                             // boxes are parsed on every adaptive pass, even when the adjust window
                             // is closed, so they must hold integers whenever adaptive mode is on.
-                            double fValue = ((double)(Convert.ToInt32(textBox_AdjustMaxI.Text)) / (double)(Convert.ToInt32(textBox_adjustTest.Text))) + 0.00005;
-                            ushort ximin = (ushort)((fValue) * 10000);
-                            AdjIH = (byte)(ximin / 100);
-                            AdjIL = (byte)(ximin % 100);
+                            double adjust_ratio = ((double)(Convert.ToInt32(textBox_AdjustMaxI.Text)) / (double)(Convert.ToInt32(textBox_adjustTest.Text))) + 0.00005;
+                            ushort ratio_x10000 = (ushort)((adjust_ratio) * 10000);
+                            AdjIH = (byte)(ratio_x10000 / 100);
+                            AdjIL = (byte)(ratio_x10000 % 100);
                             if (cnt == 8)
                             {
                                 if (bOpenAdjustWindow == true)
@@ -942,7 +942,7 @@ namespace WindowsApplication2
                         // Byte 164 is always 0xFE, in every mode.
                         if (cnt == (24 - 2))
                         {
-                            data_msg[142 + cnt] = (byte)(0xFE);
+                            data_msg[142 + cnt] = 0xFE;
                         }
 
                         cal_sum += data_msg[142 + cnt];
@@ -1027,7 +1027,6 @@ namespace WindowsApplication2
             // and byte 16 (output level). The 63-byte form adds eleven 16-bit PWM points and is
             // sent only when job 2 is set in producer mode.
             byte[] data_msg = new byte[180];
-            byte[] data_msg1 = new byte[90];
             byte cal_sum;
             byte cnt;
             byte start_num = 0;
@@ -1195,10 +1194,8 @@ namespace WindowsApplication2
         public void send_timing_delay_datas(byte flag_data_type)
         {
             byte[] data_msg = new byte[180];
-            byte[] data_msg1 = new byte[90];
             byte cal_sum;
             byte cnt;
-            byte start_num = 0;
 
             try
             {
@@ -1339,7 +1336,7 @@ namespace WindowsApplication2
                     data_msg[27] = 0xFF;
 
                     // Bytes 28..41 are sent as unused 0xFF so the frame keeps its fixed length.
-                    for (byte ii = (0 + 1); ii <= (0 + 14); ii += 1)
+                    for (byte ii = 1; ii <= 14; ii += 1)
                     {
                         data_msg[27 + ii] = 0xFF;
                     }
@@ -1394,7 +1391,6 @@ namespace WindowsApplication2
         public void send_power_curve_datas(byte flag_data_type)
         {
             byte[] data_msg = new byte[180];
-            byte[] data_msg1 = new byte[90];
             byte cal_sum;
             byte cnt;
             byte start_num = 0;
@@ -1422,10 +1418,10 @@ namespace WindowsApplication2
 
                     // Only the low 16 bits of each value are sent. The >> 8 and & 0xff split drops
                     // anything above 65535.
-                    UInt32 yy = (UInt32)(nud_maxpo1.Value);
+                    UInt32 max_power = (UInt32)(nud_maxpo1.Value);
 
-                    data_msg[14] = (Byte)((yy >> 8) & 0xff);
-                    data_msg[16] = (Byte)(yy & 0xff);
+                    data_msg[14] = (Byte)((max_power >> 8) & 0xff);
+                    data_msg[16] = (Byte)(max_power & 0xff);
 
                     // Rated values are truncated to whole numbers before splitting. For example,
                     // ed_I 1400.7 is sent as 1400 = 0x05 and then 0x78.
