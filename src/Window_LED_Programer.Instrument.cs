@@ -70,28 +70,28 @@ namespace WindowsApplication2
 
         private void button2_Click(object sender, EventArgs e)
         {
-            double value = Convert.ToDouble(textBox_adjustTest.Text);
-            double value2 = Convert.ToDouble(textBox_AdjustMaxI.Text);
+            double test_I = Convert.ToDouble(textBox_adjustTest.Text);
+            double max_I = Convert.ToDouble(textBox_AdjustMaxI.Text);
             // The value steps down by 2 but never goes below textBox_AdjustMaxI; a step that would
             // pass it is ignored. Text that is not a number throws here.
-            value -= 2.0;
-            if (value >= value2)
+            test_I -= 2.0;
+            if (test_I >= max_I)
             {
-                textBox_adjustTest.Text = Convert.ToString(value);
+                textBox_adjustTest.Text = Convert.ToString(test_I);
             }
         }
 
         private void button3_Click(object sender, EventArgs e)
         {
-            double value = Convert.ToDouble(textBox_adjustTest.Text);
-            value += 2.0;
-            textBox_adjustTest.Text = Convert.ToString(value);
+            double test_I = Convert.ToDouble(textBox_adjustTest.Text);
+            test_I += 2.0;
+            textBox_adjustTest.Text = Convert.ToString(test_I);
         }
 
         private void timer2_Tick(object sender, EventArgs e)
         {
-            uint value = 0u;
-            uint value2 = 0u;
+            uint ins_I = 0;
+            uint ins_U = 0;
             time2_count++;
             time_tick2++;
             time2_count2++;
@@ -109,13 +109,13 @@ namespace WindowsApplication2
                 time_tick2 = 0;
                 // Bytes 7..10 hold the current, least significant byte first; adding 5 before
                 // dividing by 10 rounds to the nearest unit, so 1234 shows as 123 and 1235 as 124.
-                value = ((uint)((read_byte2[10] << 24) | (read_byte2[9] << 16)) | (uint)(read_byte2[8] << 8) | read_byte2[7]);
-                value += 5u;
-                value /= 10u;
-                label_InsI.Text = Convert.ToString(value);
+                ins_I = (uint)((read_byte2[10] << 24) | (read_byte2[9] << 16) | (read_byte2[8] << 8) | read_byte2[7]);
+                ins_I += 5;
+                ins_I /= 10;
+                label_InsI.Text = Convert.ToString(ins_I);
                 // Bytes 3..6 hold the voltage in the same byte order, shown without scaling.
-                value2 = ((uint)((read_byte2[6] << 24) | (read_byte2[5] << 16)) | (uint)(read_byte2[4] << 8) | read_byte2[3]);
-                label_InsU.Text = Convert.ToString(value2);
+                ins_U = (uint)((read_byte2[6] << 24) | (read_byte2[5] << 16) | (read_byte2[4] << 8) | read_byte2[3]);
+                label_InsU.Text = Convert.ToString(ins_U);
             }
             // A request still pending after read_time_out2 ticks is sent again.
             if (time2_count >= read_time_out2)
@@ -138,9 +138,9 @@ namespace WindowsApplication2
         private void serialPort2_DataReceived(object sender, SerialDataReceivedEventArgs e)
         {
             byte bytesToRead = 0;
-            byte b = 0;
-            byte b2 = 0;
-            byte b3 = 0;
+            byte i = 0;
+            byte sum = 0;
+            byte checksum = 0;
             try
             {
                 bytesToRead = (byte)serialPort2.BytesToRead;
@@ -157,9 +157,9 @@ namespace WindowsApplication2
                 {
                     serialPort2.DiscardInBuffer();
                 }
-                catch (Exception ex2)
+                catch (Exception ex)
                 {
-                    MessageBox.Show(ex2.Message + "Clear com error2.");
+                    MessageBox.Show(ex.Message + "Clear com error2.");
                 }
                 return;
             }
@@ -176,19 +176,19 @@ namespace WindowsApplication2
             {
                 serialPort2.Read(read_byte2, 0, bytesToRead);
             }
-            catch (Exception ex3)
+            catch (Exception ex)
             {
-                MessageBox.Show(ex3.Message + " Read com bytes error2.");
+                MessageBox.Show(ex.Message + " Read com bytes error2.");
             }
             // The checksum is taken from byte 25, while the sum covers only bytes 0..23, so byte
             // 24 is left out. Byte addition wraps modulo 256.
-            b3 = read_byte2[25];
-            b2 = 0;
-            for (b = 0; b < 24; b++)
+            checksum = read_byte2[25];
+            sum = 0;
+            for (i = 0; i < 24; i++)
             {
-                b2 += read_byte2[b];
+                sum += read_byte2[i];
             }
-            if (b2 == b3)
+            if (sum == checksum)
             {
                 flag_read_ok2 = 3;
             }
@@ -200,9 +200,9 @@ namespace WindowsApplication2
             {
                 serialPort2.DiscardInBuffer();
             }
-            catch (Exception ex4)
+            catch (Exception ex)
             {
-                MessageBox.Show(ex4.Message + "Clear instrument com error.");
+                MessageBox.Show(ex.Message + "Clear instrument com error.");
             }
         }
 
@@ -266,12 +266,12 @@ namespace WindowsApplication2
                     e.Graphics.DrawString(comboBox_model.Items[e.Index].ToString(), font, Brushes.Black, e.Bounds);
                 if ((e.State & DrawItemState.Selected) == DrawItemState.Selected)
                 {
-                    string text = "Model:\n" + comboBox_model.Items[e.Index].ToString();
+                    string tip = "Model:\n" + comboBox_model.Items[e.Index].ToString();
                     // Model names have their "/OT" part moved to its own line in the tooltip, with
                     // or without a space after the slash.
-                    text = text.Replace("/OT", "\nOT");
-                    text = text.Replace("/ OT", "\nOT");
-                    toolTip3.Show(text, comboBox_model, e.Bounds.X + e.Bounds.Width, e.Bounds.Y + e.Bounds.Height);
+                    tip = tip.Replace("/OT", "\nOT");
+                    tip = tip.Replace("/ OT", "\nOT");
+                    toolTip3.Show(tip, comboBox_model, e.Bounds.X + e.Bounds.Width, e.Bounds.Y + e.Bounds.Height);
                 }
                 e.DrawFocusRectangle();
             }
@@ -289,12 +289,11 @@ namespace WindowsApplication2
         {
         }
 
-        private bool Check_jobs(ulong job, ulong jobs)
+        private bool Check_jobs(ulong jobs, ulong wanted)
         {
-            // True only when every bit of jobs is also set in job. A jobs value of 0 always gives
+            // True only when every bit of wanted is also set in jobs. A wanted value of 0 always gives
             // true.
-            bool result = (job & jobs) == jobs;
-            return result;
+            return (jobs & wanted) == wanted;
         }
 
         private bool check_TimingDelay(byte Delaytime)

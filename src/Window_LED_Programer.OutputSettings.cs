@@ -16,7 +16,7 @@ namespace WindowsApplication2
 		/// </summary>
 		private void checkBox_Enable_Adaptive_duration_CheckedChanged(object sender, EventArgs e)
         {
-            ushort time_ctr_ALL = 0, ed_ctr, I_ALL;
+            ushort time_ctr_ALL = 0, step, default_min;
             ushort[] time_ctr_num = new ushort[8];
             if (checkBox_Enable_Adaptive_duration.Checked)
             {
@@ -95,15 +95,14 @@ namespace WindowsApplication2
                     time_ctr_num[7] = 0;
                 }
                 
-                I_ALL = (ushort)(numericUpDown_defualt_H.Value*60);
-                ed_ctr = (ushort)1;
-                for (ed_ctr = 1; ed_ctr <= 7; ed_ctr++)
+                default_min = (ushort)(numericUpDown_defualt_H.Value*60);
+                for (step = 1; step <= 7; step++)
                 {
                     // Float division keeps the ratio from truncating to 0. The cast then truncates
-                    // to whole minutes, so the scaled steps can total slightly less than I_ALL.
+                    // to whole minutes, so the scaled steps can total slightly less than default_min.
                     // Example: steps of 100 and 200 with an 8 h default (480) become 160 and 320;
                     // a step of 100 out of 700 becomes 68.
-                    time_ctr_num[ed_ctr] = (ushort)((float)time_ctr_num[ed_ctr]/(float)time_ctr_ALL*I_ALL);
+                    time_ctr_num[step] = (ushort)((float)time_ctr_num[step]/time_ctr_ALL*default_min);
                 }
                 
                 // Split back into whole hours and remaining minutes, e.g. 160 becomes 2 h 40 min.
@@ -348,7 +347,7 @@ namespace WindowsApplication2
             int repeat = 0;
             int step;
             int line_num;
-            int num;
+            int span;
             Point dingpin;
             Point dibian;
             Point max_0;
@@ -402,18 +401,18 @@ namespace WindowsApplication2
             // Span in percent from where power limiting starts to 100 %. Up to three evenly spaced
             // points sample the constant-power curve inside it. Example: a span of 50 gives step
             // 50 / 3 = 16 and points at 66, 82 and 98.
-            num = line_point_end.X - max_0.X;
-            if (num < 4)
+            span = line_point_end.X - max_0.X;
+            if (span < 4)
             {
                 // A span under 4 gives one point per percent. A span of 1 or less leaves line_num
                 // at 0 or below, so no points are added.
-                line_num = num - 1;
+                line_num = span - 1;
                 step = 1;
             }
             else
             {
                 line_num = 4 - 1;
-                step = num / line_num;
+                step = span / line_num;
             }
             for (i = 0; i <= line_num - 1; i++)
             {
@@ -638,7 +637,7 @@ namespace WindowsApplication2
                 // NumericUpDown range, which throws.
                 if (Convert.ToInt16(textBox_Set100_I.Text) >= (ed_I * Convert.ToInt16(textBox_min_value.Text) / 100f))
                 {
-                nud_maxpo1.Value = (decimal)Math.Round((double)(Convert.ToInt16(textBox_Set100_I.Text) * ed_U / 1000f));
+                nud_maxpo1.Value = (decimal)Math.Round(Convert.ToInt16(textBox_Set100_I.Text) * ed_U / 1000f);
                 }
             }
             catch
@@ -706,7 +705,7 @@ namespace WindowsApplication2
                 {
                     if (serialPort1.IsOpen)
                     {
-                        Byte checksum_1 = 0;
+                        Byte i = 0;
                         write_buf[0] = 0x4d;//command
                         write_buf[1] = 0xff;
                         write_buf[2] = 0x4f;//command
@@ -717,9 +716,9 @@ namespace WindowsApplication2
                         write_buf[7] = 0xff;
                         write_buf[8] = 0x54;//command
                         write_buf[9] = 0xff;
-                        for (checksum_1 = 0; checksum_1 <= 9; checksum_1++)
+                        for (i = 0; i <= 9; i++)
                         {
-                            write_buf[10] = (Byte)(write_buf[10] + write_buf[checksum_1]);
+                            write_buf[10] = (Byte)(write_buf[10] + write_buf[i]);
                         }
                         // A nonzero flag_send means a transfer is still pending, and the click is
                         // then ignored without notice.

@@ -121,7 +121,6 @@ namespace WindowsApplication2
                 {
                     if (serialPort1.IsOpen == true)                   //端口状态检查
                     {
-                        i = 0;
                         send_datas[0] = (Byte)'M';
                         send_datas[1] = 0xff;
                         send_datas[2] = (Byte)'O';
@@ -204,7 +203,6 @@ namespace WindowsApplication2
                 {
                     if (serialPort1.IsOpen == true)                   //端口状态检查
                     {
-                        i = 0;
                         send_datas[0] = (Byte)'M';
                         send_datas[1] = 0xff;
                         send_datas[2] = (Byte)'O';
@@ -893,7 +891,6 @@ namespace WindowsApplication2
             {
                 if (serialPort2.IsOpen == true)                   //端口状态检查
                 {
-                    i = 0;
 
                     send_datas[0] = 0xaa;
                     send_datas[1] = 0;
@@ -939,13 +936,13 @@ namespace WindowsApplication2
         public void AutoAdjustCurrent()
         {
             int max_I = Convert.ToInt32(textBox_AdjustMaxI.Text);
-            int max_I2 = Convert.ToInt32(label_InsI.Text);//测到的电流
+            int measured_I = Convert.ToInt32(label_InsI.Text);//测到的电流
             int test_I = Convert.ToInt32(textBox_adjustTest.Text);//调整值
-            // D_I is the measured minus the target current, and test_I1 is how far the test value
+            // D_I is the measured minus the target current, and test_margin is how far the test value
             // sits above the target. For example, target 700, measured 690 and test 710 give D_I =
-            // -10 and test_I1 = 10.
-            int D_I = max_I2 - max_I;
-            int test_I1 = test_I - max_I;
+            // -10 and test_margin = 10.
+            int D_I = measured_I - max_I;
+            int test_margin = test_I - max_I;
             byte ACC = 0;
 
             // The accuracy value comes from the combo text and must fit in a byte, or Convert
@@ -964,18 +961,18 @@ namespace WindowsApplication2
             {
                 // The reading is low. The test value is raised toward the target by at most the
                 // margin it has above the target, so the step never drops below max_I.
-                if (test_I1 > 0)
+                if (test_margin > 0)
                 {
                     // If the margin exceeds the shortfall, the test value moves by D_I; otherwise
                     // it moves back to max_I itself. With test 710, target 700 and D_I -10,
-                    // test_I1 = 10 is not greater than 10, so the test value becomes 700.
-                    if (test_I1 > 0 - D_I)
+                    // test_margin = 10 is not greater than 10, so the test value becomes 700.
+                    if (test_margin > 0 - D_I)
                     {
                         textBox_adjustTest.Text = Convert.ToString(test_I + D_I);
                     }
                     else
                     {
-                        textBox_adjustTest.Text = Convert.ToString(test_I - test_I1);
+                        textBox_adjustTest.Text = Convert.ToString(test_I - test_margin);
                     }
                     send_param_datas(0);
                 }
