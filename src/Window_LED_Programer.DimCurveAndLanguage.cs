@@ -40,27 +40,27 @@ namespace WindowsApplication2
         /// </summary>
         public void Update_dim_curve()
         {
-            float ave_vcc = 0;
-            float max_dim_n = 0;
+            float max_vcc = 0;
             float min_dim_n = 0;
+            float on_dim_n = 0;
             float off_dim_n = 0;
 
             // The build flags are checked in a fixed order, Syrovio, then ACUITY, then VS, then
             // Delta, and only the first true flag applies. A combo text that matches no branch
-            // leaves ave_vcc at 0, so every computed level shows as 0.
+            // leaves max_vcc at 0, so every computed level shows as 0.
             if (bOsramver)
             {
                 if (comboBox_dimming_vol.Text == "1--10V")
                 {
                     label_dim_curve6.Text = "10";
-                    ave_vcc = 10;
+                    max_vcc = 10;
                     pictureBox_dim_curve.Image = WindowsApplication2.Properties.Resources.Dim_curve6_syrovio;
                     checkBox_output_off_enable.Checked = false;
                 }
                 else if (comboBox_dimming_vol.Text == "0--10V")
                 {
                     label_dim_curve6.Text = "10";
-                    ave_vcc = 10;
+                    max_vcc = 10;
                     pictureBox_dim_curve.Image = WindowsApplication2.Properties.Resources.Dim_curve7_syrovio;
                     checkBox_output_off_enable.Checked = true;
                 }
@@ -70,14 +70,14 @@ namespace WindowsApplication2
                 if (comboBox_dimming_vol.Text == "1--10V")
                 {
                     label_dim_curve6.Text = "10";
-                    ave_vcc = 10;
+                    max_vcc = 10;
                     pictureBox_dim_curve.Image = WindowsApplication2.Properties.Resources.Dim_curve6_ACUITY;
                     checkBox_output_off_enable.Checked = false;
                 }
                 else if (comboBox_dimming_vol.Text == "0--10V")
                 {
                     label_dim_curve6.Text = "10";
-                    ave_vcc = 10;
+                    max_vcc = 10;
                     pictureBox_dim_curve.Image = WindowsApplication2.Properties.Resources.Dim_curve7_ACUITY;
                     checkBox_output_off_enable.Checked = true;
                 }
@@ -87,7 +87,7 @@ namespace WindowsApplication2
                 if (comboBox_dimming_vol.Text == "1--10V")
                 {
                     label_dim_curve6.Text = "10";
-                    ave_vcc = 10;
+                    max_vcc = 10;
                     // On VS builds, 1--10V has no cut-off, so the cut-off update is forced on and
                     // locked and the on/off panel is disabled.
                     checkBox_update_cut_off_settings.Checked = true;
@@ -98,21 +98,21 @@ namespace WindowsApplication2
                 else if (comboBox_dimming_vol.Text == "0--10V")
                 {
                     label_dim_curve6.Text = "10";
-                    ave_vcc = 10;
+                    max_vcc = 10;
                     checkBox_update_cut_off_settings.Enabled = true;
                     panel_on_off.Enabled = true;
                 }
                 else if (comboBox_dimming_vol.Text == "0--5V")
                 {
                     label_dim_curve6.Text = "5";
-                    ave_vcc = 5;
+                    max_vcc = 5;
                     checkBox_update_cut_off_settings.Enabled = true;
                     panel_on_off.Enabled = true;
                 }
                 else if (comboBox_dimming_vol.Text == "0--3.3V")
                 {
                     label_dim_curve6.Text = "3.3";
-                    ave_vcc = 3.3f;
+                    max_vcc = 3.3f;
                     checkBox_update_cut_off_settings.Enabled = true;
                     panel_on_off.Enabled = true;
                 }
@@ -122,7 +122,7 @@ namespace WindowsApplication2
                 if (comboBox_dimming_vol.Text == "1--10V")
                 {
                     label_dim_curve6.Text = "10";
-                    ave_vcc = 10;
+                    max_vcc = 10;
                     // Delta builds with 1--10V also lock the output-off checkbox, so the user
                     // cannot turn cut-off back on.
                     checkBox_update_cut_off_settings.Checked = true;
@@ -134,7 +134,7 @@ namespace WindowsApplication2
                 else if (comboBox_dimming_vol.Text == "0--10V")
                 {
                     label_dim_curve6.Text = "10";
-                    ave_vcc = 10;
+                    max_vcc = 10;
                     // For Delta builds only 0--10V sets a picture here. The other ranges rely on
                     // the picture chosen below.
                     pictureBox_dim_curve.Image = WindowsApplication2.Properties.Resources.Dim_curve7;
@@ -147,14 +147,14 @@ namespace WindowsApplication2
                 else if (comboBox_dimming_vol.Text == "0--5V")
                 {
                     label_dim_curve6.Text = "5";
-                    ave_vcc = 5;
+                    max_vcc = 5;
                     checkBox_update_cut_off_settings.Enabled = true;
                     panel_on_off.Enabled = true;
                 }
                 else if (comboBox_dimming_vol.Text == "0--3.3V")
                 {
                     label_dim_curve6.Text = "3.3";
-                    ave_vcc = 3.3f;
+                    max_vcc = 3.3f;
                     checkBox_update_cut_off_settings.Enabled = true;
                     panel_on_off.Enabled = true;
                 }
@@ -166,7 +166,7 @@ namespace WindowsApplication2
                 if (comboBox_dimming_vol.Text == "0--10V")
                 {
                     label_dim_curve6.Text = "10";
-                    ave_vcc = 10;
+                    max_vcc = 10;
                     checkBox_update_cut_off_settings.Enabled = true;
                     checkBox_output_off_enable.Enabled = true;
                     panel_on_off.Enabled = true;
@@ -174,17 +174,17 @@ namespace WindowsApplication2
                 else if (comboBox_dimming_vol.Text == "0--9V")
                 {
                     label_dim_curve6.Text = "9";
-                    ave_vcc = 9;
+                    max_vcc = 9;
                 }
                 else if (comboBox_dimming_vol.Text == "0--5V")
                 {
                     label_dim_curve6.Text = "5";
-                    ave_vcc = 5;
+                    max_vcc = 5;
                 }
                 else if (comboBox_dimming_vol.Text == "0--3.3V")
                 {
                     label_dim_curve6.Text = "3.3";
-                    ave_vcc = 3.3f;
+                    max_vcc = 3.3f;
                 }
             }
 
@@ -203,9 +203,9 @@ namespace WindowsApplication2
             // cast, e.g. 10V with value 15 gives 10*15/100*100 = 150, so 1.5. The cast truncates
             // rather than rounds, and 3.3V with value 7 gives 23.1, which becomes 23 and shows as
             // 0.23.
-            max_dim_n = (float)((uint)(ave_vcc * (P_min_value) / 100f * 100) / 100f);
-            off_dim_n = (float)((uint)(ave_vcc * (P_off_value) / 100f * 100) / 100f);
-            min_dim_n = (float)((uint)(ave_vcc * (P_on_value) / 100f * 100) / 100f);
+            min_dim_n = (uint)(max_vcc * (P_min_value) / 100f * 100) / 100f;
+            off_dim_n = (uint)(max_vcc * (P_off_value) / 100f * 100) / 100f;
+            on_dim_n = (uint)(max_vcc * (P_on_value) / 100f * 100) / 100f;
 
             if (checkBox_output_off_enable.Checked)
             {
@@ -240,9 +240,9 @@ namespace WindowsApplication2
                     // This overwrites the tenths-style text set three lines up, so the label
                     // always ends up showing the computed voltage, not the raw value divided by
                     // ten.
-                    label_dim_curve5.Text = Convert.ToString(max_dim_n);
+                    label_dim_curve5.Text = Convert.ToString(min_dim_n);
                     label_dim_curve8.Text = Convert.ToString(off_dim_n);
-                    label_dim_curve9.Text = Convert.ToString(min_dim_n);
+                    label_dim_curve9.Text = Convert.ToString(on_dim_n);
 
                 }
                 else if (P_min_value == P_on_value)
@@ -257,9 +257,9 @@ namespace WindowsApplication2
                     label_dim_curve5.Text = Convert.ToString(P_min_value / 10) + "." + Convert.ToString(P_min_value % 10);
                     label_dim_curve8.Text = Convert.ToString(P_off_value / 10) + "." + Convert.ToString(P_off_value % 10);
                     label_dim_curve9.Text = Convert.ToString(P_on_value / 10) + "." + Convert.ToString(P_on_value % 10);
-                    label_dim_curve5.Text = Convert.ToString(max_dim_n);
+                    label_dim_curve5.Text = Convert.ToString(min_dim_n);
                     label_dim_curve8.Text = Convert.ToString(off_dim_n);
-                    label_dim_curve9.Text = Convert.ToString(min_dim_n);
+                    label_dim_curve9.Text = Convert.ToString(on_dim_n);
                 }
                 else if (P_min_value < P_on_value && P_min_value > P_off_value)
                 {
@@ -276,9 +276,9 @@ namespace WindowsApplication2
                     // This branch swaps the label roles compared with the first one: label 5 shows
                     // the on level and label 9 shows the min level, to match the Dim_curve8
                     // picture.
-                    label_dim_curve5.Text = Convert.ToString(min_dim_n);
+                    label_dim_curve5.Text = Convert.ToString(on_dim_n);
                     label_dim_curve8.Text = Convert.ToString(off_dim_n);
-                    label_dim_curve9.Text = Convert.ToString(max_dim_n);
+                    label_dim_curve9.Text = Convert.ToString(min_dim_n);
                 }
                 else
                 {
@@ -295,9 +295,9 @@ namespace WindowsApplication2
                     label_dim_curve8.Text = Convert.ToString(P_off_value / 10) + "." + Convert.ToString(P_off_value % 10);
                     label_dim_curve9.Text = Convert.ToString(P_min_value / 10) + "." + Convert.ToString(P_min_value % 10);
                     // Label 10 replaces label 5 here, because Dim_curve9 hides labels 5 and 9.
-                    label_dim_curve10.Text = Convert.ToString(min_dim_n);
+                    label_dim_curve10.Text = Convert.ToString(on_dim_n);
                     label_dim_curve8.Text = Convert.ToString(off_dim_n);
-                    label_dim_curve9.Text = Convert.ToString(max_dim_n);
+                    label_dim_curve9.Text = Convert.ToString(min_dim_n);
                 }
             }
             else
@@ -321,7 +321,7 @@ namespace WindowsApplication2
                 label_dim_curve9.Visible = false;
                 label_dim_curve10.Visible = true;
                 label_dim_curve10.Text = Convert.ToString((P_min_value) / 10) + "." + Convert.ToString((P_min_value) % 10);
-                label_dim_curve10.Text = Convert.ToString(max_dim_n);
+                label_dim_curve10.Text = Convert.ToString(min_dim_n);
                 label_dim_curve3.Text = textBox_min_value.Text + "%";
             }
         }

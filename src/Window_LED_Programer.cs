@@ -18,9 +18,7 @@ namespace WindowsApplication2
         public bool Saveparam(string str_buf)
         {
             byte temp = 0;
-            byte adr_max_I = 0;
-            byte adr_bata_i = 0;
-            byte sum = 0;
+            byte check_sum = 0;
             float flt_I = 0;
             float flt_U = 0;
             float flt_P = 0;
@@ -185,35 +183,35 @@ namespace WindowsApplication2
                     // For example, bytes 0, 17 and 1 sum to 18, and a total of 300 is stored as
                     // 44. Every Write below must be paired with its add, or the final checksum
                     // stops matching the data.
-                    adr_bata_i = 0;
+                    check_sum = 0;
 
                     // These are two fixed leading bytes. They are counted in the checksum like
                     // every other byte.
                     temp = 0;           //magic code
                     binWriter.Write(temp);
-                    adr_bata_i += temp;
+                    check_sum += temp;
 
                     temp = 17;           //magic code
                     binWriter.Write(temp);
-                    adr_bata_i += temp;
+                    check_sum += temp;
 
                     temp = flag_language;           //Language
                     binWriter.Write(temp);
-                    adr_bata_i += temp;
+                    check_sum += temp;
 
                     temp = (byte)selected_series;      //Series
                     binWriter.Write(temp);
-                    adr_bata_i += temp;
+                    check_sum += temp;
 
                     // The 16-bit model number is written high byte first. For example, 0x0123 is
                     // written as 0x01, 0x23.
                     temp = (byte)(selected_model >> 8);      //Model
                     binWriter.Write(temp);
-                    adr_bata_i += temp;
+                    check_sum += temp;
 
                     temp = (byte)(selected_model & 0xFF);
                     binWriter.Write(temp);
-                    adr_bata_i += temp;
+                    check_sum += temp;
 
                     // The dimming mode is 0 for line and timer, 1 for line only and 2 for timer
                     // only. With neither box ticked, the form is switched to line only and 1 is
@@ -237,7 +235,7 @@ namespace WindowsApplication2
                         temp = 1;
                     }
                     binWriter.Write(temp);
-                    adr_bata_i += temp;
+                    check_sum += temp;
 
                     if (checkBox_soft_start.Checked == true)
                     {
@@ -248,13 +246,13 @@ namespace WindowsApplication2
                         temp = 0;
                     }
                     binWriter.Write(temp);
-                    adr_bata_i += temp;
+                    check_sum += temp;
 
                     // With nothing selected, SelectedIndex is -1, and the unchecked cast writes
                     // 255. This applies to every (byte)SelectedIndex field below.
                     temp = (byte)comboBox_soft_start_value.SelectedIndex;
                     binWriter.Write(temp);
-                    adr_bata_i += temp;
+                    check_sum += temp;
 
                     // These values are parsed again here, so a non-numeric box now throws into the
                     // catch below instead of only showing a message.
@@ -266,27 +264,27 @@ namespace WindowsApplication2
                     // values scaled before validation.
                     temp = (byte)((int_I >> 8) & 0xff);
                     binWriter.Write(temp);
-                    adr_bata_i += temp;
+                    check_sum += temp;
 
                     temp = (byte)((int_I & 0xff));
                     binWriter.Write(temp);
-                    adr_bata_i += temp;
+                    check_sum += temp;
 
                     temp = (byte)((int_U >> 8) & 0xff);
                     binWriter.Write(temp);
-                    adr_bata_i += temp;
+                    check_sum += temp;
 
                     temp = (byte)((int_U & 0xff));
                     binWriter.Write(temp);
-                    adr_bata_i += temp;
+                    check_sum += temp;
 
                     temp = (byte)((int_P >> 8) & 0xff);
                     binWriter.Write(temp);
-                    adr_bata_i += temp;
+                    check_sum += temp;
 
                     temp = (byte)((int_P & 0xff));
                     binWriter.Write(temp);
-                    adr_bata_i += temp;
+                    check_sum += temp;
 
 
                     if (checkBox_sense_direction.Checked == true)
@@ -298,7 +296,7 @@ namespace WindowsApplication2
                         temp = 0;
                     }
                     binWriter.Write(temp);
-                    adr_bata_i += temp;
+                    check_sum += temp;
 
                     if (checkBox_output_off_enable.Checked == true)
                     {
@@ -310,27 +308,27 @@ namespace WindowsApplication2
                     }
 
                     binWriter.Write(temp);
-                    adr_bata_i += temp;
+                    check_sum += temp;
 
                     temp = (byte)comboBox_DIM_gear.SelectedIndex;
                     binWriter.Write(temp);
-                    adr_bata_i += temp;
+                    check_sum += temp;
 
                     temp = (byte)comboBox_PWM_rate.SelectedIndex;
                     binWriter.Write(temp);
-                    adr_bata_i += temp;
+                    check_sum += temp;
 
                     temp = (byte)comboBox_resistance_gear.SelectedIndex;
                     binWriter.Write(temp);
-                    adr_bata_i += temp;
+                    check_sum += temp;
 
                     temp = (byte)comboBox_off_value.SelectedIndex;
                     binWriter.Write(temp);
-                    adr_bata_i += temp;
+                    check_sum += temp;
 
                     temp = (byte)comboBox_on_value.SelectedIndex;
                     binWriter.Write(temp);
-                    adr_bata_i += temp;
+                    check_sum += temp;
 
                     // Timer slot enables form a bit mask, with ctr0 as bit 0 through ctr7 as bit
                     // 7. For example, ctr0 and ctr2 give 5. The weights never overlap, so the sum
@@ -376,7 +374,7 @@ namespace WindowsApplication2
                     }
 
                     binWriter.Write(temp);
-                    adr_bata_i += temp;
+                    check_sum += temp;
 
                     // Casting a decimal to byte throws outside 0..255, which ends in the catch
                     // below and returns false. Fractions are truncated. The order is the seven
@@ -384,89 +382,89 @@ namespace WindowsApplication2
                     // not by slot.
                     temp = (byte)numericUpDown_time_ctr_H1.Value;
                     binWriter.Write(temp);
-                    adr_bata_i += temp;
+                    check_sum += temp;
 
                     temp = (byte)numericUpDown_time_ctr_H2.Value;
                     binWriter.Write(temp);
-                    adr_bata_i += temp;
+                    check_sum += temp;
 
                     temp = (byte)numericUpDown_time_ctr_H3.Value;
                     binWriter.Write(temp);
-                    adr_bata_i += temp;
+                    check_sum += temp;
 
                     temp = (byte)numericUpDown_time_ctr_H4.Value;
                     binWriter.Write(temp);
-                    adr_bata_i += temp;
+                    check_sum += temp;
 
                     temp = (byte)numericUpDown_time_ctr_H5.Value;
                     binWriter.Write(temp);
-                    adr_bata_i += temp;
+                    check_sum += temp;
 
                     temp = (byte)numericUpDown_time_ctr_H6.Value;
                     binWriter.Write(temp);
-                    adr_bata_i += temp;
+                    check_sum += temp;
 
                     temp = (byte)numericUpDown_time_ctr_H7.Value;
                     binWriter.Write(temp);
-                    adr_bata_i += temp;
+                    check_sum += temp;
 
 
                     temp = (byte)numericUpDown_time_ctr_M1.Value;
                     binWriter.Write(temp);
-                    adr_bata_i += temp;
+                    check_sum += temp;
 
                     temp = (byte)numericUpDown_time_ctr_M2.Value;
                     binWriter.Write(temp);
-                    adr_bata_i += temp;
+                    check_sum += temp;
 
                     temp = (byte)numericUpDown_time_ctr_M3.Value;
                     binWriter.Write(temp);
-                    adr_bata_i += temp;
+                    check_sum += temp;
 
                     temp = (byte)numericUpDown_time_ctr_M4.Value;
                     binWriter.Write(temp);
-                    adr_bata_i += temp;
+                    check_sum += temp;
 
                     temp = (byte)numericUpDown_time_ctr_M5.Value;
                     binWriter.Write(temp);
-                    adr_bata_i += temp;
+                    check_sum += temp;
 
                     temp = (byte)numericUpDown_time_ctr_M6.Value;
                     binWriter.Write(temp);
-                    adr_bata_i += temp;
+                    check_sum += temp;
 
                     temp = (byte)numericUpDown_time_ctr_M7.Value;
                     binWriter.Write(temp);
-                    adr_bata_i += temp;
+                    check_sum += temp;
 
 
                     temp = (byte)numericUpDown_time_ctr_P1.Value;
                     binWriter.Write(temp);
-                    adr_bata_i += temp;
+                    check_sum += temp;
 
                     temp = (byte)numericUpDown_time_ctr_P2.Value;
                     binWriter.Write(temp);
-                    adr_bata_i += temp;
+                    check_sum += temp;
 
                     temp = (byte)numericUpDown_time_ctr_P3.Value;
                     binWriter.Write(temp);
-                    adr_bata_i += temp;
+                    check_sum += temp;
 
                     temp = (byte)numericUpDown_time_ctr_P4.Value;
                     binWriter.Write(temp);
-                    adr_bata_i += temp;
+                    check_sum += temp;
 
                     temp = (byte)numericUpDown_time_ctr_P5.Value;
                     binWriter.Write(temp);
-                    adr_bata_i += temp;
+                    check_sum += temp;
 
                     temp = (byte)numericUpDown_time_ctr_P6.Value;
                     binWriter.Write(temp);
-                    adr_bata_i += temp;
+                    check_sum += temp;
 
                     temp = (byte)numericUpDown_time_ctr_P7.Value;
                     binWriter.Write(temp);
-                    adr_bata_i += temp;
+                    check_sum += temp;
 
                     if (checkBox_circulate.Checked == true)
                     {
@@ -477,7 +475,7 @@ namespace WindowsApplication2
                         temp = 0;
                     }
                     binWriter.Write(temp);
-                    adr_bata_i += temp;
+                    check_sum += temp;
 
                     if (checkBox_compatible_signal_dimming.Checked == true)
                     {
@@ -488,19 +486,19 @@ namespace WindowsApplication2
                         temp = 0;
                     }
                     binWriter.Write(temp);
-                    adr_bata_i += temp;
+                    check_sum += temp;
 
                     temp = (byte)comboBox_gradual_change.SelectedIndex;
                     binWriter.Write(temp);
-                    adr_bata_i += temp;
+                    check_sum += temp;
 
                     temp = (byte)comboBox_initial_grade.SelectedIndex;
                     binWriter.Write(temp);
-                    adr_bata_i += temp;
+                    check_sum += temp;
 
                     temp = (byte)comboBox_retention_time.SelectedIndex;
                     binWriter.Write(temp);
-                    adr_bata_i += temp;
+                    check_sum += temp;
 
                     if (checkBox_enable_protection.Checked == true)
                     {
@@ -511,7 +509,7 @@ namespace WindowsApplication2
                         temp = 0;
                     }
                     binWriter.Write(temp);
-                    adr_bata_i += temp;
+                    check_sum += temp;
 
 
                     // Above 150 is replaced by 90, and the box is updated to match. Above 255 or
@@ -523,7 +521,7 @@ namespace WindowsApplication2
                         textBox_du.Text = Convert.ToString(temp);
                     }
                     binWriter.Write(temp);
-                    adr_bata_i += temp;
+                    check_sum += temp;
 
 
                     // Above 150 is replaced by 120, and the box is updated to match.
@@ -534,14 +532,14 @@ namespace WindowsApplication2
                         textBox_off_output.Text = Convert.ToString(temp);
                     }
                     binWriter.Write(temp);
-                    adr_bata_i += temp;
+                    check_sum += temp;
 
 
                     temp = Convert.ToByte(textBox_protect_output1.Text);
                     if (temp > 100)
                         temp = 10;
                     binWriter.Write(temp);
-                    adr_bata_i += temp;
+                    check_sum += temp;
 
                     // The limit is half of ed_U, and the fallback is a tenth of it. For example,
                     // with ed_U at 48, anything above 24 is written as 4. Unlike the values above,
@@ -550,14 +548,14 @@ namespace WindowsApplication2
                     if (temp > (byte)(ed_U / 2))
                         temp = (byte)(ed_U / 10);
                     binWriter.Write(temp);
-                    adr_bata_i += temp;
+                    check_sum += temp;
 
                     temp = Convert.ToByte(textBox_protect_output2.Text);
                     if (temp > 100)
                         temp = 10;
                     binWriter.Write(temp);
 
-                    adr_bata_i += temp;
+                    check_sum += temp;
 
                     // In this byte, bit 0 is compensation, bit 1 is the DVCC update flag and bit 2
                     // is the DVCC enable flag.
@@ -578,167 +576,166 @@ namespace WindowsApplication2
                         temp = (byte)(temp + 4);
                     }
                     binWriter.Write(temp);
-                    adr_bata_i += temp;
+                    check_sum += temp;
 
                     check_GSBC_param(true);
 
                     temp = Convert.ToByte(textBox_IP1.Text);
                     binWriter.Write(temp);
-                    adr_bata_i += temp;
+                    check_sum += temp;
 
                     temp = Convert.ToByte(textBox_IP2.Text);
                     binWriter.Write(temp);
-                    adr_bata_i += temp;
+                    check_sum += temp;
 
                     temp = Convert.ToByte(textBox_IP3.Text);
                     binWriter.Write(temp);
-                    adr_bata_i += temp;
+                    check_sum += temp;
 
                     temp = Convert.ToByte(textBox_IP4.Text);
                     binWriter.Write(temp);
-                    adr_bata_i += temp;
+                    check_sum += temp;
 
                     temp = Convert.ToByte(textBox_IP5.Text);
                     binWriter.Write(temp);
-                    adr_bata_i += temp;
+                    check_sum += temp;
 
                     temp = Convert.ToByte(textBox_IP6.Text);
                     binWriter.Write(temp);
-                    adr_bata_i += temp;
+                    check_sum += temp;
 
                     temp = Convert.ToByte(textBox_IP7.Text);
                     binWriter.Write(temp);
-                    adr_bata_i += temp;
+                    check_sum += temp;
 
                     temp = Convert.ToByte(textBox_IP8.Text);
                     binWriter.Write(temp);
-                    adr_bata_i += temp;
+                    check_sum += temp;
 
                     temp = Convert.ToByte(textBox_IP9.Text);
                     binWriter.Write(temp);
-                    adr_bata_i += temp;
+                    check_sum += temp;
 
                     temp = Convert.ToByte(textBox_IP10.Text);
                     binWriter.Write(temp);
-                    adr_bata_i += temp;
+                    check_sum += temp;
 
                     temp = Convert.ToByte(textBox_IP11.Text);
                     binWriter.Write(temp);
-                    adr_bata_i += temp;
+                    check_sum += temp;
 
                     temp = Convert.ToByte(textBox_IP12.Text);
                     binWriter.Write(temp);
-                    adr_bata_i += temp;
+                    check_sum += temp;
 
                     temp = Convert.ToByte(textBox_IP13.Text);
                     binWriter.Write(temp);
-                    adr_bata_i += temp;
+                    check_sum += temp;
 
                     temp = Convert.ToByte(textBox_IP14.Text);
                     binWriter.Write(temp);
-                    adr_bata_i += temp;
+                    check_sum += temp;
 
 
                     temp = Convert.ToByte(textBox_kH1.Text);
-                    adr_max_I = temp;
                     binWriter.Write(temp);
-                    adr_bata_i += temp;
+                    check_sum += temp;
 
                     temp = Convert.ToByte(textBox_kH2.Text);
                     binWriter.Write(temp);
-                    adr_bata_i += temp;
+                    check_sum += temp;
 
                     temp = Convert.ToByte(textBox_kH3.Text);
                     binWriter.Write(temp);
-                    adr_bata_i += temp;
+                    check_sum += temp;
 
                     temp = Convert.ToByte(textBox_kH4.Text);
                     binWriter.Write(temp);
-                    adr_bata_i += temp;
+                    check_sum += temp;
 
                     temp = Convert.ToByte(textBox_kH5.Text);
                     binWriter.Write(temp);
-                    adr_bata_i += temp;
+                    check_sum += temp;
 
                     temp = Convert.ToByte(textBox_kH6.Text);
                     binWriter.Write(temp);
-                    adr_bata_i += temp;
+                    check_sum += temp;
 
                     temp = Convert.ToByte(textBox_kH7.Text);
                     binWriter.Write(temp);
-                    adr_bata_i += temp;
+                    check_sum += temp;
 
                     temp = Convert.ToByte(textBox_kH8.Text);
                     binWriter.Write(temp);
-                    adr_bata_i += temp;
+                    check_sum += temp;
 
                     temp = Convert.ToByte(textBox_kH9.Text);
                     binWriter.Write(temp);
-                    adr_bata_i += temp;
+                    check_sum += temp;
 
                     temp = Convert.ToByte(textBox_kH10.Text);
                     binWriter.Write(temp);
-                    adr_bata_i += temp;
+                    check_sum += temp;
 
                     temp = Convert.ToByte(textBox_kH11.Text);
                     binWriter.Write(temp);
-                    adr_bata_i += temp;
+                    check_sum += temp;
 
                     temp = Convert.ToByte(textBox_kH12.Text);
                     binWriter.Write(temp);
-                    adr_bata_i += temp;
+                    check_sum += temp;
 
                     temp = Convert.ToByte(textBox_kH13.Text);
                     binWriter.Write(temp);
-                    adr_bata_i += temp;
+                    check_sum += temp;
 
                     temp = Convert.ToByte(textBox_kH14.Text);
                     binWriter.Write(temp);
-                    adr_bata_i += temp;
+                    check_sum += temp;
 
                     // These already passed the range checks before the file was opened, so the
                     // conversion to byte succeeds.
                     temp = Convert.ToByte(textBox_off_value.Text);
                     binWriter.Write(temp);
-                    adr_bata_i += temp;
+                    check_sum += temp;
 
                     temp = Convert.ToByte(textBox_on_value.Text);
                     binWriter.Write(temp);
-                    adr_bata_i += temp;
+                    check_sum += temp;
 
                     temp = Convert.ToByte(textBox_min_value.Text);
                     binWriter.Write(temp);
-                    adr_bata_i += temp;
+                    check_sum += temp;
 
                     temp = (byte)numericUpDown_time_ctr_S0.Value;
                     binWriter.Write(temp);
-                    adr_bata_i += temp;
+                    check_sum += temp;
 
                     temp = (byte)numericUpDown_time_ctr_P0.Value;
                     binWriter.Write(temp);
-                    adr_bata_i += temp;
+                    check_sum += temp;
 
                     // Unlike the output current, these two are stored in whole units without the
                     // ×1000 scaling. For example, 350.7 becomes 350, written as 0x01, 0x5E.
                     temp = (byte)((int_100_I >> 8) & 0xff);
                     binWriter.Write(temp);
-                    adr_bata_i += temp;
+                    check_sum += temp;
 
                     temp = (byte)(int_100_I & 0xff);
                     binWriter.Write(temp);
-                    adr_bata_i += temp;
+                    check_sum += temp;
 
                     temp = (byte)((int_max_100_I >> 8) & 0xff);
                     binWriter.Write(temp);
-                    adr_bata_i += temp;
+                    check_sum += temp;
 
                     temp = (byte)(int_max_100_I & 0xff);
                     binWriter.Write(temp);
-                    adr_bata_i += temp;
+                    check_sum += temp;
 
                     temp = Value_OTP;
                     binWriter.Write(temp);
-                    adr_bata_i += temp;
+                    check_sum += temp;
 
                     // Update flags run from bit 0 for current settings to bit 7 for dimming mode.
                     // Each is OR-ed in, so the order of the checks does not matter.
@@ -777,7 +774,7 @@ namespace WindowsApplication2
                     }
 
                     binWriter.Write(temp);
-                    adr_bata_i += temp;
+                    check_sum += temp;
 
                     // The combo index is kept in bits 0-2 and the flags sit in bits 3-7. If the
                     // text matches no item, -1 casts to 0xFF and the mask leaves 7. An index of 8
@@ -808,7 +805,7 @@ namespace WindowsApplication2
                         temp = (byte)(temp + 128);
                     }
                     binWriter.Write(temp);
-                    adr_bata_i += temp;
+                    check_sum += temp;
 
                     // These seven bytes are written only when bAdaptEnable is set. That shifts the
                     // offset of every later byte, including the lock flag and the checksum.
@@ -816,7 +813,7 @@ namespace WindowsApplication2
                     {
                         temp = (byte)numericUpDown1_adaptRefDay.Value;
                         binWriter.Write(temp);
-                        adr_bata_i += temp;
+                        check_sum += temp;
 
                         if (checkBox_enable__middnight.Checked == true)
                         {
@@ -827,24 +824,24 @@ namespace WindowsApplication2
                             temp = 0;
                         }
                         binWriter.Write(temp);
-                        adr_bata_i += temp;
+                        check_sum += temp;
 
                         temp = (byte)numericUpDown_refDay2.Value;
                         binWriter.Write(temp);
-                        adr_bata_i += temp;
+                        check_sum += temp;
 
                         temp = MiddHour;
                         binWriter.Write(temp);
-                        adr_bata_i += temp;
+                        check_sum += temp;
                         temp = MiddMinu;
                         binWriter.Write(temp);
-                        adr_bata_i += temp;
+                        check_sum += temp;
                         temp = StartHour;
                         binWriter.Write(temp);
-                        adr_bata_i += temp;
+                        check_sum += temp;
                         temp = StartMinu;
                         binWriter.Write(temp);
-                        adr_bata_i += temp;
+                        check_sum += temp;
 
                     }
 
@@ -857,7 +854,7 @@ namespace WindowsApplication2
                         temp = 0;
                     }
                     binWriter.Write(temp);
-                    adr_bata_i += temp;
+                    check_sum += temp;
 
                     // These two optional bytes are also written before the checksum.
                     // Convert.ToByte throws on a SelectedIndex of -1, which aborts the save
@@ -867,18 +864,18 @@ namespace WindowsApplication2
                         //软启动 时间 框
                         temp = Convert.ToByte(cb_time.SelectedIndex);
                         binWriter.Write(temp);
-                        adr_bata_i += temp;
+                        check_sum += temp;
 
                         //软启动  输出 框
                         temp = Convert.ToByte(tb_softstartOut.Text);
                         binWriter.Write(temp);
-                        adr_bata_i += temp;
+                        check_sum += temp;
                     }
 
                     // The checksum goes last and does not include itself. The file is 98 bytes
                     // with neither optional block, 105 with the adapt block, 100 with the jobs
                     // block and 107 with both.
-                    binWriter.Write(adr_bata_i);
+                    binWriter.Write(check_sum);
 
                     succeed = 1;
                 }
