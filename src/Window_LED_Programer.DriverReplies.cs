@@ -9,16 +9,15 @@ namespace WindowsApplication2
 	{
 		private void timer1_Tick(object sender, EventArgs e)
 		{
-			string text = "COM1";
-			byte[] array = new byte[16];
-			byte b = 0;
-			ushort num = 0;
-			byte b2 = 0;
-			byte b4 = 0;
-			byte b5 = 0;
-			byte b6 = 0;
+			string port_name = "COM1";
+			byte[] probe_frame = new byte[16];
+			byte error_bits = 0;
+			ushort max_current = 0;
+			byte sum = 0;
+			byte received_sum = 0;
+			byte bytes_waiting = 0;
 			byte b12;
-			uint num3 = 0U;
+			uint counter = 0U;
 			if (this.flag_count_paint_time_curve > 0)
 			{
 				this.flag_count_paint_time_curve -= 1;
@@ -107,35 +106,35 @@ namespace WindowsApplication2
 					this.flag_read_ok = 0;
 					// Every field below is read at send_long plus an offset of up to 142. The
 					// cut-off at 100 stops those indexes from running past read_byte.
-					if (this.send_long > 100L)
+					if (this.send_long > 100)
 					{
 						return;
 					}
 					// The model word is rebuilt from offsets 68 and 70, the same bytes used for
 					// driver_model below. contuneGo can stop the whole decode before any field
 					// changes.
-					if(contuneGo( (ulong)read_byte[(int)((UIntPtr)(send_long + 68))] << 8
-										| read_byte[(int)((UIntPtr)(send_long + 70))]
+					if(contuneGo( (ulong)read_byte[send_long + 68] << 8
+										| read_byte[send_long + 70]
 						) == false)
 						return;
 					// Fields in this reply sit on every second byte: a 16-bit value is read as
 					// high byte at +n and low byte at +n+2.
-					this.I_set_16_data = (ushort)((ushort)(((ushort)this.read_byte[(int)((UIntPtr)this.send_long)] << 8) & 65280) | (ushort)(this.read_byte[(int)((UIntPtr)(this.send_long + 2L))] & 255));
+					this.I_set_16_data = (ushort)(((this.read_byte[this.send_long] << 8) & 65280) | (this.read_byte[this.send_long + 2] & 255));
 					// When both job bytes are 255, Jobs is cleared. When both are 0, the previous
 					// Jobs value is kept.
-					if (this.read_byte[(int)((UIntPtr)(this.send_long + 62L))] == 255 && this.read_byte[(int)((UIntPtr)(this.send_long + 64L))] == 255)
+					if (this.read_byte[this.send_long + 62] == 255 && this.read_byte[this.send_long + 64] == 255)
 					{
 						this.Jobs = 0U;
 					}
 					else
 					{
-						if (this.read_byte[(int)((UIntPtr)(this.send_long + 62L))] != 0 || this.read_byte[(int)((UIntPtr)(this.send_long + 64L))] != 0)
+						if (this.read_byte[this.send_long + 62] != 0 || this.read_byte[this.send_long + 64] != 0)
 						{
-							this.Jobs = (uint)(((uint)this.read_byte[(int)((UIntPtr)(this.send_long + 62L))] << 8) + (uint)this.read_byte[(int)((UIntPtr)(this.send_long + 64L))]);
+							this.Jobs = ((uint)this.read_byte[this.send_long + 62] << 8) + (uint)this.read_byte[this.send_long + 64];
 						}
 					}
 					this.tb_jobs.Text = Convert.ToString(this.Jobs);
-					this.driver_model = (ulong)((ulong)((ulong)this.read_byte[(int)((UIntPtr)(this.send_long + 68L))] << 8) | (ulong)this.read_byte[(int)((UIntPtr)(this.send_long + 70L))]);
+					this.driver_model = ((ulong)this.read_byte[this.send_long + 68] << 8) | this.read_byte[this.send_long + 70];
 					if (this.driver_model < (ulong)this.model_count[0])
 					{
 						this.comboBox_model.SelectedIndex = (int)this.driver_model;
@@ -147,14 +146,14 @@ namespace WindowsApplication2
 					this.textBox_Max100_I.Text = Convert.ToString(this.max_I_buf[0, this.comboBox_model.SelectedIndex]);
 					// The 10-bit setting is scaled to a fraction of 1023 before conversion. For
 					// example, 512/1023 is about 0.5 of the model's maximum.
-					float num4 = this.GetAdjustCurrent((ushort)this.comboBox_model.SelectedIndex, (float)((float)this.I_set_16_data / 1023f), this.max_I_buf[0, this.comboBox_model.SelectedIndex]);
-					this.textBox_Set100_I.Text = Convert.ToString((ushort)num4);
-					this.textBox_min_value.Text = Convert.ToString(this.read_byte[(int)((UIntPtr)(this.send_long + 4L))]);
+					float set_current = this.GetAdjustCurrent((ushort)this.comboBox_model.SelectedIndex, this.I_set_16_data / 1023f, this.max_I_buf[0, this.comboBox_model.SelectedIndex]);
+					this.textBox_Set100_I.Text = Convert.ToString((ushort)set_current);
+					this.textBox_min_value.Text = Convert.ToString(this.read_byte[this.send_long + 4]);
 					if (!this.bDeltaVer)
 					{
 						this.comboBox_dimming_vol.Text = "0--10V";
 					}
-					if ((this.read_byte[(int)((UIntPtr)(this.send_long + 6L))] & 3) == 1)
+					if ((this.read_byte[this.send_long + 6] & 3) == 1)
 					{
 						if (this.bOsramver || this.bACUITY || this.bDeltaVer)
 						{
@@ -162,7 +161,7 @@ namespace WindowsApplication2
 						}
 						this.checkBox_output_off_enable.Checked = false;
 					}
-					else if ((this.read_byte[(int)((UIntPtr)(this.send_long + 6L))] & 3) == 2)
+					else if ((this.read_byte[this.send_long + 6] & 3) == 2)
 					{
 						if (this.bOsramver || this.bACUITY)
 						{
@@ -170,17 +169,17 @@ namespace WindowsApplication2
 						}
 						this.checkBox_output_off_enable.Checked = true;
 					}
-					if ((this.read_byte[(int)((UIntPtr)(this.send_long + 6L))] & 12) == 4)
+					if ((this.read_byte[this.send_long + 6] & 12) == 4)
 					{
 						this.checkBox_Dim_line.Checked = true;
 						this.checkBox_Dim_timer.Checked = false;
 					}
-					else if ((this.read_byte[(int)((UIntPtr)(this.send_long + 6L))] & 12) == 8)
+					else if ((this.read_byte[this.send_long + 6] & 12) == 8)
 					{
 						this.checkBox_Dim_timer.Checked = true;
 						this.checkBox_Dim_line.Checked = false;
 					}
-					if ((this.read_byte[(int)((UIntPtr)(this.send_long + 6L))] & 16) == 16)
+					if ((this.read_byte[this.send_long + 6] & 16) == 16)
 					{
 						this.checkBox_LockDriver.Checked = true;
 					}
@@ -188,55 +187,55 @@ namespace WindowsApplication2
 					{
 						this.checkBox_LockDriver.Checked = false;
 					}
-					this.textBox_off_value.Text = Convert.ToString(this.read_byte[(int)((UIntPtr)(this.send_long + 8L))]);
-					this.textBox_on_value.Text = Convert.ToString(this.read_byte[(int)((UIntPtr)(this.send_long + 10L))]);
+					this.textBox_off_value.Text = Convert.ToString(this.read_byte[this.send_long + 8]);
+					this.textBox_on_value.Text = Convert.ToString(this.read_byte[this.send_long + 10]);
 					try
 					{
-						bool flag2 = true;
+						bool steps_valid = true;
 						// All seven time steps must have hours ≤ 20, minutes ≤ 59 and percent ≤
 						// 100. Otherwise none of the time-control values are loaded.
-						for (byte b7 = 0; b7 < 7; b7 += 1)
+						for (byte step = 0; step < 7; step += 1)
 						{
-							if (this.read_byte[(int)((UIntPtr)(this.send_long + 16L + b7 * 6))] > 20 || this.read_byte[(int)((UIntPtr)(this.send_long + 18L + b7 * 6))] > 59 || this.read_byte[(int)((UIntPtr)(this.send_long + 20L + b7 * 6))] > 100)
+							if (this.read_byte[this.send_long + 16 + step * 6] > 20 || this.read_byte[this.send_long + 18 + step * 6] > 59 || this.read_byte[this.send_long + 20 + step * 6] > 100)
 							{
-								flag2 = false;
+								steps_valid = false;
 								break;
 							}
 						}
-						if (flag2)
+						if (steps_valid)
 						{
 							// Step 0 is range-checked separately, with seconds up to 10 and
 							// percent up to 100. An out-of-range value leaves the control as it
 							// was.
-							if (this.read_byte[(int)((UIntPtr)(this.send_long + 12L))] >= 0 && this.read_byte[(int)((UIntPtr)(this.send_long + 12L))] <= 10)
+							if (this.read_byte[this.send_long + 12] >= 0 && this.read_byte[this.send_long + 12] <= 10)
 							{
-								this.numericUpDown_time_ctr_S0.Value = (decimal)this.read_byte[(int)((UIntPtr)(this.send_long + 12L))];
+								this.numericUpDown_time_ctr_S0.Value = (decimal)this.read_byte[this.send_long + 12];
 							}
-							if (this.read_byte[(int)((UIntPtr)(this.send_long + 14L))] >= 0 && this.read_byte[(int)((UIntPtr)(this.send_long + 14L))] <= 100)
+							if (this.read_byte[this.send_long + 14] >= 0 && this.read_byte[this.send_long + 14] <= 100)
 							{
-								this.numericUpDown_time_ctr_P0.Value = (decimal)this.read_byte[(int)((UIntPtr)(this.send_long + 14L))];
+								this.numericUpDown_time_ctr_P0.Value = (decimal)this.read_byte[this.send_long + 14];
 							}
-							this.numericUpDown_time_ctr_H1.Value = (decimal)this.read_byte[(int)((UIntPtr)(this.send_long + 16L))];
-							this.numericUpDown_time_ctr_M1.Value = (decimal)this.read_byte[(int)((UIntPtr)(this.send_long + 18L))];
-							this.numericUpDown_time_ctr_P1.Value = (decimal)this.read_byte[(int)((UIntPtr)(this.send_long + 20L))];
-							this.numericUpDown_time_ctr_H2.Value = (decimal)this.read_byte[(int)((UIntPtr)(this.send_long + 22L))];
-							this.numericUpDown_time_ctr_M2.Value = (decimal)this.read_byte[(int)((UIntPtr)(this.send_long + 24L))];
-							this.numericUpDown_time_ctr_P2.Value = (decimal)this.read_byte[(int)((UIntPtr)(this.send_long + 26L))];
-							this.numericUpDown_time_ctr_H3.Value = (decimal)this.read_byte[(int)((UIntPtr)(this.send_long + 28L))];
-							this.numericUpDown_time_ctr_M3.Value = (decimal)this.read_byte[(int)((UIntPtr)(this.send_long + 30L))];
-							this.numericUpDown_time_ctr_P3.Value = (decimal)this.read_byte[(int)((UIntPtr)(this.send_long + 32L))];
-							this.numericUpDown_time_ctr_H4.Value = (decimal)this.read_byte[(int)((UIntPtr)(this.send_long + 34L))];
-							this.numericUpDown_time_ctr_M4.Value = (decimal)this.read_byte[(int)((UIntPtr)(this.send_long + 36L))];
-							this.numericUpDown_time_ctr_P4.Value = (decimal)this.read_byte[(int)((UIntPtr)(this.send_long + 38L))];
-							this.numericUpDown_time_ctr_H5.Value = (decimal)this.read_byte[(int)((UIntPtr)(this.send_long + 40L))];
-							this.numericUpDown_time_ctr_M5.Value = (decimal)this.read_byte[(int)((UIntPtr)(this.send_long + 42L))];
-							this.numericUpDown_time_ctr_P5.Value = (decimal)this.read_byte[(int)((UIntPtr)(this.send_long + 44L))];
-							this.numericUpDown_time_ctr_H6.Value = (decimal)this.read_byte[(int)((UIntPtr)(this.send_long + 46L))];
-							this.numericUpDown_time_ctr_M6.Value = (decimal)this.read_byte[(int)((UIntPtr)(this.send_long + 48L))];
-							this.numericUpDown_time_ctr_P6.Value = (decimal)this.read_byte[(int)((UIntPtr)(this.send_long + 50L))];
-							this.numericUpDown_time_ctr_H7.Value = (decimal)this.read_byte[(int)((UIntPtr)(this.send_long + 52L))];
-							this.numericUpDown_time_ctr_M7.Value = (decimal)this.read_byte[(int)((UIntPtr)(this.send_long + 54L))];
-							this.numericUpDown_time_ctr_P7.Value = (decimal)this.read_byte[(int)((UIntPtr)(this.send_long + 56L))];
+							this.numericUpDown_time_ctr_H1.Value = (decimal)this.read_byte[this.send_long + 16];
+							this.numericUpDown_time_ctr_M1.Value = (decimal)this.read_byte[this.send_long + 18];
+							this.numericUpDown_time_ctr_P1.Value = (decimal)this.read_byte[this.send_long + 20];
+							this.numericUpDown_time_ctr_H2.Value = (decimal)this.read_byte[this.send_long + 22];
+							this.numericUpDown_time_ctr_M2.Value = (decimal)this.read_byte[this.send_long + 24];
+							this.numericUpDown_time_ctr_P2.Value = (decimal)this.read_byte[this.send_long + 26];
+							this.numericUpDown_time_ctr_H3.Value = (decimal)this.read_byte[this.send_long + 28];
+							this.numericUpDown_time_ctr_M3.Value = (decimal)this.read_byte[this.send_long + 30];
+							this.numericUpDown_time_ctr_P3.Value = (decimal)this.read_byte[this.send_long + 32];
+							this.numericUpDown_time_ctr_H4.Value = (decimal)this.read_byte[this.send_long + 34];
+							this.numericUpDown_time_ctr_M4.Value = (decimal)this.read_byte[this.send_long + 36];
+							this.numericUpDown_time_ctr_P4.Value = (decimal)this.read_byte[this.send_long + 38];
+							this.numericUpDown_time_ctr_H5.Value = (decimal)this.read_byte[this.send_long + 40];
+							this.numericUpDown_time_ctr_M5.Value = (decimal)this.read_byte[this.send_long + 42];
+							this.numericUpDown_time_ctr_P5.Value = (decimal)this.read_byte[this.send_long + 44];
+							this.numericUpDown_time_ctr_H6.Value = (decimal)this.read_byte[this.send_long + 46];
+							this.numericUpDown_time_ctr_M6.Value = (decimal)this.read_byte[this.send_long + 48];
+							this.numericUpDown_time_ctr_P6.Value = (decimal)this.read_byte[this.send_long + 50];
+							this.numericUpDown_time_ctr_H7.Value = (decimal)this.read_byte[this.send_long + 52];
+							this.numericUpDown_time_ctr_M7.Value = (decimal)this.read_byte[this.send_long + 54];
+							this.numericUpDown_time_ctr_P7.Value = (decimal)this.read_byte[this.send_long + 56];
 						}
 					}
 					catch (Exception ex)
@@ -246,13 +245,13 @@ namespace WindowsApplication2
 					//=========读取时控参数后，刻度界面变化=============
 					this.JudgeTimeStepChecked();
 					//=========读取内置时控参数=============
-					this.set_timeData(1, read_byte[(int)((UIntPtr)(this.send_long + 128L))]);
-					if (this.read_byte[(int)((UIntPtr)(this.send_long + 128L))] == 1)
+					this.set_timeData(1, read_byte[this.send_long + 128]);
+					if (this.read_byte[this.send_long + 128] == 1)
 					{
 						this.checkBox_update_time_dimming.Checked = true;
 						this.checkBox_enable__middnight.Checked = false;
 					}
-					else if (this.read_byte[(int)((UIntPtr)(this.send_long + 128L))] == 2)
+					else if (this.read_byte[this.send_long + 128] == 2)
 					{
 						this.checkBox_update_time_dimming.Checked = false;
 						this.checkBox_enable__middnight.Checked = true;
@@ -267,12 +266,12 @@ namespace WindowsApplication2
                     }
 					// Reference days from 1 to 15 go only to the box of the mode that is checked.
 					// Any other value resets both boxes to 10.
-					if (this.read_byte[(int)((UIntPtr)(this.send_long + 130L))] <= 15 && this.read_byte[(int)((UIntPtr)(this.send_long + 130L))] > 0)
+					if (this.read_byte[this.send_long + 130] <= 15 && this.read_byte[this.send_long + 130] > 0)
 					{
 						if (this.checkBox_update_time_dimming.Checked)
-							this.numericUpDown1_adaptRefDay.Value = (decimal)this.read_byte[(int)((UIntPtr)(this.send_long+130))] ;
+							this.numericUpDown1_adaptRefDay.Value = (decimal)this.read_byte[this.send_long + 130] ;
 						if (this.checkBox_enable__middnight.Checked)
-							this.numericUpDown_refDay2.Value = (decimal)this.read_byte[(int)((UIntPtr)(this.send_long + 130))];
+							this.numericUpDown_refDay2.Value = (decimal)this.read_byte[this.send_long + 130];
 					}
 					else
 					{
@@ -280,63 +279,63 @@ namespace WindowsApplication2
 						this.numericUpDown_refDay2.Value = new decimal(10);
 
 					}
-					if (this.read_byte[(int)((UIntPtr)(this.send_long + 132L))] != 255)
+					if (this.read_byte[this.send_long + 132] != 255)
 					{
 						// The high six bits hold the hour and the low two bits hold quarter hours.
 						// For example, 0x59 (89) gives hour 22 and quarter 1, shown as "22:15".
-						byte b8 = this.read_byte[(int)((UIntPtr)(this.send_long + 132L))];
-						byte b9 = (byte)(b8 >> 2);
+						byte midnight_code = this.read_byte[this.send_long + 132];
+						byte hour = (byte)(midnight_code >> 2);
 						this.comboBox_MiddTime.Text = "";
-						if (b9 < 10)
+						if (hour < 10)
 						{
-                            this.comboBox_MiddTime.Text = this.comboBox_MiddTime.Text + "0" + Convert.ToString(b9)+":";
+                            this.comboBox_MiddTime.Text = this.comboBox_MiddTime.Text + "0" + Convert.ToString(hour)+":";
                         }
                         else
 						{
-                            this.comboBox_MiddTime.Text = this.comboBox_MiddTime.Text + Convert.ToString(b9) + ":";
+                            this.comboBox_MiddTime.Text = this.comboBox_MiddTime.Text + Convert.ToString(hour) + ":";
                         }
-						if ((b8 & 3) == 0)
+						if ((midnight_code & 3) == 0)
 						{
 							this.comboBox_MiddTime.Text = this.comboBox_MiddTime.Text + "00";
 						}
 						else
 						{
-							this.comboBox_MiddTime.Text = this.comboBox_MiddTime.Text + Convert.ToString((byte)((b8 & 3)*15));
+							this.comboBox_MiddTime.Text = this.comboBox_MiddTime.Text + Convert.ToString((byte)((midnight_code & 3)*15));
 						}
 					}
-					if (this.read_byte[(int)((UIntPtr)(this.send_long + 134L))] != 255)
+					if (this.read_byte[this.send_long + 134] != 255)
 					{
 						// The high nibble plus 7 is the hour and the low nibble times 5 is the
 						// minute. For example, 0x36 gives 10:30.
-						byte b10 = this.read_byte[(int)((UIntPtr)(this.send_long + 134L))];
-						byte b11 = (byte)(b10 & 15);
-						this.comboBox_initrailTime_Hour.Text = Convert.ToString((byte)((((int)b10 & 240) >> 4) + 7));
-						if (b11 == 0)
+						byte initial_duration = this.read_byte[this.send_long + 134];
+						byte five_minute_steps = (byte)(initial_duration & 15);
+						this.comboBox_initrailTime_Hour.Text = Convert.ToString((byte)(((initial_duration & 240) >> 4) + 7));
+						if (five_minute_steps == 0)
 							this.comboBox_initrailTime_Minute.Text = "00"; 
 						else
-							comboBox_initrailTime_Minute.Text = Convert.ToString(b11*5);
+							comboBox_initrailTime_Minute.Text = Convert.ToString(five_minute_steps*5);
     				}
-					if (this.read_byte[(int)((UIntPtr)(this.send_long + 136L))] != 255)
+					if (this.read_byte[this.send_long + 136] != 255)
 					{
                         // The minutes count is split into hours and minutes. For example, 500
                         // gives "8h 20m".
-                        ushort num5 = (ushort)((this.read_byte[(int)((UIntPtr)(this.send_long + 136L))] << 8) + this.read_byte[(int)((UIntPtr)(this.send_long + 138L))]);
-                        this.RealHour = (byte)(num5 / 60);
-                        this.RealMinu = (byte)(num5 % 60);
+                        ushort minutes = (ushort)((this.read_byte[this.send_long + 136] << 8) + this.read_byte[this.send_long + 138]);
+                        this.RealHour = (byte)(minutes / 60);
+                        this.RealMinu = (byte)(minutes % 60);
                         this.textBox_realTime.Text = Convert.ToString(this.RealHour) + "h " + Convert.ToString(this.RealMinu ) + "m";
                     }
-                    if (this.read_byte[(int)((UIntPtr)(this.send_long + 140L))] != 255)
+                    if (this.read_byte[this.send_long + 140] != 255)
                     {
-                        if (this.read_byte[(int)((UIntPtr)(this.send_long + 140L))] <= 100)
+                        if (this.read_byte[this.send_long + 140] <= 100)
                         {
-                            this.AdjIH = this.read_byte[(int)((UIntPtr)(this.send_long + 140L))];
+                            this.AdjIH = this.read_byte[this.send_long + 140];
                         }
                     }
-                    if (this.read_byte[(int)((UIntPtr)(this.send_long + 142L))] != 255)
+                    if (this.read_byte[this.send_long + 142] != 255)
                     {
-                        if (this.read_byte[(int)((UIntPtr)(this.send_long + 142L))] <= 100)
+                        if (this.read_byte[this.send_long + 142] <= 100)
                         {
-                            this.AdjIL = this.read_byte[(int)((UIntPtr)(this.send_long + 142L))];
+                            this.AdjIL = this.read_byte[this.send_long + 142];
                         }
                     }
                     // AdjIH and AdjIL form a percentage with two decimals. For example, 98 and 5
@@ -346,19 +345,19 @@ namespace WindowsApplication2
                     // A box that holds no number leaves textBox_adjustTest as it is.
                     if (this.AdjIH <= 100 && this.AdjIL < 100 && this.AdjIH > 0 && short.TryParse(this.textBox_AdjustMaxI.Text, out short maxI))
                     {
-                        int num5 = maxI;
-                        string str = Convert.ToString((int)this.AdjIH);
+                        int test_I = maxI;
+                        string percent_text = Convert.ToString((int)this.AdjIH);
                         if (this.AdjIL < 10)
                         {
-                            str = str + ".0" + Convert.ToString((int)this.AdjIL);
+                            percent_text = percent_text + ".0" + Convert.ToString((int)this.AdjIL);
                         }
                         else
                         {
-                            str = str + "." + Convert.ToString((int)this.AdjIL);
+                            percent_text = percent_text + "." + Convert.ToString((int)this.AdjIL);
                         }
-                        double num6 = double.Parse(str, System.Globalization.CultureInfo.InvariantCulture);
-                        num5 = (int)((double)num5 / (num6 / 100.0) + 0.44444445);
-                        this.textBox_adjustTest.Text = System.Convert.ToString(num5);
+                        double percent = double.Parse(percent_text, System.Globalization.CultureInfo.InvariantCulture);
+                        test_I = (int)(test_I / (percent / 100.0) + 0.44444445);
+                        this.textBox_adjustTest.Text = System.Convert.ToString(test_I);
                     }
 
                     if (this.bOsramver || this.bMINEBEXVer || this.bACUITY)
@@ -366,7 +365,7 @@ namespace WindowsApplication2
                         // This subtraction is done in byte arithmetic and then cast, so a raw
                         // value below DeltaTC + DeltaOTP wraps to a large number. That large
                         // number then hits the OTPSpecTc branch.
-                        this.OTPSetTcX = (byte)(this.read_byte[(int)((UIntPtr)(this.send_long + 58L))] - this.DeltaTC - this.DeltaOTP);
+                        this.OTPSetTcX = (byte)(this.read_byte[this.send_long + 58] - this.DeltaTC - this.DeltaOTP);
 
                         if (this.OTPSetTcX >= this.OTPSpecTc)
                         {
@@ -382,9 +381,9 @@ namespace WindowsApplication2
                         }
                     }
                     else
-                        this.textBox_OTP.Text = Convert.ToString((int)this.read_byte[(int)((UIntPtr)(this.send_long + 58L))]);
+                        this.textBox_OTP.Text = Convert.ToString((int)this.read_byte[this.send_long + 58]);
                     // A value masked with 7 is always ≤ 7, so this branch is always taken.
-                    if ((this.read_byte[(int)((UIntPtr)(this.send_long + 60L))] & 7) <= 7)
+                    if ((this.read_byte[this.send_long + 60] & 7) <= 7)
                     {
                         if (this.bOsramver || this.bACUITY)
                         {
@@ -392,22 +391,22 @@ namespace WindowsApplication2
                         }
                         else if (this.bVSVer)
                         {
-                            if ((this.read_byte[(int)((UIntPtr)(this.send_long + 60L))] & 7) == 1)
+                            if ((this.read_byte[this.send_long + 60] & 7) == 1)
                             {
                                 if (this.checkBox_output_off_enable.Checked)
                                     this.comboBox_dimming_vol.Text = "0--10V";
                                 else
                                     this.comboBox_dimming_vol.Text = "1--10V";
                             }
-                            else if ((this.read_byte[(int)((UIntPtr)(this.send_long + 60L))] & 7) == 3)
+                            else if ((this.read_byte[this.send_long + 60] & 7) == 3)
                             {
                                 this.comboBox_dimming_vol.Text = "0--9V";
                             }
-                            else if ((this.read_byte[(int)((UIntPtr)(this.send_long + 60L))] & 7) == 0)
+                            else if ((this.read_byte[this.send_long + 60] & 7) == 0)
                             {
                                 this.comboBox_dimming_vol.Text = "0--5V";
                             }
-                            else if ((this.read_byte[(int)((UIntPtr)(this.send_long + 60L))] & 7) == 2)
+                            else if ((this.read_byte[this.send_long + 60] & 7) == 2)
                             {
                                 this.comboBox_dimming_vol.Text = "0--3.3V";
                             }
@@ -418,22 +417,22 @@ namespace WindowsApplication2
                         }
                         else if (this.bDeltaVer)
                         {
-                            if ((this.read_byte[(int)((UIntPtr)(this.send_long + 60L))] & 7) == 1)
+                            if ((this.read_byte[this.send_long + 60] & 7) == 1)
                             {
                                 if (this.checkBox_output_off_enable.Checked)
                                     this.comboBox_dimming_vol.Text = "0--10V";
                                 else
                                     this.comboBox_dimming_vol.Text = "1--10V";
                             }
-                            else if ((this.read_byte[(int)((UIntPtr)(this.send_long + 60L))] & 7) == 3)
+                            else if ((this.read_byte[this.send_long + 60] & 7) == 3)
                             {
                                 this.comboBox_dimming_vol.Text = "0--9V";
                             }
-                            else if ((this.read_byte[(int)((UIntPtr)(this.send_long + 60L))] & 7) == 0)
+                            else if ((this.read_byte[this.send_long + 60] & 7) == 0)
                             {
                                 this.comboBox_dimming_vol.Text = "0--5V";
                             }
-                            else if ((this.read_byte[(int)((UIntPtr)(this.send_long + 60L))] & 7) == 2)
+                            else if ((this.read_byte[this.send_long + 60] & 7) == 2)
                             {
                                 this.comboBox_dimming_vol.Text = "0--3.3V";
                             }
@@ -444,19 +443,19 @@ namespace WindowsApplication2
                         }
                         else
                         {
-                            if ((this.read_byte[(int)((UIntPtr)(this.send_long + 60L))] & 7) == 1)
+                            if ((this.read_byte[this.send_long + 60] & 7) == 1)
                             {
                                 this.comboBox_dimming_vol.Text = "0--10V";
                             }
-                            else if ((this.read_byte[(int)((UIntPtr)(this.send_long + 60L))] & 7) == 3)
+                            else if ((this.read_byte[this.send_long + 60] & 7) == 3)
                             {
                                 this.comboBox_dimming_vol.Text = "0--9V";
                             }
-                            else if ((this.read_byte[(int)((UIntPtr)(this.send_long + 60L))] & 7) == 0)
+                            else if ((this.read_byte[this.send_long + 60] & 7) == 0)
                             {
                                 this.comboBox_dimming_vol.Text = "0--5V";
                             }
-                            else if ((this.read_byte[(int)((UIntPtr)(this.send_long + 60L))] & 7) == 2)
+                            else if ((this.read_byte[this.send_long + 60] & 7) == 2)
                             {
                                 this.comboBox_dimming_vol.Text = "0--3.3V";
                             }
@@ -480,19 +479,19 @@ namespace WindowsApplication2
                     }
                     // Bits 3 and 4: 0 is off, 8 is on; 24 (not updated) leaves the checkbox
                     // unchanged.
-                    if ((this.read_byte[(int)((UIntPtr)(this.send_long + 60L))] & 24) == 0)
+                    if ((this.read_byte[this.send_long + 60] & 24) == 0)
                     {
                         this.checkBox_enable_xx_compensate.Checked = false;
                     }
-                    else if ((this.read_byte[(int)((UIntPtr)(this.send_long + 60L))] & 24) == 8)
+                    else if ((this.read_byte[this.send_long + 60] & 24) == 8)
                     {
                         this.checkBox_enable_xx_compensate.Checked = true;
                     }
                     // Bit 7 marks the reverse-dimming byte as invalid. Bit 5 sets reverse and bit
                     // 6 sets pull-up.
-                    if ((this.read_byte[(int)((UIntPtr)(this.send_long + 60L))] & 128) == 0)
+                    if ((this.read_byte[this.send_long + 60] & 128) == 0)
                     {
-                        if ((this.read_byte[(int)((UIntPtr)(this.send_long + 60L))] & 32) == 0)
+                        if ((this.read_byte[this.send_long + 60] & 32) == 0)
                         {
                             this.checkBox_enable_opposite.Checked = false;
                         }
@@ -501,7 +500,7 @@ namespace WindowsApplication2
                             this.checkBox_enable_opposite.Checked = true;
                         }
                         //反向调光是，可启用上拉
-                        if ((this.read_byte[(int)((UIntPtr)(this.send_long + 60L))] & 64) == 0)
+                        if ((this.read_byte[this.send_long + 60] & 64) == 0)
                         {
                             this.checkBox_enable_up_pull.Checked = false;
                         }
@@ -524,7 +523,7 @@ namespace WindowsApplication2
                             MessageBox.Show("反向调光错误");
                         }
                     }
-                    if ((this.read_byte[(int)((UIntPtr)(this.send_long + 74L))] & 32) == 0)
+                    if ((this.read_byte[this.send_long + 74] & 32) == 0)
                     {
                         this.checkBox_enable_DVCC.Checked = false;
                     }
@@ -532,7 +531,7 @@ namespace WindowsApplication2
                     {
                         this.checkBox_enable_DVCC.Checked = true;
                     }
-                    if ((this.read_byte[(int)((UIntPtr)(this.send_long + 74L))] & 128) == 0)
+                    if ((this.read_byte[this.send_long + 74] & 128) == 0)
                     {
                         this.checkBox_enable_compensate.Checked = false;
                     }
@@ -541,34 +540,34 @@ namespace WindowsApplication2
                         this.checkBox_enable_compensate.Checked = true;
                     }
                     // kH uses the low 7 bits. IP uses the low 5 bits plus 70, giving 70 to 101.
-                    this.textBox_kH1.Text = Convert.ToString((int)(this.read_byte[(int)((UIntPtr)(this.send_long + 72L))] & 127));
-                    this.textBox_IP1.Text = Convert.ToString((int)((this.read_byte[(int)((UIntPtr)(this.send_long + 74L))] & 31) + 70));
-                    this.textBox_kH2.Text = Convert.ToString((int)(this.read_byte[(int)((UIntPtr)(this.send_long + 76L))] & 127));
-                    this.textBox_IP2.Text = Convert.ToString((int)((this.read_byte[(int)((UIntPtr)(this.send_long + 78L))] & 31) + 70));
-                    this.textBox_kH3.Text = Convert.ToString((int)(this.read_byte[(int)((UIntPtr)(this.send_long + 80L))] & 127));
-                    this.textBox_IP3.Text = Convert.ToString((int)((this.read_byte[(int)((UIntPtr)(this.send_long + 82L))] & 31) + 70));
-                    this.textBox_kH4.Text = Convert.ToString((int)(this.read_byte[(int)((UIntPtr)(this.send_long + 84L))] & 127));
-                    this.textBox_IP4.Text = Convert.ToString((int)((this.read_byte[(int)((UIntPtr)(this.send_long + 86L))] & 31) + 70));
-                    this.textBox_kH5.Text = Convert.ToString((int)(this.read_byte[(int)((UIntPtr)(this.send_long + 88L))] & 127));
-                    this.textBox_IP5.Text = Convert.ToString((int)((this.read_byte[(int)((UIntPtr)(this.send_long + 90L))] & 31) + 70));
-                    this.textBox_kH6.Text = Convert.ToString((int)(this.read_byte[(int)((UIntPtr)(this.send_long + 92L))] & 127));
-                    this.textBox_IP6.Text = Convert.ToString((int)((this.read_byte[(int)((UIntPtr)(this.send_long + 94L))] & 31) + 70));
-                    this.textBox_kH7.Text = Convert.ToString((int)(this.read_byte[(int)((UIntPtr)(this.send_long + 96L))] & 127));
-                    this.textBox_IP7.Text = Convert.ToString((int)((this.read_byte[(int)((UIntPtr)(this.send_long + 98L))] & 31) + 70));
-                    this.textBox_kH8.Text = Convert.ToString((int)(this.read_byte[(int)((UIntPtr)(this.send_long + 100L))] & 127));
-                    this.textBox_IP8.Text = Convert.ToString((int)((this.read_byte[(int)((UIntPtr)(this.send_long + 102L))] & 31) + 70));
-                    this.textBox_kH9.Text = Convert.ToString((int)(this.read_byte[(int)((UIntPtr)(this.send_long + 104L))] & 127));
-                    this.textBox_IP9.Text = Convert.ToString((int)((this.read_byte[(int)((UIntPtr)(this.send_long + 106L))] & 31) + 70));
-                    this.textBox_kH10.Text = Convert.ToString((int)(this.read_byte[(int)((UIntPtr)(this.send_long + 108L))] & 127));
-                    this.textBox_IP10.Text = Convert.ToString((int)((this.read_byte[(int)((UIntPtr)(this.send_long + 110L))] & 31) + 70));
-                    this.textBox_kH11.Text = Convert.ToString((int)(this.read_byte[(int)((UIntPtr)(this.send_long + 112L))] & 127));
-                    this.textBox_IP11.Text = Convert.ToString((int)((this.read_byte[(int)((UIntPtr)(this.send_long + 114L))] & 31) + 70));
-                    this.textBox_kH12.Text = Convert.ToString((int)(this.read_byte[(int)((UIntPtr)(this.send_long + 116L))] & 127));
-                    this.textBox_IP12.Text = Convert.ToString((int)((this.read_byte[(int)((UIntPtr)(this.send_long + 118L))] & 31) + 70));
-                    this.textBox_kH13.Text = Convert.ToString((int)(this.read_byte[(int)((UIntPtr)(this.send_long + 120L))] & 127));
-                    this.textBox_IP13.Text = Convert.ToString((int)((this.read_byte[(int)((UIntPtr)(this.send_long + 122L))] & 31) + 70));
-                    this.textBox_kH14.Text = Convert.ToString((int)(this.read_byte[(int)((UIntPtr)(this.send_long + 124L))] & 127));
-                    this.textBox_IP14.Text = Convert.ToString((int)((this.read_byte[(int)((UIntPtr)(this.send_long + 126L))] & 31) + 70));
+                    this.textBox_kH1.Text = Convert.ToString(this.read_byte[this.send_long + 72] & 127);
+                    this.textBox_IP1.Text = Convert.ToString((this.read_byte[this.send_long + 74] & 31) + 70);
+                    this.textBox_kH2.Text = Convert.ToString(this.read_byte[this.send_long + 76] & 127);
+                    this.textBox_IP2.Text = Convert.ToString((this.read_byte[this.send_long + 78] & 31) + 70);
+                    this.textBox_kH3.Text = Convert.ToString(this.read_byte[this.send_long + 80] & 127);
+                    this.textBox_IP3.Text = Convert.ToString((this.read_byte[this.send_long + 82] & 31) + 70);
+                    this.textBox_kH4.Text = Convert.ToString(this.read_byte[this.send_long + 84] & 127);
+                    this.textBox_IP4.Text = Convert.ToString((this.read_byte[this.send_long + 86] & 31) + 70);
+                    this.textBox_kH5.Text = Convert.ToString(this.read_byte[this.send_long + 88] & 127);
+                    this.textBox_IP5.Text = Convert.ToString((this.read_byte[this.send_long + 90] & 31) + 70);
+                    this.textBox_kH6.Text = Convert.ToString(this.read_byte[this.send_long + 92] & 127);
+                    this.textBox_IP6.Text = Convert.ToString((this.read_byte[this.send_long + 94] & 31) + 70);
+                    this.textBox_kH7.Text = Convert.ToString(this.read_byte[this.send_long + 96] & 127);
+                    this.textBox_IP7.Text = Convert.ToString((this.read_byte[this.send_long + 98] & 31) + 70);
+                    this.textBox_kH8.Text = Convert.ToString(this.read_byte[this.send_long + 100] & 127);
+                    this.textBox_IP8.Text = Convert.ToString((this.read_byte[this.send_long + 102] & 31) + 70);
+                    this.textBox_kH9.Text = Convert.ToString(this.read_byte[this.send_long + 104] & 127);
+                    this.textBox_IP9.Text = Convert.ToString((this.read_byte[this.send_long + 106] & 31) + 70);
+                    this.textBox_kH10.Text = Convert.ToString(this.read_byte[this.send_long + 108] & 127);
+                    this.textBox_IP10.Text = Convert.ToString((this.read_byte[this.send_long + 110] & 31) + 70);
+                    this.textBox_kH11.Text = Convert.ToString(this.read_byte[this.send_long + 112] & 127);
+                    this.textBox_IP11.Text = Convert.ToString((this.read_byte[this.send_long + 114] & 31) + 70);
+                    this.textBox_kH12.Text = Convert.ToString(this.read_byte[this.send_long + 116] & 127);
+                    this.textBox_IP12.Text = Convert.ToString((this.read_byte[this.send_long + 118] & 31) + 70);
+                    this.textBox_kH13.Text = Convert.ToString(this.read_byte[this.send_long + 120] & 127);
+                    this.textBox_IP13.Text = Convert.ToString((this.read_byte[this.send_long + 122] & 31) + 70);
+                    this.textBox_kH14.Text = Convert.ToString(this.read_byte[this.send_long + 124] & 127);
+                    this.textBox_IP14.Text = Convert.ToString((this.read_byte[this.send_long + 126] & 31) + 70);
                     if (this.flag_language == 0)
                     {
                         this.label_connect_status.Text = "Read data successfully";
@@ -580,7 +579,7 @@ namespace WindowsApplication2
                     this.label_connect_status.ForeColor = Color.Green;
                     DrawGSBC();
                     // The first follow-up read goes out after 500 ms; each extra block, once decoded,
-                    // asks for the next one, so that no reply overwrites another before it is decoded.
+                    // asks for the next one.
                     if (this.Check_jobs(this.Jobs, 1uL) ||(this.Check_jobs(this.Jobs, 2uL) && this.bProduceOrUser==1))
                     {
 
@@ -709,13 +708,13 @@ namespace WindowsApplication2
 				else if (this.flag_read_ok == 9)
 				{
 					this.flag_read_ok = 0;
-					if (this.send_long > 100L)
+					if (this.send_long > 100)
 					{
 						return;
 					}
 					// Raw temperatures outside 50 to 120 are shown as bounds. For these device
 					// builds, bounds and values are shifted down by DeltaTC.
-					if (this.read_byte[(int)((UIntPtr)(this.send_long + 2L))] > 120)
+					if (this.read_byte[this.send_long + 2] > 120)
 					{
 						if (this.bOsramver || this.bVSVer || this.bMINEBEXVer || this.bACUITY)
 						{
@@ -727,7 +726,7 @@ namespace WindowsApplication2
 							this.textBox_current_temp.Text = ">120";
 						}
 					}
-					else if (this.read_byte[(int)((UIntPtr)(this.send_long + 2L))] < 50)
+					else if (this.read_byte[this.send_long + 2] < 50)
 					{
 						if (this.bOsramver || this.bVSVer || this.bMINEBEXVer || this.bACUITY)
 						{
@@ -742,19 +741,19 @@ namespace WindowsApplication2
 					{
 						if (this.bOsramver || this.bVSVer || this.bMINEBEXVer || this.bACUITY)
 						{
-							this.textBox_current_temp.Text = Convert.ToString(this.read_byte[(int)((UIntPtr)(this.send_long + 2L))] - this.DeltaTC);
+							this.textBox_current_temp.Text = Convert.ToString(this.read_byte[this.send_long + 2] - this.DeltaTC);
 						}
 						else
 						{
-							this.textBox_current_temp.Text = Convert.ToString(this.read_byte[(int)((UIntPtr)(this.send_long + 2L))]);
+							this.textBox_current_temp.Text = Convert.ToString(this.read_byte[this.send_long + 2]);
 						}
 					}
 					// Only the low 20 bits of the 32-bit counter are kept. The maximum shown is
 					// 1048575.
-					num3 = (uint)(((uint)this.read_byte[(int)((UIntPtr)(this.send_long + 4L))] << 24) + ((uint)this.read_byte[(int)((UIntPtr)(this.send_long + 6L))] << 16) + ((uint)this.read_byte[(int)((UIntPtr)(this.send_long + 8L))] << 8) + (uint)this.read_byte[(int)((UIntPtr)(this.send_long + 10L))]);
-					num3 &= 1048575U;
-					this.textBox_gwcs.Text = Convert.ToString(num3);
-					if (this.read_byte[(int)((UIntPtr)(this.send_long + 14L))] > 120)
+					counter = ((uint)this.read_byte[this.send_long + 4] << 24) + ((uint)this.read_byte[this.send_long + 6] << 16) + ((uint)this.read_byte[this.send_long + 8] << 8) + (uint)this.read_byte[this.send_long + 10];
+					counter &= 1048575U;
+					this.textBox_gwcs.Text = Convert.ToString(counter);
+					if (this.read_byte[this.send_long + 14] > 120)
 					{
 						if (this.bOsramver || this.bVSVer || this.bMINEBEXVer || this.bACUITY)
 						{
@@ -766,7 +765,7 @@ namespace WindowsApplication2
 							this.textBox_Nax_temp.Text = ">120";
 						}
 					}
-					else if (this.read_byte[(int)((UIntPtr)(this.send_long + 14L))] < 50)
+					else if (this.read_byte[this.send_long + 14] < 50)
 					{
 						if (this.bOsramver || this.bVSVer || this.bMINEBEXVer || this.bACUITY)
 						{
@@ -781,14 +780,14 @@ namespace WindowsApplication2
 					{
 						if (this.bOsramver || this.bVSVer || this.bMINEBEXVer || this.bACUITY)
 						{
-							this.textBox_Nax_temp.Text = Convert.ToString(this.read_byte[(int)((UIntPtr)(this.send_long + 14L))] - this.DeltaTC);
+							this.textBox_Nax_temp.Text = Convert.ToString(this.read_byte[this.send_long + 14] - this.DeltaTC);
 						}
 						else
 						{
-							this.textBox_Nax_temp.Text = Convert.ToString(this.read_byte[(int)((UIntPtr)(this.send_long + 14L))]);
+							this.textBox_Nax_temp.Text = Convert.ToString(this.read_byte[this.send_long + 14]);
 						}
 					}
-					if (this.read_byte[(int)((UIntPtr)(this.send_long + 18L))] > 120)
+					if (this.read_byte[this.send_long + 18] > 120)
 					{
 						if (this.bOsramver || this.bVSVer || this.bMINEBEXVer || this.bACUITY)
 						{
@@ -800,7 +799,7 @@ namespace WindowsApplication2
 							this.textBox_Max_temp_time1.Text = ">120";
 						}
 					}
-					else if (this.read_byte[(int)((UIntPtr)(this.send_long + 18L))] < 50)
+					else if (this.read_byte[this.send_long + 18] < 50)
 					{
 						if (this.bOsramver || this.bVSVer || this.bMINEBEXVer || this.bACUITY)
 						{
@@ -815,14 +814,14 @@ namespace WindowsApplication2
 					{
 						if (this.bOsramver || this.bVSVer || this.bMINEBEXVer || this.bACUITY)
 						{
-							this.textBox_Max_temp_time1.Text = Convert.ToString(this.read_byte[(int)((UIntPtr)(this.send_long + 18L))] - this.DeltaTC);
+							this.textBox_Max_temp_time1.Text = Convert.ToString(this.read_byte[this.send_long + 18] - this.DeltaTC);
 						}
 						else
 						{
-							this.textBox_Max_temp_time1.Text = Convert.ToString(this.read_byte[(int)((UIntPtr)(this.send_long + 18L))]);
+							this.textBox_Max_temp_time1.Text = Convert.ToString(this.read_byte[this.send_long + 18]);
 						}
 					}
-					if (this.read_byte[(int)((UIntPtr)(this.send_long + 22L))] > 120)
+					if (this.read_byte[this.send_long + 22] > 120)
 					{
 						if (this.bOsramver || this.bVSVer || this.bMINEBEXVer || this.bACUITY)
 						{
@@ -834,7 +833,7 @@ namespace WindowsApplication2
 							this.textBox_Max_temp_time0.Text = ">120";
 						}
 					}
-					else if (this.read_byte[(int)((UIntPtr)(this.send_long + 22L))] < 50)
+					else if (this.read_byte[this.send_long + 22] < 50)
 					{
 						if (this.bOsramver || this.bVSVer || this.bMINEBEXVer || this.bACUITY)
 						{
@@ -849,31 +848,31 @@ namespace WindowsApplication2
 					{
 						if (this.bOsramver || this.bVSVer || this.bMINEBEXVer || this.bACUITY)
 						{
-							this.textBox_Max_temp_time0.Text = Convert.ToString(this.read_byte[(int)((UIntPtr)(this.send_long + 22L))] - this.DeltaTC);
+							this.textBox_Max_temp_time0.Text = Convert.ToString(this.read_byte[this.send_long + 22] - this.DeltaTC);
 						}
 						else
 						{
-							this.textBox_Max_temp_time0.Text = Convert.ToString(this.read_byte[(int)((UIntPtr)(this.send_long + 22L))]);
+							this.textBox_Max_temp_time0.Text = Convert.ToString(this.read_byte[this.send_long + 22]);
 						}
 					}
-					num3 = (uint)(((uint)this.read_byte[(int)((UIntPtr)(this.send_long + 24L))] << 24) + ((uint)this.read_byte[(int)((UIntPtr)(this.send_long + 26L))] << 16) + ((uint)this.read_byte[(int)((UIntPtr)(this.send_long + 28L))] << 8) + (uint)this.read_byte[(int)((UIntPtr)(this.send_long + 30L))]);
-					this.textBox_work_time_Y.Text = Convert.ToString(num3);
+					counter = ((uint)this.read_byte[this.send_long + 24] << 24) + ((uint)this.read_byte[this.send_long + 26] << 16) + ((uint)this.read_byte[this.send_long + 28] << 8) + (uint)this.read_byte[this.send_long + 30];
+					this.textBox_work_time_Y.Text = Convert.ToString(counter);
 					// The high version number is padded to three digits. For example, 7 is shown
 					// as "007".
-					if (this.read_byte[(int)((UIntPtr)(this.send_long + 32L))] > 99)
+					if (this.read_byte[this.send_long + 32] > 99)
 					{
-						this.textBox_vesion_high.Text = Convert.ToString(this.read_byte[(int)((UIntPtr)(this.send_long + 32L))]);
+						this.textBox_vesion_high.Text = Convert.ToString(this.read_byte[this.send_long + 32]);
 					}
-					else if (this.read_byte[(int)((UIntPtr)(this.send_long + 32L))] > 9)
+					else if (this.read_byte[this.send_long + 32] > 9)
 					{
-						this.textBox_vesion_high.Text = "0" + Convert.ToString(this.read_byte[(int)((UIntPtr)(this.send_long + 32L))]);
+						this.textBox_vesion_high.Text = "0" + Convert.ToString(this.read_byte[this.send_long + 32]);
 					}
 					else
 					{
-						this.textBox_vesion_high.Text = "00" + Convert.ToString(this.read_byte[(int)((UIntPtr)(this.send_long + 32L))]);
+						this.textBox_vesion_high.Text = "00" + Convert.ToString(this.read_byte[this.send_long + 32]);
 					}
 					// One byte holds major*10 + minor. For example, 23 is shown as "2.3".
-					this.textBox_vesion.Text = Convert.ToString((int)(this.read_byte[(int)((UIntPtr)(this.send_long + 34L))] / 10)) + "." + Convert.ToString((int)(this.read_byte[(int)((UIntPtr)(this.send_long + 34L))] % 10));
+					this.textBox_vesion.Text = Convert.ToString(this.read_byte[this.send_long + 34] / 10) + "." + Convert.ToString(this.read_byte[this.send_long + 34] % 10);
 					if (this.flag_language == 0)
 					{
 						this.label_connect_status.Text = "Succeed";
@@ -917,7 +916,7 @@ namespace WindowsApplication2
 					// left unread.
 					if (this.Check_jobs(this.Jobs, 1uL))
 					{
-						if (this.read_byte[(int)((UIntPtr)this.send_long)] >> 4 == 1)
+						if (this.read_byte[this.send_long] >> 4 == 1)
 						{
 							this.cb_softstart.Checked = true;
 						}
@@ -927,9 +926,9 @@ namespace WindowsApplication2
 						}
 						// The low nibble from 1 to 8 maps to combo index 0 to 7. The high nibble
 						// equal to 1 enables soft start.
-						if ((this.read_byte[(int)((UIntPtr)this.send_long)] & 15) >= 1 && (this.read_byte[(int)((UIntPtr)this.send_long)] & 15) <= 8)
+						if ((this.read_byte[this.send_long] & 15) >= 1 && (this.read_byte[this.send_long] & 15) <= 8)
 						{
-							this.cb_time.SelectedIndex = (int)((this.read_byte[(int)((UIntPtr)this.send_long)] & 15) - 1);
+							this.cb_time.SelectedIndex = (this.read_byte[this.send_long] & 15) - 1;
 						}
 						else
 						{
@@ -943,9 +942,9 @@ namespace WindowsApplication2
 								MessageBox.Show("软启动时间2错误");
 							}
 						}
-						if (this.read_byte[(int)((UIntPtr)(this.send_long + 2L))] >= 10 && this.read_byte[(int)((UIntPtr)(this.send_long + 2L))] <= 50)
+						if (this.read_byte[this.send_long + 2] >= 10 && this.read_byte[this.send_long + 2] <= 50)
 						{
-							this.tb_softstartOut.Text = Convert.ToString(this.read_byte[(int)((UIntPtr)(this.send_long + 2L))]);
+							this.tb_softstartOut.Text = Convert.ToString(this.read_byte[this.send_long + 2]);
 						}
 						else
 						{
@@ -961,17 +960,17 @@ namespace WindowsApplication2
 					}
 					else if (this.Check_jobs(this.Jobs, 2uL) && this.bProduceOrUser == 1)
 					{
-						this.tb_pwm11.Text = Convert.ToString((this.read_byte[(int)((UIntPtr)(this.send_long + 4L))] << 8) + this.read_byte[(int)((UIntPtr)(this.send_long + 6L))]);
-						this.tb_pwm10.Text = Convert.ToString((this.read_byte[(int)((UIntPtr)(this.send_long + 8L))] << 8) + this.read_byte[(int)((UIntPtr)(this.send_long + 10L))]);
-						this.tb_pwm9.Text = Convert.ToString((this.read_byte[(int)((UIntPtr)(this.send_long + 12L))] << 8) + this.read_byte[(int)((UIntPtr)(this.send_long + 14L))]);
-						this.tb_pwm8.Text = Convert.ToString((this.read_byte[(int)((UIntPtr)(this.send_long + 16L))] << 8) + this.read_byte[(int)((UIntPtr)(this.send_long + 18L))]);
-						this.tb_pwm7.Text = Convert.ToString((this.read_byte[(int)((UIntPtr)(this.send_long + 20L))] << 8) + this.read_byte[(int)((UIntPtr)(this.send_long + 22L))]);
-						this.tb_pwm6.Text = Convert.ToString((this.read_byte[(int)((UIntPtr)(this.send_long + 24L))] << 8) + this.read_byte[(int)((UIntPtr)(this.send_long + 26L))]);
-						this.tb_pwm5.Text = Convert.ToString((this.read_byte[(int)((UIntPtr)(this.send_long + 28L))] << 8) + this.read_byte[(int)((UIntPtr)(this.send_long + 30L))]);
-						this.tb_pwm4.Text = Convert.ToString((this.read_byte[(int)((UIntPtr)(this.send_long + 32L))] << 8) + this.read_byte[(int)((UIntPtr)(this.send_long + 34L))]);
-						this.tb_pwm3.Text = Convert.ToString((this.read_byte[(int)((UIntPtr)(this.send_long + 36L))] << 8) + this.read_byte[(int)((UIntPtr)(this.send_long + 38L))]);
-						this.tb_pwm2.Text = Convert.ToString((this.read_byte[(int)((UIntPtr)(this.send_long + 40L))] << 8) + this.read_byte[(int)((UIntPtr)(this.send_long + 42L))]);
-						this.tb_pwm1.Text = Convert.ToString((this.read_byte[(int)((UIntPtr)(this.send_long + 44L))] << 8) + this.read_byte[(int)((UIntPtr)(this.send_long + 46L))]);
+						this.tb_pwm11.Text = Convert.ToString((this.read_byte[this.send_long + 4] << 8) + this.read_byte[this.send_long + 6]);
+						this.tb_pwm10.Text = Convert.ToString((this.read_byte[this.send_long + 8] << 8) + this.read_byte[this.send_long + 10]);
+						this.tb_pwm9.Text = Convert.ToString((this.read_byte[this.send_long + 12] << 8) + this.read_byte[this.send_long + 14]);
+						this.tb_pwm8.Text = Convert.ToString((this.read_byte[this.send_long + 16] << 8) + this.read_byte[this.send_long + 18]);
+						this.tb_pwm7.Text = Convert.ToString((this.read_byte[this.send_long + 20] << 8) + this.read_byte[this.send_long + 22]);
+						this.tb_pwm6.Text = Convert.ToString((this.read_byte[this.send_long + 24] << 8) + this.read_byte[this.send_long + 26]);
+						this.tb_pwm5.Text = Convert.ToString((this.read_byte[this.send_long + 28] << 8) + this.read_byte[this.send_long + 30]);
+						this.tb_pwm4.Text = Convert.ToString((this.read_byte[this.send_long + 32] << 8) + this.read_byte[this.send_long + 34]);
+						this.tb_pwm3.Text = Convert.ToString((this.read_byte[this.send_long + 36] << 8) + this.read_byte[this.send_long + 38]);
+						this.tb_pwm2.Text = Convert.ToString((this.read_byte[this.send_long + 40] << 8) + this.read_byte[this.send_long + 42]);
+						this.tb_pwm1.Text = Convert.ToString((this.read_byte[this.send_long + 44] << 8) + this.read_byte[this.send_long + 46]);
 					}
 					if (this.flag_language == 0)
 					{
@@ -988,7 +987,7 @@ namespace WindowsApplication2
 				else if (this.flag_read_ok == 14)
 				{
 					this.flag_read_ok = 0;
-					if (this.read_byte[(int)((UIntPtr)this.send_long)] == 1)
+					if (this.read_byte[this.send_long] == 1)
 					{
 						this.checkBox_TimingDelay.Checked = true;
 					}
@@ -996,9 +995,9 @@ namespace WindowsApplication2
 					{
 						this.checkBox_TimingDelay.Checked = false;
 					}
-					if (this.check_TimingDelay(this.read_byte[(int)((UIntPtr)(this.send_long + 2L))]))
+					if (this.check_TimingDelay(this.read_byte[this.send_long + 2]))
 					{
-						this.nud_delay1.Value = (decimal)this.read_byte[(int)((UIntPtr)(this.send_long + 2L))];
+						this.nud_delay1.Value = (decimal)this.read_byte[this.send_long + 2];
 					}
 					else
 					{
@@ -1013,9 +1012,9 @@ namespace WindowsApplication2
 							MessageBox.Show("定时延时1错误");
 						}
 					}
-					if (this.check_TimingDelay(this.read_byte[(int)((UIntPtr)(this.send_long + 4L))]))
+					if (this.check_TimingDelay(this.read_byte[this.send_long + 4]))
 					{
-						this.nud_delay2.Value = (decimal)this.read_byte[(int)((UIntPtr)(this.send_long + 4L))];
+						this.nud_delay2.Value = (decimal)this.read_byte[this.send_long + 4];
 					}
 					else
 					{
@@ -1029,9 +1028,9 @@ namespace WindowsApplication2
 							MessageBox.Show("定时延时2错误");
 						}
 					}
-					if (this.check_TimingDelay(this.read_byte[(int)((UIntPtr)(this.send_long + 6L))]))
+					if (this.check_TimingDelay(this.read_byte[this.send_long + 6]))
 					{
-						this.nud_delay3.Value = (decimal)this.read_byte[(int)((UIntPtr)(this.send_long + 6L))];
+						this.nud_delay3.Value = (decimal)this.read_byte[this.send_long + 6];
 					}
 					else
 					{
@@ -1045,9 +1044,9 @@ namespace WindowsApplication2
 							MessageBox.Show("定时延时3错误");
 						}
 					}
-					if (this.check_TimingDelay(this.read_byte[(int)((UIntPtr)(this.send_long + 8L))]))
+					if (this.check_TimingDelay(this.read_byte[this.send_long + 8]))
 					{
-						this.nud_delay4.Value = (decimal)this.read_byte[(int)((UIntPtr)(this.send_long + 8L))];
+						this.nud_delay4.Value = (decimal)this.read_byte[this.send_long + 8];
 					}
 					else
 					{
@@ -1061,9 +1060,9 @@ namespace WindowsApplication2
 							MessageBox.Show("定时延时4错误");
 						}
 					}
-					if (this.check_TimingDelay(this.read_byte[(int)((UIntPtr)(this.send_long + 10L))]))
+					if (this.check_TimingDelay(this.read_byte[this.send_long + 10]))
 					{
-						this.nud_delay5.Value = (decimal)this.read_byte[(int)((UIntPtr)(this.send_long + 10L))];
+						this.nud_delay5.Value = (decimal)this.read_byte[this.send_long + 10];
 					}
 					else
 					{
@@ -1077,9 +1076,9 @@ namespace WindowsApplication2
 							MessageBox.Show("定时延时5错误");
 						}
 					}
-					if (this.check_TimingDelay(this.read_byte[(int)((UIntPtr)(this.send_long + 12L))]))
+					if (this.check_TimingDelay(this.read_byte[this.send_long + 12]))
 					{
-						this.nud_delay6.Value = (decimal)this.read_byte[(int)((UIntPtr)(this.send_long + 12L))];
+						this.nud_delay6.Value = (decimal)this.read_byte[this.send_long + 12];
 					}
 					else
 					{
@@ -1109,22 +1108,22 @@ namespace WindowsApplication2
 					this.flag_read_ok = 0;
 					// Maximum power is a 16-bit value built from offsets 0 and 2. The table values
 					// start at offset 12.
-					this.nud_maxpo1.Value = (decimal)(this.read_byte[(int)((UIntPtr)this.send_long)] << 8) + (decimal)this.read_byte[(int)((UIntPtr)(this.send_long + 2L))];
+					this.nud_maxpo1.Value = (decimal)(this.read_byte[this.send_long] << 8) + (decimal)this.read_byte[this.send_long + 2];
 					try
 					{
-						this.tb_val1.Text = Convert.ToString((this.read_byte[(int)((UIntPtr)(this.send_long + 12L))] << 8) + this.read_byte[(int)((UIntPtr)(this.send_long + 14L))]);
-						this.tb_val2.Text = Convert.ToString((this.read_byte[(int)((UIntPtr)(this.send_long + 16L))] << 8) + this.read_byte[(int)((UIntPtr)(this.send_long + 18L))]);
-						this.tb_val3.Text = Convert.ToString((this.read_byte[(int)((UIntPtr)(this.send_long + 20L))] << 8) + this.read_byte[(int)((UIntPtr)(this.send_long + 22L))]);
-						this.tb_val4.Text = Convert.ToString((this.read_byte[(int)((UIntPtr)(this.send_long + 24L))] << 8) + this.read_byte[(int)((UIntPtr)(this.send_long + 26L))]);
-						this.tb_val5.Text = Convert.ToString((this.read_byte[(int)((UIntPtr)(this.send_long + 28L))] << 8) + this.read_byte[(int)((UIntPtr)(this.send_long + 30L))]);
-						this.tb_val6.Text = Convert.ToString((this.read_byte[(int)((UIntPtr)(this.send_long + 32L))] << 8) + this.read_byte[(int)((UIntPtr)(this.send_long + 34L))]);
-						this.tb_val7.Text = Convert.ToString((this.read_byte[(int)((UIntPtr)(this.send_long + 36L))] << 8) + this.read_byte[(int)((UIntPtr)(this.send_long + 38L))]);
-						this.tb_val8.Text = Convert.ToString((this.read_byte[(int)((UIntPtr)(this.send_long + 40L))] << 8) + this.read_byte[(int)((UIntPtr)(this.send_long + 42L))]);
-						this.tb_val9.Text = Convert.ToString((this.read_byte[(int)((UIntPtr)(this.send_long + 44L))] << 8) + this.read_byte[(int)((UIntPtr)(this.send_long + 46L))]);
-						this.tb_val10.Text = Convert.ToString((this.read_byte[(int)((UIntPtr)(this.send_long + 48L))] << 8) + this.read_byte[(int)((UIntPtr)(this.send_long + 50L))]);
-						this.tb_val11.Text = Convert.ToString((this.read_byte[(int)((UIntPtr)(this.send_long + 52L))] << 8) + this.read_byte[(int)((UIntPtr)(this.send_long + 54L))]);
-						this.tb_val12.Text = Convert.ToString((this.read_byte[(int)((UIntPtr)(this.send_long + 56L))] << 8) + this.read_byte[(int)((UIntPtr)(this.send_long + 58L))]);
-						this.tb_val13.Text = Convert.ToString((this.read_byte[(int)((UIntPtr)(this.send_long + 60L))] << 8) + this.read_byte[(int)((UIntPtr)(this.send_long + 62L))]);
+						this.tb_val1.Text = Convert.ToString((this.read_byte[this.send_long + 12] << 8) + this.read_byte[this.send_long + 14]);
+						this.tb_val2.Text = Convert.ToString((this.read_byte[this.send_long + 16] << 8) + this.read_byte[this.send_long + 18]);
+						this.tb_val3.Text = Convert.ToString((this.read_byte[this.send_long + 20] << 8) + this.read_byte[this.send_long + 22]);
+						this.tb_val4.Text = Convert.ToString((this.read_byte[this.send_long + 24] << 8) + this.read_byte[this.send_long + 26]);
+						this.tb_val5.Text = Convert.ToString((this.read_byte[this.send_long + 28] << 8) + this.read_byte[this.send_long + 30]);
+						this.tb_val6.Text = Convert.ToString((this.read_byte[this.send_long + 32] << 8) + this.read_byte[this.send_long + 34]);
+						this.tb_val7.Text = Convert.ToString((this.read_byte[this.send_long + 36] << 8) + this.read_byte[this.send_long + 38]);
+						this.tb_val8.Text = Convert.ToString((this.read_byte[this.send_long + 40] << 8) + this.read_byte[this.send_long + 42]);
+						this.tb_val9.Text = Convert.ToString((this.read_byte[this.send_long + 44] << 8) + this.read_byte[this.send_long + 46]);
+						this.tb_val10.Text = Convert.ToString((this.read_byte[this.send_long + 48] << 8) + this.read_byte[this.send_long + 50]);
+						this.tb_val11.Text = Convert.ToString((this.read_byte[this.send_long + 52] << 8) + this.read_byte[this.send_long + 54]);
+						this.tb_val12.Text = Convert.ToString((this.read_byte[this.send_long + 56] << 8) + this.read_byte[this.send_long + 58]);
+						this.tb_val13.Text = Convert.ToString((this.read_byte[this.send_long + 60] << 8) + this.read_byte[this.send_long + 62]);
 					}
 					catch
 					{
@@ -1142,7 +1141,7 @@ namespace WindowsApplication2
 						this.tb_val12.Text = "0";
 						this.tb_val13.Text = "0";
 					}
-					if (this.read_byte[(int)((UIntPtr)(this.send_long + 64L))] == 1)
+					if (this.read_byte[this.send_long + 64] == 1)
 					{
 						this.cb_maxpower.Checked = true;
 					}
@@ -1164,7 +1163,7 @@ namespace WindowsApplication2
 				// send_long-based replies above.
 				if (this.flag_send == 7)
 				{
-					b = 0;
+					error_bits = 0;
 					this.textBox_X.Text = Convert.ToString((int)this.read_num_now);
 					this.textBox_file.Text = this.String_read_driver_test;
 					try
@@ -1197,7 +1196,7 @@ namespace WindowsApplication2
 						{
 							this.comboBox_series.SelectedIndex = 0;
 							this.comboBox_model.SelectedIndex = 0;
-							b += 1;
+							error_bits += 1;
 						}
 						if (b12 == (byte)this.comboBox_series.SelectedIndex)
 						{
@@ -1209,11 +1208,11 @@ namespace WindowsApplication2
 						MessageBox.Show(ex2.Message + "  read series");
 						this.flag_read_ok = 0;
 					}
-					// Only the second assignment is used. num comes from bytes 7 and 8, in
+					// Only the second assignment is used. max_current comes from bytes 7 and 8, in
 					// milli-units, divided by 1000 for display.
-					num = (ushort)(((ushort)this.read_byte[5] << 8 & 65280) | (ushort)(this.read_byte[6] & 255));
-					num = (ushort)(((ushort)this.read_byte[7] << 8 & 65280) | (ushort)(this.read_byte[8] & 255));
-					this.textBox_Max_I.Text = Convert.ToString((float)(num / 1000d));
+					max_current = (ushort)((this.read_byte[5] << 8 & 65280) | (this.read_byte[6] & 255));
+					max_current = (ushort)((this.read_byte[7] << 8 & 65280) | (this.read_byte[8] & 255));
+					this.textBox_Max_I.Text = Convert.ToString((float)(max_current / 1000d));
 					if (this.read_byte[9] == 10)
 					{
 						this.checkBox_Dim_line.Checked = true;
@@ -1248,7 +1247,7 @@ namespace WindowsApplication2
 					}
 					// The low 7 bits times 10 give the soft-start value. For example, 0x85 gives
 					// 50 with soft start enabled.
-					this.comboBox_soft_start_value.Text = Convert.ToString((int)((this.read_byte[10] & 127) * 10));
+					this.comboBox_soft_start_value.Text = Convert.ToString((this.read_byte[10] & 127) * 10);
 					if ((this.read_byte[11] & 240) == 176)
 					{
 						this.checkBox_sense_direction.Checked = true;
@@ -1301,16 +1300,16 @@ namespace WindowsApplication2
 						if (b12 < 1 || b12 > 15)
 						{
 							b12 = 7;
-							b |= 8;
+							error_bits |= 8;
 						}
-						this.numericUpDown_Reference_days.Value = (decimal)((int)b12);
+						this.numericUpDown_Reference_days.Value = (decimal)b12;
 						b12 = (byte)(this.read_byte[16] & 31);
 						if (b12 < 1 || b12 > 24)
 						{
 							b12 = 1;
-							b |= 8;
+							error_bits |= 8;
 						}
-						this.numericUpDown_defualt_H.Value = (decimal)((int)b12);
+						this.numericUpDown_defualt_H.Value = (decimal)b12;
 					}
 					else
 					{
@@ -1374,7 +1373,7 @@ namespace WindowsApplication2
 							if ((b12 & 128) == 0)
 							{
 								this.numericUpDown_time_ctr_H1.Value = decimal.Zero;
-								this.numericUpDown_time_ctr_M1.Value = (decimal)((int)b12);
+								this.numericUpDown_time_ctr_M1.Value = (decimal)b12;
 							}
 							else
 							{
@@ -1382,7 +1381,7 @@ namespace WindowsApplication2
 								this.numericUpDown_time_ctr_H1.Value = (decimal)(b12/6);
 								this.numericUpDown_time_ctr_M1.Value = (decimal)(b12 % 6 * 10);
 							}
-							this.numericUpDown_time_ctr_P1.Value = (decimal)((int)this.read_byte[22]);
+							this.numericUpDown_time_ctr_P1.Value = (decimal)this.read_byte[22];
 						}
 						if (this.read_byte[18] >= 2)
 						{
@@ -1391,7 +1390,7 @@ namespace WindowsApplication2
 							if ((b12 & 128) == 0)
 							{
 								this.numericUpDown_time_ctr_H2.Value = decimal.Zero;
-								this.numericUpDown_time_ctr_M2.Value = (decimal)((int)b12);
+								this.numericUpDown_time_ctr_M2.Value = (decimal)b12;
 							}
 							else
 							{
@@ -1399,7 +1398,7 @@ namespace WindowsApplication2
 								this.numericUpDown_time_ctr_H2.Value = (decimal)(b12/6);
 								this.numericUpDown_time_ctr_M2.Value = (decimal)(b12 % 6 * 10);
 							}
-							this.numericUpDown_time_ctr_P2.Value = (decimal)((int)this.read_byte[24]);
+							this.numericUpDown_time_ctr_P2.Value = (decimal)this.read_byte[24];
 						}
 						if (this.read_byte[18] >= 3)
 						{
@@ -1408,7 +1407,7 @@ namespace WindowsApplication2
 							if ((b12 & 128) == 0)
 							{
 								this.numericUpDown_time_ctr_H3.Value = decimal.Zero;
-								this.numericUpDown_time_ctr_M3.Value = (decimal)((int)b12);
+								this.numericUpDown_time_ctr_M3.Value = (decimal)b12;
 							}
 							else
 							{
@@ -1416,7 +1415,7 @@ namespace WindowsApplication2
 								this.numericUpDown_time_ctr_H3.Value = (decimal)(b12/6);
 								this.numericUpDown_time_ctr_M3.Value = (decimal)(b12 % 6 * 10);
 							}
-							this.numericUpDown_time_ctr_P3.Value = (decimal)((int)this.read_byte[26]);
+							this.numericUpDown_time_ctr_P3.Value = (decimal)this.read_byte[26];
 						}
 						if (this.read_byte[18] >= 4)
 						{
@@ -1425,7 +1424,7 @@ namespace WindowsApplication2
 							if ((b12 & 128) == 0)
 							{
 								this.numericUpDown_time_ctr_H4.Value = decimal.Zero;
-								this.numericUpDown_time_ctr_M4.Value = (decimal)((int)b12);
+								this.numericUpDown_time_ctr_M4.Value = (decimal)b12;
 							}
 							else
 							{
@@ -1433,7 +1432,7 @@ namespace WindowsApplication2
 								this.numericUpDown_time_ctr_H4.Value = (decimal)(b12/6);
 								this.numericUpDown_time_ctr_M4.Value = (decimal)(b12 % 6 * 10);
 							}
-							this.numericUpDown_time_ctr_P4.Value = (decimal)((int)this.read_byte[28]);
+							this.numericUpDown_time_ctr_P4.Value = (decimal)this.read_byte[28];
 						}
 						if (this.read_byte[18] >= 5)
 						{
@@ -1442,7 +1441,7 @@ namespace WindowsApplication2
 							if ((b12 & 128) == 0)
 							{
 								this.numericUpDown_time_ctr_H5.Value = decimal.Zero;
-								this.numericUpDown_time_ctr_M5.Value = (decimal)((int)b12);
+								this.numericUpDown_time_ctr_M5.Value = (decimal)b12;
 							}
 							else
 							{
@@ -1450,7 +1449,7 @@ namespace WindowsApplication2
 								this.numericUpDown_time_ctr_H5.Value = (decimal)(b12/6);
 								this.numericUpDown_time_ctr_M5.Value = (decimal)(b12 % 6 * 10);
 							}
-							this.numericUpDown_time_ctr_P5.Value = (decimal)((int)this.read_byte[30]);
+							this.numericUpDown_time_ctr_P5.Value = (decimal)this.read_byte[30];
 						}
 						if (this.read_byte[18] >= 6)
 						{
@@ -1459,7 +1458,7 @@ namespace WindowsApplication2
 							if ((b12 & 128) == 0)
 							{
 								this.numericUpDown_time_ctr_H6.Value = decimal.Zero;
-								this.numericUpDown_time_ctr_M6.Value = (decimal)((int)b12);
+								this.numericUpDown_time_ctr_M6.Value = (decimal)b12;
 							}
 							else
 							{
@@ -1467,7 +1466,7 @@ namespace WindowsApplication2
 								this.numericUpDown_time_ctr_H6.Value = (decimal)(b12/6);
 								this.numericUpDown_time_ctr_M6.Value = (decimal)(b12 % 6 * 10);
 							}
-							this.numericUpDown_time_ctr_P6.Value = (decimal)((int)this.read_byte[32]);
+							this.numericUpDown_time_ctr_P6.Value = (decimal)this.read_byte[32];
 						}
 						if (this.read_byte[18] >= 7)
 						{
@@ -1476,7 +1475,7 @@ namespace WindowsApplication2
 							if ((b12 & 128) == 0)
 							{
 								this.numericUpDown_time_ctr_H7.Value = decimal.Zero;
-								this.numericUpDown_time_ctr_M7.Value = (decimal)((int)b12);
+								this.numericUpDown_time_ctr_M7.Value = (decimal)b12;
 							}
 							else
 							{
@@ -1484,7 +1483,7 @@ namespace WindowsApplication2
 								this.numericUpDown_time_ctr_H7.Value = (decimal)(b12/6);
 								this.numericUpDown_time_ctr_M7.Value = (decimal)(b12 % 6 * 10);
 							}
-							this.numericUpDown_time_ctr_P7.Value = (decimal)((int)this.read_byte[34]);
+							this.numericUpDown_time_ctr_P7.Value = (decimal)this.read_byte[34];
 						}
 						// A step count above 7 is clamped to 7 so the compensation offsets below
 						// stay inside the frame. Bit 4 is set to report the error.
@@ -1492,7 +1491,7 @@ namespace WindowsApplication2
 						{
 							this.flag_read_ok = 0;
 							this.read_byte[18] = 7;
-							b |= 4;
+							error_bits |= 4;
 						}
 						if (this.read_byte[19] > 0)
 						{
@@ -1549,9 +1548,9 @@ namespace WindowsApplication2
 						this.flag_read_ok = 0;
 					}
 					this.flag_send = 0;
-					// Each bit of b selects one message. b is cleared afterwards so later frames
+					// Each bit of error_bits selects one message. error_bits is cleared afterwards so later frames
 					// start clean.
-					if ((b & 1) != 0)
+					if ((error_bits & 1) != 0)
 					{
 						if (this.flag_language == 0)
 						{
@@ -1562,7 +1561,7 @@ namespace WindowsApplication2
 							MessageBox.Show("产品系列错误");
 						}
 					}
-					if ((b & 2) != 0)
+					if ((error_bits & 2) != 0)
 					{
 						if (this.flag_language == 0)
 						{
@@ -1573,7 +1572,7 @@ namespace WindowsApplication2
 							MessageBox.Show("软启动参数错误");
 						}
 					}
-					if ((b & 4) != 0)
+					if ((error_bits & 4) != 0)
 					{
 						if (this.flag_language == 0)
 						{
@@ -1584,7 +1583,7 @@ namespace WindowsApplication2
 							MessageBox.Show("错误：定时调光工步数超出范围");
 						}
 					}
-					if ((b & 8) != 0)
+					if ((error_bits & 8) != 0)
 					{
 						if (this.flag_language == 0)
 						{
@@ -1595,7 +1594,7 @@ namespace WindowsApplication2
 							MessageBox.Show("错误：自适应编程调光参数超出范围");
 						}
 					}
-					b = 0;
+					error_bits = 0;
 				}
 				else if (this.flag_send == 2)
 				{
@@ -1703,7 +1702,7 @@ namespace WindowsApplication2
 					while (this.com_num_now > 0)
 					{
 						this.com_num_now -= 1;
-						if (this.com_port[(int)this.com_num_now] == 1)
+						if (this.com_port[this.com_num_now] == 1)
 						{
 							break;
 						}
@@ -1712,9 +1711,9 @@ namespace WindowsApplication2
 					{
 						try
 						{
-							text = "COM" + Convert.ToString((int)this.com_num_now);
-							this.comboBox_com.Text = text;
-							this.serialPort1.PortName = text;
+							port_name = "COM" + Convert.ToString((int)this.com_num_now);
+							this.comboBox_com.Text = port_name;
+							this.serialPort1.PortName = port_name;
 							this.serialPort1.Open();
 							if (this.serialPort1.IsOpen)
 							{
@@ -1723,13 +1722,13 @@ namespace WindowsApplication2
 								{
 									this.serialPort1.DiscardInBuffer();
 								}
-								array[0] = 128;
-								array[1] = 127;
-								array[2] = 162;
-								array[3] = 1;
-								array[4] = 221;
-								array[5] = 222;
-								this.serialPort1.Write(array, 0, 6);
+								probe_frame[0] = 128;
+								probe_frame[1] = 127;
+								probe_frame[2] = 162;
+								probe_frame[3] = 1;
+								probe_frame[4] = 221;
+								probe_frame[5] = 222;
+								this.serialPort1.Write(probe_frame, 0, 6);
 								this.time1_count = 0;
 								// A 30-tick timeout is used for each probed port, so a silent port
 								// is given up quickly.
@@ -1830,11 +1829,11 @@ namespace WindowsApplication2
 				{
 					// Taking BytesToRead as a byte wraps counts above 255. For example, 300
 					// waiting bytes read as 44.
-					b6 = (byte)this.serialPort1.BytesToRead;
-					if (b6 < 20)
+					bytes_waiting = (byte)this.serialPort1.BytesToRead;
+					if (bytes_waiting < 20)
 					{
 						this.flag_send = 0;
-						this.textBox_X.Text = Convert.ToString((int)b6);
+						this.textBox_X.Text = Convert.ToString((int)bytes_waiting);
 						this.textBox_file.Text = this.String_read_driver_test;
 						if (this.flag_language == 0)
 						{
@@ -1849,17 +1848,13 @@ namespace WindowsApplication2
 					else
 					{
 						this.read_num_now = 0;
-						b4 = (byte)this.serialPort1.ReadByte();
-						this.read_byte[(int)this.read_num_now] = b4;
+						this.read_byte[this.read_num_now] = (byte)this.serialPort1.ReadByte();
 						this.read_num_now += 1;
-						b4 = (byte)this.serialPort1.ReadByte();
-						this.read_byte[(int)this.read_num_now] = b4;
+						this.read_byte[this.read_num_now] = (byte)this.serialPort1.ReadByte();
 						this.read_num_now += 1;
-						b4 = (byte)this.serialPort1.ReadByte();
-						this.read_byte[(int)this.read_num_now] = b4;
+						this.read_byte[this.read_num_now] = (byte)this.serialPort1.ReadByte();
 						this.read_num_now += 1;
-						b4 = (byte)this.serialPort1.ReadByte();
-						this.read_byte[(int)this.read_num_now] = b4;
+						this.read_byte[this.read_num_now] = (byte)this.serialPort1.ReadByte();
 						this.read_num_now += 1;
 						if (this.read_byte[0] == 128 && this.read_byte[1] == 127 && this.read_byte[2] == 173)
 						{
@@ -1891,12 +1886,12 @@ namespace WindowsApplication2
 								this.String_read_driver_test += " ";
 								this.String_read_driver_test += Convert.ToString((int)this.read_byte[3]);
 								this.read_long = this.read_byte[3];
-								b6 = (byte)this.serialPort1.BytesToRead;
+								bytes_waiting = (byte)this.serialPort1.BytesToRead;
 								// One byte more than read_long must be waiting, because the
 								// trailing checksum byte follows the payload. With fewer bytes,
 								// flag_send is already 0, so this read is dropped without a status
 								// message.
-								if (b6 >= this.read_long + 1)
+								if (bytes_waiting >= this.read_long + 1)
 								{
 									try
 									{
@@ -1905,13 +1900,13 @@ namespace WindowsApplication2
 										// however many bytes BytesToRead reports. This keeps a
 										// long burst from running past the buffer offsets used
 										// below.
-										for (byte b7 = 0; b7 < b6; b7 += 1)
+										for (byte i = 0; i < bytes_waiting; i += 1)
 										{
-											if (b7 >= 80)
+											if (i >= 80)
 											{
 												break;
 											}
-											this.read_byte[(int)(b7 + 4)] = (byte)this.serialPort1.ReadByte();
+											this.read_byte[i + 4] = (byte)this.serialPort1.ReadByte();
 										}
 									}
 									catch (Exception ex4)
@@ -1919,19 +1914,19 @@ namespace WindowsApplication2
 										MessageBox.Show(ex4.Message + "串口读取1");
 									}
 									this.flag_read_ok = 0;
-									b2 = 0;
-									b5 = this.read_byte[(int)(this.read_long + 4)];
+									sum = 0;
+									received_sum = this.read_byte[this.read_long + 4];
 									// The checksum is the 8-bit wrapping sum of the read_long
 									// payload bytes starting at index 4, plus read_long itself. It
 									// is compared with the byte that follows the payload. Example:
 									// with read_long 20 and payload bytes summing to 300, the
 									// expected byte is (300 + 20) mod 256 = 64.
-									for (byte b8 = 0; b8 < this.read_long; b8 += 1)
+									for (byte i = 0; i < this.read_long; i += 1)
 									{
-										b2 += this.read_byte[(int)(b8 + 4)];
+										sum += this.read_byte[i + 4];
 									}
-									b2 = (byte)(b2 + this.read_long);
-									if (b2 == b5)
+									sum = (byte)(sum + this.read_long);
+									if (sum == received_sum)
 									{
 										this.flag_read_ok = 1;
 										this.time1_count = 0;
@@ -1981,7 +1976,7 @@ namespace WindowsApplication2
 						// DiscardInBuffer then drops anything left over.
 						if (this.serialPort1.BytesToRead > 0)
 						{
-							b4 = (byte)this.serialPort1.ReadByte();
+							this.serialPort1.ReadByte();
 						}
 					}
 					this.serialPort1.DiscardInBuffer();
