@@ -130,9 +130,9 @@ namespace WindowsApplication2
                 double px_per_hour = 0.0;
                 ushort cap_minutes;
                 ushort minutes_so_far = 0;
-                ushort[] numArray = new ushort[8];
-                ushort[] numArray2 = new ushort[8];
-                ushort[] numArray3 = new ushort[8];
+                ushort[] step_hours = new ushort[8];
+                ushort[] step_minutes = new ushort[8];
+                ushort[] step_levels = new ushort[8];
                 byte has_prev_point = 0;
                 ushort grid_pos = 0;
                 Graphics graphics1 = this.tabPage2_2.CreateGraphics();
@@ -276,9 +276,9 @@ namespace WindowsApplication2
                 {
                     if (this.checkBox_time_ctr1.Checked && ((this.numericUpDown_time_ctr_H1.Value + this.numericUpDown_time_ctr_M1.Value) > 0M))
                     {
-                        numArray[1] = (ushort)this.numericUpDown_time_ctr_H1.Value;
-                        numArray2[1] = (ushort)this.numericUpDown_time_ctr_M1.Value;
-                        numArray3[1] = (ushort)this.numericUpDown_time_ctr_P1.Value;
+                        step_hours[1] = (ushort)this.numericUpDown_time_ctr_H1.Value;
+                        step_minutes[1] = (ushort)this.numericUpDown_time_ctr_M1.Value;
+                        step_levels[1] = (ushort)this.numericUpDown_time_ctr_P1.Value;
                         // X is 35 plus minutes times pixels per hour / 60. At 20 px/h, 90 minutes
                         // gives 35 + 30 = 65. At 10 px/h it gives 50.
                         point2.X = 0x23 + ((int)(minutes_so_far * (px_per_hour / 60.0)));
@@ -311,13 +311,13 @@ namespace WindowsApplication2
                     }
                     else
                     {
-                        numArray[1] = (ushort)(numArray2[1] = (ushort)(numArray3[1] = 0));
+                        step_hours[1] = step_minutes[1] = step_levels[1] = 0;
                     }
                     if (this.checkBox_time_ctr2.Checked && ((this.numericUpDown_time_ctr_H2.Value + this.numericUpDown_time_ctr_M2.Value) > 0M))
                     {
-                        numArray[2] = (ushort)this.numericUpDown_time_ctr_H2.Value;
-                        numArray2[2] = (ushort)this.numericUpDown_time_ctr_M2.Value;
-                        numArray3[2] = (ushort)this.numericUpDown_time_ctr_P2.Value;
+                        step_hours[2] = (ushort)this.numericUpDown_time_ctr_H2.Value;
+                        step_minutes[2] = (ushort)this.numericUpDown_time_ctr_M2.Value;
+                        step_levels[2] = (ushort)this.numericUpDown_time_ctr_P2.Value;
                         point2.X = 0x23 + ((int)(minutes_so_far * (px_per_hour / 60.0)));
                         point2.Y = 0x115 - ((int)(((double)this.numericUpDown_time_ctr_P2.Value) * 2.8));
                         if (has_prev_point > 0)
@@ -339,13 +339,13 @@ namespace WindowsApplication2
                     }
                     else
                     {
-                        numArray[1] = (ushort)(numArray2[1] = (ushort)(numArray3[1] = 0));
+                        step_hours[1] = step_minutes[1] = step_levels[1] = 0;
                     }
                     if (this.checkBox_time_ctr3.Checked && ((this.numericUpDown_time_ctr_H3.Value + this.numericUpDown_time_ctr_M3.Value) > 0M))
                     {
-                        numArray[3] = (ushort)this.numericUpDown_time_ctr_H3.Value;
-                        numArray2[3] = (ushort)this.numericUpDown_time_ctr_M3.Value;
-                        numArray3[3] = (ushort)this.numericUpDown_time_ctr_P3.Value;
+                        step_hours[3] = (ushort)this.numericUpDown_time_ctr_H3.Value;
+                        step_minutes[3] = (ushort)this.numericUpDown_time_ctr_M3.Value;
+                        step_levels[3] = (ushort)this.numericUpDown_time_ctr_P3.Value;
                         point2.X = 0x23 + ((int)(minutes_so_far * (px_per_hour / 60.0)));
                         point2.Y = 0x115 - ((int)(((double)this.numericUpDown_time_ctr_P3.Value) * 2.8));
                         if (has_prev_point > 0)
@@ -367,13 +367,13 @@ namespace WindowsApplication2
                     }
                     else
                     {
-                        numArray[1] = (ushort)(numArray2[1] = (ushort)(numArray3[1] = 0));
+                        step_hours[1] = step_minutes[1] = step_levels[1] = 0;
                     }
                     if (this.checkBox_time_ctr4.Checked && ((this.numericUpDown_time_ctr_H4.Value + this.numericUpDown_time_ctr_M4.Value) > 0M))
                     {
-                        numArray[4] = (ushort)this.numericUpDown_time_ctr_H4.Value;
-                        numArray2[4] = (ushort)this.numericUpDown_time_ctr_M4.Value;
-                        numArray3[4] = (ushort)this.numericUpDown_time_ctr_P4.Value;
+                        step_hours[4] = (ushort)this.numericUpDown_time_ctr_H4.Value;
+                        step_minutes[4] = (ushort)this.numericUpDown_time_ctr_M4.Value;
+                        step_levels[4] = (ushort)this.numericUpDown_time_ctr_P4.Value;
                         point2.X = 0x23 + ((int)(minutes_so_far * (px_per_hour / 60.0)));
                         point2.Y = 0x115 - ((int)(((double)this.numericUpDown_time_ctr_P4.Value) * 2.8));
                         if (has_prev_point > 0)
@@ -395,13 +395,13 @@ namespace WindowsApplication2
                     }
                     else
                     {
-                        numArray[1] = (ushort)(numArray2[1] = (ushort)(numArray3[1] = 0));
+                        step_hours[1] = step_minutes[1] = step_levels[1] = 0;
                     }
                     if (this.checkBox_time_ctr5.Checked && ((this.numericUpDown_time_ctr_H5.Value + this.numericUpDown_time_ctr_M5.Value) > 0M))
                     {
-                        numArray[5] = (ushort)this.numericUpDown_time_ctr_H5.Value;
-                        numArray2[5] = (ushort)this.numericUpDown_time_ctr_M5.Value;
-                        numArray3[5] = (ushort)this.numericUpDown_time_ctr_P5.Value;
+                        step_hours[5] = (ushort)this.numericUpDown_time_ctr_H5.Value;
+                        step_minutes[5] = (ushort)this.numericUpDown_time_ctr_M5.Value;
+                        step_levels[5] = (ushort)this.numericUpDown_time_ctr_P5.Value;
                         point2.X = 0x23 + ((int)(minutes_so_far * (px_per_hour / 60.0)));
                         point2.Y = 0x115 - ((int)(((double)this.numericUpDown_time_ctr_P5.Value) * 2.8));
                         if (has_prev_point > 0)
@@ -423,13 +423,13 @@ namespace WindowsApplication2
                     }
                     else
                     {
-                        numArray[1] = (ushort)(numArray2[1] = (ushort)(numArray3[1] = 0));
+                        step_hours[1] = step_minutes[1] = step_levels[1] = 0;
                     }
                     if (this.checkBox_time_ctr6.Checked && ((this.numericUpDown_time_ctr_H6.Value + this.numericUpDown_time_ctr_M6.Value) > 0M))
                     {
-                        numArray[6] = (ushort)this.numericUpDown_time_ctr_H6.Value;
-                        numArray2[6] = (ushort)this.numericUpDown_time_ctr_M6.Value;
-                        numArray3[6] = (ushort)this.numericUpDown_time_ctr_P6.Value;
+                        step_hours[6] = (ushort)this.numericUpDown_time_ctr_H6.Value;
+                        step_minutes[6] = (ushort)this.numericUpDown_time_ctr_M6.Value;
+                        step_levels[6] = (ushort)this.numericUpDown_time_ctr_P6.Value;
                         point2.X = 0x23 + ((int)(minutes_so_far * (px_per_hour / 60.0)));
                         point2.Y = 0x115 - ((int)(((double)this.numericUpDown_time_ctr_P6.Value) * 2.8));
                         if (has_prev_point > 0)
@@ -451,13 +451,13 @@ namespace WindowsApplication2
                     }
                     else
                     {
-                        numArray[1] = (ushort)(numArray2[1] = (ushort)(numArray3[1] = 0));
+                        step_hours[1] = step_minutes[1] = step_levels[1] = 0;
                     }
                     if (this.checkBox_time_ctr7.Checked && ((this.numericUpDown_time_ctr_H7.Value + this.numericUpDown_time_ctr_M7.Value) > 0M))
                     {
-                        numArray[7] = (ushort)this.numericUpDown_time_ctr_H7.Value;
-                        numArray2[7] = (ushort)this.numericUpDown_time_ctr_M7.Value;
-                        numArray3[7] = (ushort)this.numericUpDown_time_ctr_P7.Value;
+                        step_hours[7] = (ushort)this.numericUpDown_time_ctr_H7.Value;
+                        step_minutes[7] = (ushort)this.numericUpDown_time_ctr_M7.Value;
+                        step_levels[7] = (ushort)this.numericUpDown_time_ctr_P7.Value;
                         point2.X = 0x23 + ((int)(minutes_so_far * (px_per_hour / 60.0)));
                         point2.Y = 0x115 - ((int)(((double)this.numericUpDown_time_ctr_P7.Value) * 2.8));
                         if (has_prev_point > 0)
@@ -479,7 +479,7 @@ namespace WindowsApplication2
                     }
                     else
                     {
-                        numArray[1] = (ushort)(numArray2[1] = (ushort)(numArray3[1] = 0));
+                        step_hours[1] = step_minutes[1] = step_levels[1] = 0;
                     }
                     // If no slot added any time, the total stays 0 and the while loop would never
                     // end. Slot 1 is switched on with 1 minute so the next pass adds time. The
@@ -506,9 +506,9 @@ namespace WindowsApplication2
                 double px_per_hour = 0.0;
                 ushort cap_minutes;
                 ushort minutes_so_far = 0;
-                ushort[] numArray4 = new ushort[8];
-                ushort[] numArray5 = new ushort[8];
-                ushort[] numArray6 = new ushort[8];
+                ushort[] step_hours = new ushort[8];
+                ushort[] step_minutes = new ushort[8];
+                ushort[] step_levels = new ushort[8];
                 byte has_prev_point = 0;
                 ushort grid_pos = 0;
                 Graphics graphics = this.tabPage2_2.CreateGraphics();
@@ -604,9 +604,9 @@ namespace WindowsApplication2
                 {
                     if (this.checkBox_time_ctr1.Checked && ((this.numericUpDown_time_ctr_H1.Value + this.numericUpDown_time_ctr_M1.Value) > 0M))
                     {
-                        numArray4[1] = (ushort)this.numericUpDown_time_ctr_H1.Value;
-                        numArray5[1] = (ushort)this.numericUpDown_time_ctr_M1.Value;
-                        numArray6[1] = (ushort)this.numericUpDown_time_ctr_P1.Value;
+                        step_hours[1] = (ushort)this.numericUpDown_time_ctr_H1.Value;
+                        step_minutes[1] = (ushort)this.numericUpDown_time_ctr_M1.Value;
+                        step_levels[1] = (ushort)this.numericUpDown_time_ctr_P1.Value;
                         point4.X = 0x23 + ((int)(minutes_so_far * (px_per_hour / 60.0)));
                         point4.Y = 0x115 - ((int)(((double)this.numericUpDown_time_ctr_P1.Value) * 2.8));
                         if (has_prev_point > 0)
@@ -634,13 +634,13 @@ namespace WindowsApplication2
                     }
                     else
                     {
-                        numArray4[1] = (ushort)(numArray5[1] = (ushort)(numArray6[1] = 0));
+                        step_hours[1] = step_minutes[1] = step_levels[1] = 0;
                     }
                     if (this.checkBox_time_ctr2.Checked && ((this.numericUpDown_time_ctr_H2.Value + this.numericUpDown_time_ctr_M2.Value) > 0M))
                     {
-                        numArray4[2] = (ushort)this.numericUpDown_time_ctr_H2.Value;
-                        numArray5[2] = (ushort)this.numericUpDown_time_ctr_M2.Value;
-                        numArray6[2] = (ushort)this.numericUpDown_time_ctr_P2.Value;
+                        step_hours[2] = (ushort)this.numericUpDown_time_ctr_H2.Value;
+                        step_minutes[2] = (ushort)this.numericUpDown_time_ctr_M2.Value;
+                        step_levels[2] = (ushort)this.numericUpDown_time_ctr_P2.Value;
                         point4.X = 0x23 + ((int)(minutes_so_far * (px_per_hour / 60.0)));
                         point4.Y = 0x115 - ((int)(((double)this.numericUpDown_time_ctr_P2.Value) * 2.8));
                         if (has_prev_point > 0)
@@ -664,13 +664,13 @@ namespace WindowsApplication2
                     }
                     else
                     {
-                        numArray4[1] = (ushort)(numArray5[1] = (ushort)(numArray6[1] = 0));
+                        step_hours[1] = step_minutes[1] = step_levels[1] = 0;
                     }
                     if (this.checkBox_time_ctr3.Checked && ((this.numericUpDown_time_ctr_H3.Value + this.numericUpDown_time_ctr_M3.Value) > 0M))
                     {
-                        numArray4[3] = (ushort)this.numericUpDown_time_ctr_H3.Value;
-                        numArray5[3] = (ushort)this.numericUpDown_time_ctr_M3.Value;
-                        numArray6[3] = (ushort)this.numericUpDown_time_ctr_P3.Value;
+                        step_hours[3] = (ushort)this.numericUpDown_time_ctr_H3.Value;
+                        step_minutes[3] = (ushort)this.numericUpDown_time_ctr_M3.Value;
+                        step_levels[3] = (ushort)this.numericUpDown_time_ctr_P3.Value;
                         point4.X = 0x23 + ((int)(minutes_so_far * (px_per_hour / 60.0)));
                         point4.Y = 0x115 - ((int)(((double)this.numericUpDown_time_ctr_P3.Value) * 2.8));
                         if (has_prev_point > 0)
@@ -694,13 +694,13 @@ namespace WindowsApplication2
                     }
                     else
                     {
-                        numArray4[1] = (ushort)(numArray5[1] = (ushort)(numArray6[1] = 0));
+                        step_hours[1] = step_minutes[1] = step_levels[1] = 0;
                     }
                     if (this.checkBox_time_ctr4.Checked && ((this.numericUpDown_time_ctr_H4.Value + this.numericUpDown_time_ctr_M4.Value) > 0M))
                     {
-                        numArray4[4] = (ushort)this.numericUpDown_time_ctr_H4.Value;
-                        numArray5[4] = (ushort)this.numericUpDown_time_ctr_M4.Value;
-                        numArray6[4] = (ushort)this.numericUpDown_time_ctr_P4.Value;
+                        step_hours[4] = (ushort)this.numericUpDown_time_ctr_H4.Value;
+                        step_minutes[4] = (ushort)this.numericUpDown_time_ctr_M4.Value;
+                        step_levels[4] = (ushort)this.numericUpDown_time_ctr_P4.Value;
                         point4.X = 0x23 + ((int)(minutes_so_far * (px_per_hour / 60.0)));
                         point4.Y = 0x115 - ((int)(((double)this.numericUpDown_time_ctr_P4.Value) * 2.8));
                         if (has_prev_point > 0)
@@ -724,13 +724,13 @@ namespace WindowsApplication2
                     }
                     else
                     {
-                        numArray4[1] = (ushort)(numArray5[1] = (ushort)(numArray6[1] = 0));
+                        step_hours[1] = step_minutes[1] = step_levels[1] = 0;
                     }
                     if (this.checkBox_time_ctr5.Checked && ((this.numericUpDown_time_ctr_H5.Value + this.numericUpDown_time_ctr_M5.Value) > 0M))
                     {
-                        numArray4[5] = (ushort)this.numericUpDown_time_ctr_H5.Value;
-                        numArray5[5] = (ushort)this.numericUpDown_time_ctr_M5.Value;
-                        numArray6[5] = (ushort)this.numericUpDown_time_ctr_P5.Value;
+                        step_hours[5] = (ushort)this.numericUpDown_time_ctr_H5.Value;
+                        step_minutes[5] = (ushort)this.numericUpDown_time_ctr_M5.Value;
+                        step_levels[5] = (ushort)this.numericUpDown_time_ctr_P5.Value;
                         point4.X = 0x23 + ((int)(minutes_so_far * (px_per_hour / 60.0)));
                         point4.Y = 0x115 - ((int)(((double)this.numericUpDown_time_ctr_P5.Value) * 2.8));
                         if (has_prev_point > 0)
@@ -754,13 +754,13 @@ namespace WindowsApplication2
                     }
                     else
                     {
-                        numArray4[1] = (ushort)(numArray5[1] = (ushort)(numArray6[1] = 0));
+                        step_hours[1] = step_minutes[1] = step_levels[1] = 0;
                     }
                     if (this.checkBox_time_ctr6.Checked && ((this.numericUpDown_time_ctr_H6.Value + this.numericUpDown_time_ctr_M6.Value) > 0M))
                     {
-                        numArray4[6] = (ushort)this.numericUpDown_time_ctr_H6.Value;
-                        numArray5[6] = (ushort)this.numericUpDown_time_ctr_M6.Value;
-                        numArray6[6] = (ushort)this.numericUpDown_time_ctr_P6.Value;
+                        step_hours[6] = (ushort)this.numericUpDown_time_ctr_H6.Value;
+                        step_minutes[6] = (ushort)this.numericUpDown_time_ctr_M6.Value;
+                        step_levels[6] = (ushort)this.numericUpDown_time_ctr_P6.Value;
                         point4.X = 0x23 + ((int)(minutes_so_far * (px_per_hour / 60.0)));
                         point4.Y = 0x115 - ((int)(((double)this.numericUpDown_time_ctr_P6.Value) * 2.8));
                         if (has_prev_point > 0)
@@ -784,13 +784,13 @@ namespace WindowsApplication2
                     }
                     else
                     {
-                        numArray4[1] = (ushort)(numArray5[1] = (ushort)(numArray6[1] = 0));
+                        step_hours[1] = step_minutes[1] = step_levels[1] = 0;
                     }
                     if (this.checkBox_time_ctr7.Checked && ((this.numericUpDown_time_ctr_H7.Value + this.numericUpDown_time_ctr_M7.Value) > 0M))
                     {
-                        numArray4[7] = (ushort)this.numericUpDown_time_ctr_H7.Value;
-                        numArray5[7] = (ushort)this.numericUpDown_time_ctr_M7.Value;
-                        numArray6[7] = (ushort)this.numericUpDown_time_ctr_P7.Value;
+                        step_hours[7] = (ushort)this.numericUpDown_time_ctr_H7.Value;
+                        step_minutes[7] = (ushort)this.numericUpDown_time_ctr_M7.Value;
+                        step_levels[7] = (ushort)this.numericUpDown_time_ctr_P7.Value;
                         point4.X = 0x23 + ((int)(minutes_so_far * (px_per_hour / 60.0)));
                         point4.Y = 0x115 - ((int)(((double)this.numericUpDown_time_ctr_P7.Value) * 2.8));
                         if (has_prev_point > 0)
@@ -814,7 +814,7 @@ namespace WindowsApplication2
                     }
                     else
                     {
-                        numArray4[1] = (ushort)(numArray5[1] = (ushort)(numArray6[1] = 0));
+                        step_hours[1] = step_minutes[1] = step_levels[1] = 0;
                     }
                     // Same zero-total guard as in elapsed mode. Without it the loop would never
                     // end.
