@@ -275,8 +275,8 @@ namespace WindowsApplication2
 					}
 					else
 					{
-						this.numericUpDown1_adaptRefDay.Value = new decimal(10);
-						this.numericUpDown_refDay2.Value = new decimal(10);
+						this.numericUpDown1_adaptRefDay.Value = 10;
+						this.numericUpDown_refDay2.Value = 10;
 
 					}
 					if (this.read_byte[this.send_long + 132] != 255)
@@ -1002,7 +1002,7 @@ namespace WindowsApplication2
 					else
 					{
 						// Invalid delays fall back to 5 and a message is shown for each bad slot.
-						this.nud_delay1.Value = new decimal(5);
+						this.nud_delay1.Value = 5;
 						if (this.flag_language == 0)
 						{
 							MessageBox.Show("TimingDelay1 is wrong");
@@ -1018,7 +1018,7 @@ namespace WindowsApplication2
 					}
 					else
 					{
-						this.nud_delay2.Value = new decimal(5);
+						this.nud_delay2.Value = 5;
 						if (this.flag_language == 0)
 						{
 							MessageBox.Show("TimingDelay2 is wrong");
@@ -1034,7 +1034,7 @@ namespace WindowsApplication2
 					}
 					else
 					{
-						this.nud_delay3.Value = new decimal(5);
+						this.nud_delay3.Value = 5;
 						if (this.flag_language == 0)
 						{
 							MessageBox.Show("TimingDelay3 is wrong");
@@ -1050,7 +1050,7 @@ namespace WindowsApplication2
 					}
 					else
 					{
-						this.nud_delay4.Value = new decimal(5);
+						this.nud_delay4.Value = 5;
 						if (this.flag_language == 0)
 						{
 							MessageBox.Show("TimingDelay4 is wrong");
@@ -1066,7 +1066,7 @@ namespace WindowsApplication2
 					}
 					else
 					{
-						this.nud_delay5.Value = new decimal(5);
+						this.nud_delay5.Value = 5;
 						if (this.flag_language == 0)
 						{
 							MessageBox.Show("TimingDelay5 is wrong");
@@ -1082,7 +1082,7 @@ namespace WindowsApplication2
 					}
 					else
 					{
-						this.nud_delay6.Value = new decimal(5);
+						this.nud_delay6.Value = 5;
 						if (this.flag_language == 0)
 						{
 							MessageBox.Show("TimingDelay6 is wrong");
@@ -1372,7 +1372,7 @@ namespace WindowsApplication2
 							// h 30 m.
 							if ((b12 & 128) == 0)
 							{
-								this.numericUpDown_time_ctr_H1.Value = decimal.Zero;
+								this.numericUpDown_time_ctr_H1.Value = 0;
 								this.numericUpDown_time_ctr_M1.Value = (decimal)b12;
 							}
 							else
@@ -1389,7 +1389,7 @@ namespace WindowsApplication2
 							b12 = this.read_byte[23];
 							if ((b12 & 128) == 0)
 							{
-								this.numericUpDown_time_ctr_H2.Value = decimal.Zero;
+								this.numericUpDown_time_ctr_H2.Value = 0;
 								this.numericUpDown_time_ctr_M2.Value = (decimal)b12;
 							}
 							else
@@ -1406,7 +1406,7 @@ namespace WindowsApplication2
 							b12 = this.read_byte[25];
 							if ((b12 & 128) == 0)
 							{
-								this.numericUpDown_time_ctr_H3.Value = decimal.Zero;
+								this.numericUpDown_time_ctr_H3.Value = 0;
 								this.numericUpDown_time_ctr_M3.Value = (decimal)b12;
 							}
 							else
@@ -1423,7 +1423,7 @@ namespace WindowsApplication2
 							b12 = this.read_byte[27];
 							if ((b12 & 128) == 0)
 							{
-								this.numericUpDown_time_ctr_H4.Value = decimal.Zero;
+								this.numericUpDown_time_ctr_H4.Value = 0;
 								this.numericUpDown_time_ctr_M4.Value = (decimal)b12;
 							}
 							else
@@ -1440,7 +1440,7 @@ namespace WindowsApplication2
 							b12 = this.read_byte[29];
 							if ((b12 & 128) == 0)
 							{
-								this.numericUpDown_time_ctr_H5.Value = decimal.Zero;
+								this.numericUpDown_time_ctr_H5.Value = 0;
 								this.numericUpDown_time_ctr_M5.Value = (decimal)b12;
 							}
 							else
@@ -1457,7 +1457,7 @@ namespace WindowsApplication2
 							b12 = this.read_byte[31];
 							if ((b12 & 128) == 0)
 							{
-								this.numericUpDown_time_ctr_H6.Value = decimal.Zero;
+								this.numericUpDown_time_ctr_H6.Value = 0;
 								this.numericUpDown_time_ctr_M6.Value = (decimal)b12;
 							}
 							else
@@ -1474,7 +1474,7 @@ namespace WindowsApplication2
 							b12 = this.read_byte[33];
 							if ((b12 & 128) == 0)
 							{
-								this.numericUpDown_time_ctr_H7.Value = decimal.Zero;
+								this.numericUpDown_time_ctr_H7.Value = 0;
 								this.numericUpDown_time_ctr_M7.Value = (decimal)b12;
 							}
 							else
