@@ -949,9 +949,8 @@ namespace WindowsApplication2
             // throws out of this method. The other inputs parse as Int32 and throw the same way on
             // bad text.
             ACC = Convert.ToByte(comboBox_accurent.Text);
-            // The reading is too high, so the test value moves down by the same error: test 720
-            // with D_I = 15 becomes 735 only if D_I is negative. Here D_I is added, so test_I
-            // grows by the over-read amount.
+            // The reading is too high, so test_I grows by the over-read amount: test 720 with
+            // D_I = 15 becomes 735.
             if (D_I > ACC)  //大于设定精度之外
             {
                 textBox_adjustTest.Text = Convert.ToString(test_I + D_I);
@@ -959,7 +958,7 @@ namespace WindowsApplication2
             }
             else if (D_I < 0 - ACC)//小于设定精度之外
             {
-                // The reading is low. The test value is raised toward the target by at most the
+                // The reading is low. The test value is lowered toward the target by at most the
                 // margin it has above the target, so the step never drops below max_I.
                 if (test_margin > 0)
                 {

@@ -144,8 +144,6 @@ namespace WindowsApplication2
 
 
             // These two parses cannot throw: both boxes passed the integer range checks above.
-            // Convert.ToByte would still throw on text Convert.ToInt32 accepts with a sign or
-            // spaces.
             off_value = Convert.ToByte(textBox_off_value.Text);
             on_value = Convert.ToByte(textBox_on_value.Text);
             // Rule: off must be at least 2 below on. For example, off 10 and on 11 fails, and on
